@@ -99,7 +99,7 @@ public class CommonManager
         return defaultValue;
     }
 
-    public static int GetIntPlayerPrefs(string key, int defaultValue)
+    public static int GetIntPlayerPrefs(string key, int defaultValue = 0)
     {
         if (PlayerPrefs.HasKey(key))
         {
@@ -686,7 +686,7 @@ public class CommonManager
 
     public delegate void ActionEvent(GameObject go);
 
-    public static IEnumerator CreateGameObjectFromAssetBundle(bool isCommon, string relativePath, ActionEvent refGameObject,uint GameId)
+    public static IEnumerator CreateGameObjectFromAssetBundle(bool isCommon, string relativePath, ActionEvent refGameObject,uint GameId = 0)
     {
         WWW assets = new WWW(GetAssetBundleFilePath(GameId, isCommon, relativePath));
         yield return assets;

@@ -164,6 +164,7 @@ public class GameManager_10905800 : GameBase
     public override void Action_RefleshUserInfo(SUserBaseInfo userInfo)
     {
         base.Action_RefleshUserInfo(userInfo);
+        if (userInfo.uiUserID != CommonBase._MyUserInfo.uiUserID) return; // 只刷新自己的数据
         // Only these money and experience fields are copied onto MyUserInfo, and then the UI is
         // refreshed.
         MyUserInfo.iExperience = userInfo.iExperience;

@@ -33,7 +33,7 @@ public class GameManager_11000100 : GameBase {
         switch (headStruct.dwAssistantID)
         {
             case 2:
-                GameUIManager_10905800.Instance.SetGameStation(mainData);
+                GameUIManager_11000100.Instance.SetGameStation(mainData);
 
                 if (mainData[0] == 20 && !isDestroyLoadingFlag)
                 {
@@ -139,9 +139,9 @@ public class GameManager_11000100 : GameBase {
         NetController.Instance.WServerManager.WServerSocket.SendData(102, 1, 0u);
     }
 
-    GameUIManager_10905800 m_GameUIManager
+    GameUIManager_11000100 m_GameUIManager
     {
-        get { return GameUIManager_10905800.Instance; }
+        get { return GameUIManager_11000100.Instance; }
     }
 
     /// <summary>

@@ -84,7 +84,7 @@ public class GameManager_12000100 : GameBase
     /// </summary>
     /// <param name="msg"></param>
     /// 
-    public void Action_UserAgree(MSG_GR_R_UserAgree msg)
+    public override void Action_UserAgree(MSG_GR_R_UserAgree msg)
     {
 
     }
@@ -94,7 +94,7 @@ public class GameManager_12000100 : GameBase
     /// </summary>
     /// <param name="talkMsg"></param>
     /// 
-    public void Action_NormalChat(MSG_GR_RS_NormalTalk talkMsg)
+    public override void Action_NormalChat(MSG_GR_RS_NormalTalk talkMsg)
     {
 
     }
@@ -103,7 +103,7 @@ public class GameManager_12000100 : GameBase
     /// </summary>
     /// <param name="updateExpLevelInfo"></param>
     /// 
-    public void Action_UpateExpLevel(MSG_GR_UpdateLevel updateExpLevelInfo)
+    public override void Action_UpateExpLevel(MSG_GR_UpdateLevel updateExpLevelInfo)
     {
 
         if (updateExpLevelInfo.iUserID == MyUserInfo.uiUserID)
@@ -114,7 +114,7 @@ public class GameManager_12000100 : GameBase
     /// 换桌命令
     /// </summary>
     /// 
-    public void Action_Requeue()
+    public override void Action_Requeue()
     {
 
     }
@@ -124,7 +124,7 @@ public class GameManager_12000100 : GameBase
     /// 富贵豆不足提示
     /// </summary>
     /// 
-    public void Action_NO_MONEY_NOTI_GAME()
+    public override void Action_NO_MONEY_NOTI_GAME()
     {
         ShowBoxMsg("你身上的富贵豆不足！", delegate { QuitGame(); });
     }
@@ -133,7 +133,7 @@ public class GameManager_12000100 : GameBase
     /// 充值提示
     /// </summary>
     /// 
-    public void Action_NoMoneyTickRoom()
+    public override void Action_NoMoneyTickRoom()
     {
         QuitGame();
     }
@@ -149,7 +149,7 @@ public class GameManager_12000100 : GameBase
     /// 玩家断线
     /// </summary>
     /// 
-    public void Action_UserCut(int deskStation)
+    public override void Action_UserCut(int deskStation)
     {
         Debug.Log("玩家断线了！！");
     }
@@ -158,7 +158,7 @@ public class GameManager_12000100 : GameBase
     ///   玩家自己离开
     /// </summary>
     /// 
-    public void Action_LeftGame()
+    public override void Action_LeftGame()
     {
         GameBase_QuitGame();
         QuitGame();

@@ -591,7 +591,7 @@ public class GameUIManager_10905800 : MonoBehaviour
             int endIndex = startIndex * nperDeskCount;
             for (int i = (startIndex + 1) * nperDeskCount, j = endIndex; j < i; j++)
             {
-                PlayerHead[j].PlayEffect(false);
+                PlayerHead[j % nperDeskCount].PlayEffect(false);
             }
         }
 
@@ -1224,7 +1224,7 @@ public class GameUIManager_10905800 : MonoBehaviour
             if (j * 8 < buff.Length)
             {
                 Int64 bet = BitConverter.ToInt64(buff, j * 8);
-                PlayerHead[j].PlayEffect((bet > 0));
+                PlayerHead[j % nperDeskCount].PlayEffect((bet > 0));
             }
         }
     }

@@ -407,7 +407,7 @@ public class GameUIManager_12000100 : MonoBehaviour {
         ScoreTabel[8, 3] = 20000;
         ScoreTabel[8, 4] = 50000;
         ScoreTabel[9, 0] = 200;
-        ScoreTabel[9, 1] = 7500;
+        ScoreTabel[9, 1] = 750;
         ScoreTabel[9, 2] = 5000;
         ScoreTabel[9, 3] = 50000;
         ScoreTabel[9, 4] = 60000;
@@ -464,7 +464,7 @@ public class GameUIManager_12000100 : MonoBehaviour {
         ScoreTabel[19, 3] = 20000;
         ScoreTabel[19, 4] = 50000;
         ScoreTabel[20, 0] = 200;
-        ScoreTabel[20, 1] = 7500;
+        ScoreTabel[20, 1] = 750;
         ScoreTabel[20, 2] = 5000;
         ScoreTabel[20, 3] = 50000;
         ScoreTabel[20, 4] = 80000;
@@ -738,11 +738,11 @@ public class GameUIManager_12000100 : MonoBehaviour {
 		}
 		Debug.LogError("没有宝石了！");
 		string rPath = nGemType == 16 ? "/Prefab/Bit.u3d" : "/Prefab/Diamond_" + nGemType.ToString("00") + ".u3d";
-		CommonManager.CreateGameObjectFromAssetBundle(true, rPath, (go) => {
+		CommonManager.CreateAssetBundleImmediate(true, rPath, (go) => {
 			Obj = go;
 			Obj.transform.parent = Diamond_Team.transform;
 			Obj.transform.localScale = Vector3.one;
-		}, NetWServer.Instance.CurrentRoomInfo.uNameID);
+		});
 		return Obj;
 	}
 

@@ -521,7 +521,7 @@ public class HallManager : CommonBase
                     try
                     {
                         MSG_S_GAME_NET_CUT_FINISH_INFO msg = DataParse.BytesToStruct<MSG_S_GAME_NET_CUT_FINISH_INFO>(mainMsg);
-                        string gameDetail = CommonManager.ByteArrayToString(msg.szGameDetail).TrimByteString();
+                        string gameDetail = CommonManager.TrimByteString(CommonManager.ByteArrayToString(msg.szGameDetail));
 
                         Debug.LogError("   gameDetail:" + gameDetail);
 

@@ -733,7 +733,7 @@ public class Loading : MonoBehaviour
         GetConfigSequential();
     }
 
-    public IEnumerator CheckResUpdate(uint gameID, string gameName, int serverVer, WWWDownLoad.ActionEvent actionEvent, bool isBackGroundDownLoad)
+    public IEnumerator CheckResUpdate(uint gameID, string gameName, int serverVer, WWWDownLoad.ActionEvent actionEvent, bool isBackGroundDownLoad = false)
     {
         bool isShowLoading = false;
         if (gameID != 0 && isBackGroundDownLoad == false)
@@ -1439,7 +1439,7 @@ public class Loading : MonoBehaviour
     /// <summary>
     /// 弹小窗口   msg:消息  confirmEvent确认的事件  isOnlyConfirm是否只有确定按钮
     /// </summary>
-    public void ShowBoxMsg(string msg, NGUIButtonEvent.ButtonEvent confirmEvent, bool isOnlyConfirm, bool isCopyBtn = false, bool isOtherMsg = false, bool isRotate = false, System.Action cancelActionEvent = null)
+    public void ShowBoxMsg(string msg, NGUIButtonEvent.ButtonEvent confirmEvent, bool isOnlyConfirm = false, bool isCopyBtn = false, bool isOtherMsg = false, bool isRotate = false, System.Action cancelActionEvent = null)
     {
         if (IsInvoking("OnLoadingOutTimeEvent"))
         {

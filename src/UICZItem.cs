@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using LitJson;
 using System;
 using System.Collections.Generic;

@@ -46,7 +46,7 @@ public class UIGameSet11000100 : MonoBehaviour
 
     void OnChangeMusic()
     {
-        // Only the playing background source changes. MusicVolume keeps its value.
+        UISoundMgr11000100.Instance.MusicVolume = sliderMusic.value;
         UISoundMgr11000100.Instance.SetBgmVolume(sliderMusic.value);
     }
 

@@ -123,7 +123,7 @@ public class UIShop : MonoBehaviour
     void OnBtnPayPress()
     {
         // Opens the payment page in a web view, with the player's login ID in the query string.
-        JavaManager.Instance.StartWebView(ConfigInfo.WEB_SITE_URL + "/pay/?userName=" + HallManager.Instance.MyUserInfo.szLoginID);
+        JavaManager.Instance.StartWebView(ConfigInfo.WEB_SITE_URL + "/pay/?userName=" + HallManager.MyUserInfo.szLoginID);
     }
 
     void OnBtnReturnPress()

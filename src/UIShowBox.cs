@@ -23,7 +23,7 @@ public class UIShowBox : MonoBehaviour {
     /// <param name="confirmEvent">区分确定按钮的回调</param>
     /// <param name="isOnlyConfirm">是否只显示确定按钮</param>
     /// <param name="isCopyBtn">是否一个Copy按钮</param>
-    public void ShowBoxMsg(string msg, NGUIButtonEvent.ButtonEvent confirmEvent, bool isOnlyConfirm, bool isCopyBtn=false, bool isRotate=false)
+    public void ShowBoxMsg(string msg, NGUIButtonEvent.ButtonEvent confirmEvent, bool isOnlyConfirm = false, bool isCopyBtn=false, bool isRotate=false)
     {
         // In copy mode the Copy button replaces OK. If no Copy button is assigned, OK is used and
         // left in whatever active state it had.

@@ -31,8 +31,8 @@ public class UISoundMgr11000100
 
      public UISoundMgr11000100()
     {
-        MusicVolume = GameSet.GameMusicVolume;
-        SoundVolume = GameSet.BGMusicVolume;
+        MusicVolume = GameSet.BGMusicVolume;
+        SoundVolume = GameSet.GameMusicVolume;
     }
     /// <summary>
     /// 音乐开关

@@ -274,7 +274,7 @@ public class UITopInfo : MonoBehaviour
         {
             Debug.Log("Z服务器，请求进入房间2");
             HallManager.CurrentGameID = ConfigInfo.JianDaoGameID;
-            HallUIManager.Instance.ShowRoomList();
+            StartCoroutine(HallUIManager.Instance.ShowRoomList());
         }
         else
         {

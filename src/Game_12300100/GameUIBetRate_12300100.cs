@@ -655,7 +655,7 @@ namespace Game_12300100
 
             // The enum value is sent as a byte in BetRateParam.Rate after the coin has moved to
             // the matching column.
-            EBetValue bet = EBetValue.BetXiao;
+            EBetValue bet = EBetValue.BetDa;
             SetBet(bet);
             // Listeners of Event_BetRate get this component as the sender and the bet code in the
             // argument.
@@ -685,7 +685,7 @@ namespace Game_12300100
             UICommonHelp.SetActiveStatus(false, BetScoreFather);
             SetBetGold(true);
             
-            EBetValue bet = EBetValue.BetDa;
+            EBetValue bet = EBetValue.BetXiao;
             SetBet(bet);
             EventManager.Instance.Excute((uint)EEvent.Event_BetRate, this, new BetRateParam{ Rate = (byte)bet });
         }

@@ -2288,8 +2288,6 @@ namespace Game_40000102
             {
                 Destroy(CurrentBoxObj);
             }
-            Debug.Log("请求结算信息 time:" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-            m_GameManager.SendGameData(180, 268435459);
             StartCoroutine(CreateJieSuan());
         }
         /// <summary>

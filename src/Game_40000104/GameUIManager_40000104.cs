@@ -2912,7 +2912,7 @@ namespace Game_40000104
 
         /// <summary>
         /// Spawns nFishCountEveryCircle fish per circle, one circle per frame. Each fish moves from
-        /// the centre to a point 10 units out. Fish IDs come from FishID by position in the circle,
+        /// the centre to a point 10 units out. Fish IDs come from FishID circle after circle,
         /// and circles with a count of 0 are skipped.
         /// </summary>
         public IEnumerator CreaterCircleFish_YuZhen(CMD_S_FishSpecialTrace2 msg, int depth, List<uint> FishID)
@@ -2948,7 +2948,7 @@ namespace Game_40000104
                     fishPointList.Add(fishPoint1);
                     CMD_S_FishTrace fishData;
                     fishData = new CMD_S_FishTrace();
-                    fishData.dwFishID = FishID[j];
+                    fishData.dwFishID = FishID[i * msg.nFishCountEveryCircle + j];
                     fishData.btFishKind = msg.btFishKind;
                     fishData.FishKindGroup1 = 0;
                     fishData.FishKindGroup2 = 0;

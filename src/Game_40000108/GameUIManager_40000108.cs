@@ -1026,7 +1026,7 @@ namespace Game_40000108
                         // becomes 454, and the 0–360 range maps to 0–3600.
                         UserShootMsg.fAngle = (short)Mathf.RoundToInt(MyPlayerGroup.Parent_Gun.localRotation.eulerAngles.z * 10f);
                         is_shot_bullet = true;
-                        m_GameManager.SendGameData<CMD_C_UserShoot>(UserShootMsg, (int)GameMsgMainEnum.MSG_MAIN_GAME);
+                        m_GameManager.SendGameData<CMD_C_UserShoot>(UserShootMsg, (int)GameMsgMainEnum.MSG_MAIN_GAME, (int)GameMsgSubEnum.MSG_GAME_User_Shoot);
                     }
                 }
                 else
@@ -2057,8 +2057,8 @@ namespace Game_40000108
 
         public IEnumerator CreaterCircleFish_YuZhen(CMD_S_FishSpecialTrace2 msg, int depth, List<uint> FishID)
         {
-            // Spawns fish in rings for a formation, taking IDs from FishID by position in the
-            // ring. Each fish's path runs from the centre to a point 10 units out; one ring is
+            // Spawns fish in rings for a formation, taking IDs from FishID ring after ring. Each
+            // fish's path runs from the centre to a point 10 units out; one ring is
             // built per frame, and a ring with no fish is skipped.
             Vector3 centerPoint = m_GameManager.ScreenPointToRealPoint(msg.nCenterPX, msg.nCenterPY);
             FishPoint fishPoint0 = new FishPoint();
@@ -2093,7 +2093,7 @@ namespace Game_40000108
 
                     //生成鱼
                     CMD_S_FishTrace fishData = new CMD_S_FishTrace();
-                    fishData.dwFishID = FishID[j];
+                    fishData.dwFishID = FishID[i * msg.nFishCountEveryCircle + j];
                     fishData.btFishKind = msg.btFishKind;
                     fishData.FishKindGroup1 = 0;
                     fishData.FishKindGroup2 = 0;

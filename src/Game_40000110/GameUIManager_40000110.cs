@@ -1822,7 +1822,7 @@ namespace Game_40000110
                     newFishPoint.MoveSpeed = (float)(msg.nSpead * 0.01);
                     resultList.Add(newFishPoint);
                     CMD_S_FishTrace fishData = new CMD_S_FishTrace();
-                    fishData.dwFishID = FishID[j];
+                    fishData.dwFishID = FishID[i * msg.nFishCountEveryCircle + j];
                     fishData.btFishKind = msg.btFishKind;
                     fishData.FishKindGroup1 = 0;
                     fishData.FishKindGroup2 = 0;

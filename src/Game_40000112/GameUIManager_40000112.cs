@@ -12,7 +12,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using NGUIButtonEvent;
+using static NGUIButtonEvent;
 using Game_Fish;
 
 namespace Game_40000112
@@ -1904,7 +1904,7 @@ namespace Game_40000112
                     fishPoint1.MoveSpeed = msg.nSpead * 0.01f;
                     fishPointList.Add(fishPoint1);
                     CMD_S_FishTrace fishData = new CMD_S_FishTrace();
-                    fishData.dwFishID = FishID[j];
+                    fishData.dwFishID = FishID[i * msg.nFishCountEveryCircle + j];
                     fishData.btFishKind = msg.btFishKind;
                     fishData.FishKindGroup1 = 0;
                     fishData.FishKindGroup2 = 0;

@@ -876,7 +876,7 @@ namespace Game_40000112
         /// <param name="bulletID">子弹端点</param>
         /// <param name="gunLevel">子弹弹头威力</param>
         /// <param name="zRotation">ZRotation</param>
-        public void ShotGun(bool isTwo, UInt16 bulletID, Int32 gunLevel, float zRotation, bool JiQiRen, byte ChairID)
+        public void ShotGun(bool isTwo, UInt16 bulletID, Int32 gunLevel, float zRotation, bool JiQiRen = false, byte ChairID = 0)
         {
             // The cost is deducted before the throttle check, so a throttled shot from another
             // seat still reduces the balance but draws no bullet and is not tracked.

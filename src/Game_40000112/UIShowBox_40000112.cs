@@ -33,7 +33,7 @@ namespace Game_40000112
 
         }
 
-        public void ShowBoxMsg(string msg, NGUIButtonEvent.ButtonEvent confirmEvent, bool isOnlyConfirm)
+        public void ShowBoxMsg(string msg, NGUIButtonEvent.ButtonEvent confirmEvent, bool isOnlyConfirm = false)
         {
             NGUIBtn_OK.OnActived = confirmEvent;
             // Pressing OK also closes the box through this handler, so each box shows one message.

@@ -1026,7 +1026,7 @@ namespace Game_40000114
         {
             yield return new WaitForSeconds(times);
             StartCoroutine(PlayBigEffectAoudio());
-            PlayerGroups[direction].ShowMoneyRewardEffect(iFishScore);
+            PlayerGroups[direction].ShowMoneyRewardEffect(iFishScore, true);
         }
 
         /// <summary>
@@ -1634,9 +1634,8 @@ namespace Game_40000114
                     fishPoint1.MoveSpeed = msg.nSpead * 0.01f;
                     fishPointList.Add(fishPoint1);
                     CMD_S_FishTrace fishData = default(CMD_S_FishTrace);
-                    // FishID must hold at least nFishCountEveryCircle entries. The same position j
-                    // in it is used for every ring.
-                    fishData.dwFishID = FishID[j];
+                    // FishID holds the IDs of all rings, ring after ring.
+                    fishData.dwFishID = FishID[i * msg.nFishCountEveryCircle + j];
                     fishData.btFishKind = msg.btFishKind;
                     fishData.FishKindGroup1 = 0;
                     fishData.FishKindGroup2 = 0;
@@ -1751,7 +1750,7 @@ namespace Game_40000114
                         // IDs count on across rings: start + ring x count + position. The one
                         // equal to dwRedFishID becomes kind 21, carrying the ring's kind as its
                         // group.
-                        fishData.dwFishID = (uint) ((ulong) msg.dwStartFishID + (i * msg.nFishCountEveryCircle) + j);
+                        fishData.dwFishID = (uint) ((long) msg.dwStartFishID + (i * msg.nFishCountEveryCircle) + j);
                         if (fishData.dwFishID == msg.dwRedFishID)
                         {
                             fishData.btFishKind = 21;

@@ -754,7 +754,7 @@ namespace Game_40000114
 
 
        //射击事件
-		public void ShotGun(int level, ushort bulletID, int gunLevel, float zRotation, bool JiQiRen, byte ChairID)
+		public void ShotGun(int level, ushort bulletID, int gunLevel, float zRotation, bool JiQiRen = false, byte ChairID = 0)
 		{
             // The cost is deducted before the interval check, so other seats lose coins even for
             // shots that are not drawn.

@@ -604,8 +604,8 @@ namespace Game_40000118
             fishPoint1.MoveSpeed = (float) ((double) msg.nSpead * 0.01);
             fishPointList.Add(fishPoint1);
             CMD_S_FishTrace fishData = new CMD_S_FishTrace();
-            // FishID is indexed by j only, so it must hold at least nFishCountEveryCircle entries.
-            fishData.dwFishID = FishID[j];
+            // FishID holds the IDs ring by ring, nFishCountEveryCircle per ring.
+            fishData.dwFishID = FishID[i * (int) msg.nFishCountEveryCircle + j];
             fishData.btFishKind = msg.btFishKind;
             fishData.FishKindGroup1 = (byte) 0;
             fishData.FishKindGroup2 = (byte) 0;

@@ -1614,9 +1614,8 @@ namespace Game_42000106
                     fishPointList.Add(fishPoint1);
 
                     CMD_S_FishTrace fishData = new CMD_S_FishTrace();
-                    // FishID is indexed by the slot within a ring only, so the list needs at least
-                    // nFishCountEveryCircle entries.
-                    fishData.dwFishID = FishID[j];
+                    // FishID holds the IDs ring by ring, nFishCountEveryCircle per ring.
+                    fishData.dwFishID = FishID[i * msg.nFishCountEveryCircle + j];
                     fishData.btFishKind = msg.btFishKind;
                     fishData.FishKindGroup1 = 0;
                     fishData.FishKindGroup2 = 0;
@@ -2833,14 +2832,14 @@ namespace Game_42000106
 			{
 				return;
 			}
-			// A left swipe triggers the group's right button.
+			// A left swipe triggers the group's left button.
 			if (_is_left)
 			{
-				MyPlayerGroup.rightbutton.OnClick();
+				MyPlayerGroup.leftbutton.OnClick();
 			}
 			else
 			{
-				MyPlayerGroup.leftbutton.OnClick();
+				MyPlayerGroup.rightbutton.OnClick();
 			}
 		}
 

@@ -730,9 +730,8 @@ namespace Game_42000116
                     fishPointList.Add(fishPoint1);
 
                     CMD_S_FishTrace fishData = new CMD_S_FishTrace();
-                    // IDs are taken by position within the ring, so FishID needs at least
-                    // nFishCountEveryCircle entries, and each ring reads the same entries.
-                    fishData.dwFishID = FishID[i];
+                    // FishID holds the IDs ring by ring, nFishCountEveryCircle per ring.
+                    fishData.dwFishID = FishID[circleIndex * msg.nFishCountEveryCircle + i];
                     fishData.btFishKind = msg.btFishKind;
                     fishData.FishKindGroup1 = 0;
                     fishData.FishKindGroup2 = 0;

@@ -1,0 +1,167 @@
+/*
+ * Messages and message IDs of game 40000114 (no UnityEngine, so the server stand-in can link it). The
+ * structs have the shared fish layout written out in Game_40000108/FishProtocol_40000108.cs, plus the
+ * eat-fish (LiKui) messages of this game; shared types are in Game_Fish/FishProtocol.cs.
+ */
+using Game_Fish;
+
+namespace Game_40000114
+{
+    /// <summary>
+    /// 鱼的种类（只列出代码用到的）
+    /// </summary>
+    public enum Fishkind
+    {
+        Fishkind_FeiDaiBao = 20,    //飞袋宝，不做倾斜校正
+    }
+
+    /// <summary>
+    /// 游戏配置（服务器->客户端）
+    /// </summary>
+    public struct CMD_S_CONFIG_INFO
+    {
+        public int nCannonLevelValSize;         //炮的等级数量
+        [MyType(10)]
+        public int[] nCannonLevelValList;       //每一级炮的分值
+        [MyType(10)]
+        public int[] nCannonShowNumList;        //每一级炮的炮管数（2 双管，其他三管）
+        public int nBulletCountInSereen;        //屏幕内最多子弹数
+        public int iClientNotOperateTipTimes;   //多久不操作提示（秒）
+        public int iClientExitTimes;            //提示后多久退出（秒）
+        public int iClientLessMoneyTip;         //进入时最少需要的分数
+        public int iTipBaoJiMoney;              //超过此分数显示爆机提示
+        public byte btFixTimes;                 //定屏时间（秒）
+        [MyType(40)]
+        public tagFishBaseCfgItem[] fishTypeBaseMul;    //下标 鱼种类-1
+    }
+
+    /// <summary>
+    /// 鱼的路径（服务器->客户端），后跟 nInitCount 个 tagFishTracePoint
+    /// </summary>
+    public struct CMD_S_FishTrace
+    {
+        public uint dwFishID;
+        public byte btFishKind;
+        public byte FishKindGroup1;
+        public byte FishKindGroup2;
+        public byte FishKindGroup3;
+        public byte FishKindGroup4;
+        public int iBaseMul;
+        public short nInitCount;        //路径点数量
+    }
+
+    /// <summary>
+    /// 一排同路径的鱼（服务器->客户端），后跟 nPointCount 个 tagFishTracePoint
+    /// </summary>
+    public struct CMD_S_FishSpecialTrace1
+    {
+        public int nFishCount;
+        public byte btFishKind;
+        public uint dwStartFishID;
+        public int nFishDistance;
+        public short nPointCount;
+    }
+
+    /// <summary>
+    /// 从中心（红鱼死亡处）散开的圈鱼（服务器->客户端）
+    /// </summary>
+    public struct CMD_S_FishSpecialTrace2
+    {
+        public uint dwFishID;
+        public short nCenterPX;
+        public short nCenterPY;
+        public byte btFishKind;
+        public int nSpead;
+        public byte btTotalCircleCount;
+        public int nFishCountEveryCircle;
+        public uint dwStartFishID;
+        public uint dwRedFishID;
+    }
+
+    /// <summary>
+    /// 击中鱼的结果（服务器->客户端），后跟 nSubFishCount 个 HitSubFishItem
+    /// </summary>
+    public struct CMD_S_HitFish
+    {
+        public ushort wChairID;
+        public uint dwFishID;
+        public byte btFishKind;
+        public int iFishScore;
+        public byte byCannonLevelIndex;
+        public short nCaptureNetX;
+        public short nCaptureNetY;
+        public byte FishKindGroup1;
+        public byte btPropMark;         //1 能量炮
+        public short nSubFishCount;
+    }
+
+    /// <summary>
+    /// 开炮（客户端->服务器 0x10000001）
+    /// </summary>
+    public struct CMD_C_UserShoot
+    {
+        public byte byCannonLevelIndex;
+        public uint dwBulletID;
+        public short fAngle;            //角度*10
+        public byte btCurCannonType;
+    }
+
+    /// <summary>
+    /// 锁定鱼（客户端->服务器 0x10000009）
+    /// </summary>
+    public struct CMD_C_LockFish
+    {
+        public byte btLock;
+        public uint dwFishID;
+    }
+
+    /// <summary>
+    /// 局部炸弹炸死的鱼（客户端->服务器 0x1000000D），后跟 nListCount 个 uint 鱼ID
+    /// </summary>
+    public struct CMD_C_PartBombKilledList
+    {
+        public uint dwBombFishID;
+        public short nListCount;
+    }
+
+    /// <summary>
+    /// 代替机器人上报击中（客户端->服务器 0x10000014）
+    /// </summary>
+    public struct CMD_C_RobotHitFishFromUser
+    {
+        public byte btRobotChairID;
+        public uint dwBulletID;
+        public uint dwFishID;
+        public short nCaptureNetX;
+        public short nCaptureNetY;
+    }
+
+    /// <summary>
+    /// 李逵（金蟾）吃鱼（客户端->服务器 0x1000000F）
+    /// </summary>
+    public struct CMD_C_LIKUI_EATFISH_HIT
+    {
+        public uint dwLiKuiFishID;
+        public uint dwHitFishID;
+        public byte btHitKindID;
+    }
+
+    /// <summary>
+    /// 李逵吃鱼配置：能被吃掉的鱼种类范围（服务器->客户端）
+    /// </summary>
+    public struct CMD_S_LIKUI_EATFISH_CONFIG
+    {
+        public byte btEatFishKindMin;
+        public byte btEatFishKindMax;
+    }
+
+    /// <summary>
+    /// 李逵吃掉了一条鱼（服务器->客户端）
+    /// </summary>
+    public struct CMD_S_LIKUI_EATFISH_BROADCAST
+    {
+        public uint dwLiKuiFishID;
+        public uint dwEatFishID;
+        public int iLiKuiBaseMul;
+    }
+}

@@ -1,0 +1,152 @@
+// Stand-in for the Unity engine: placeholders for what scenes and prefabs would hold (there are none here).
+// Rule: when a MonoBehaviour of the project (not of the engine/NGUI/plug-in stand-ins) is added, each public or
+// [SerializeField] instance field (not [HideInInspector]: no Inspector could have set it) of a UnityEngine.Object type
+// that is still null gets a placeholder: a child GameObject named after the field (an existing child of that name is
+// reused). GameObject/Transform fields get the child itself; component fields the child with that component added,
+// except that a single field of a project MonoBehaviour type references one in the same hierarchy or live in the scene;
+// asset fields (AudioClip, Texture, ...) a blank asset; AssetBundle fields stay null. A null array or List<> of such a
+// type gets that many placeholders (children "<Field>_<i>"): the length the bundle manifest gives for the field name
+// (e.g. `PlayerGroups=6`), else Placeholders.ArrayLengths[field name], else Placeholders.DefaultArrayLength (10).
+// Placeholders are filled at most 3 levels deep (a placeholder's own component fills its fields, and so on).
+// Transform.Find/FindChild/GameObject.Find make missing path parts as placeholder children, GetChild(i) on a
+// placeholder makes missing children, and GetComponent<T>() on a placeholder adds T when it is absent.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Placeholders
+    {
+        public static int DefaultArrayLength = 10;
+        // Concrete component to add when a placeholder is asked for an abstract type (NGUI may add e.g. UIWidget → UISprite).
+        public static readonly Dictionary<Type, Type> ConcreteTypes = new Dictionary<Type, Type>
+        {
+            { typeof(Collider), typeof(BoxCollider) }, { typeof(Renderer), typeof(MeshRenderer) },
+        };
+        public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
+        internal static Dictionary<string, int> s_ManifestLengths;
+        static int s_Depth;
+        const int MaxDepth = 3;
+
+        internal static bool IsStandIn(Assembly a)
+        {
+            string n = a.GetName().Name;
+            return n == "UnityEngine" || n == "NGUI" || n == "Plugins";
+        }
+
+        internal static bool IsSerialized(FieldInfo f)
+        {
+            if (f.IsStatic || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+        }
+
+        // A placeholder object (GetComponent adds what is asked for; Find makes missing children), e.g. for scene builders.
+        public static GameObject Create(string name, Transform parent = null)
+        {
+            GameObject g = new GameObject(name);
+            g.m_Placeholder = true;
+            if (parent != null) g.transform.SetParent(parent, false);
+            return g;
+        }
+
+        internal static Transform Child(Transform parent, string name)
+        {
+            GameObject g = new GameObject(name);
+            g.m_Placeholder = true;
+            g.layer = parent.gameObject.layer;
+            g.transform.SetParent(parent, false);
+            return g.transform;
+        }
+
+        // The owner's child of that name if there is one (two fields naming one object share it), else a new placeholder.
+        static Transform ChildOf(Transform owner, string name)
+        {
+            foreach (Transform c in owner.m_Children) if (c.gameObject.name == name && !c.m_Destroyed) return c;
+            return Child(owner, name);
+        }
+
+        static int LengthFor(string field)
+        {
+            int n;
+            if (s_ManifestLengths != null && s_ManifestLengths.TryGetValue(field, out n)) return n;
+            if (ArrayLengths.TryGetValue(field, out n)) return n;
+            return DefaultArrayLength;
+        }
+
+        internal static List<MonoBehaviour> s_Deferred;   // while a bundle's prefab gets its components
+
+        internal static void Fill(MonoBehaviour mb)
+        {
+            if (s_Deferred != null) { s_Deferred.Add(mb); return; }
+            if (s_Depth >= MaxDepth) return;
+            s_Depth++;
+            try
+            {
+                for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    if (IsStandIn(t.Assembly)) continue;
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!IsSerialized(f) || f.IsInitOnly || f.IsDefined(typeof(HideInInspector), true)) continue;
+                        Type ft = f.FieldType;
+                        try
+                        {
+                            if (typeof(Object).IsAssignableFrom(ft))
+                            {
+                                if ((f.GetValue(mb) as Object) == null) { object v = Make(mb, f.Name, ft, true); if (v != null) f.SetValue(mb, v); }
+                            }
+                            else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                            {
+                                if (f.GetValue(mb) != null) continue;
+                                int n = LengthFor(f.Name);
+                                Array a = Array.CreateInstance(ft.GetElementType(), n);
+                                for (int i = 0; i < n; i++) a.SetValue(Make(mb, f.Name + "_" + i, ft.GetElementType(), false), i);
+                                f.SetValue(mb, a);
+                            }
+                            else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
+                            {
+                                if (f.GetValue(mb) != null) continue;
+                                int n = LengthFor(f.Name);
+                                IList l = (IList)Activator.CreateInstance(ft);
+                                for (int i = 0; i < n; i++) l.Add(Make(mb, f.Name + "_" + i, ft.GetGenericArguments()[0], false));
+                                f.SetValue(mb, l);
+                            }
+                        }
+                        catch (Exception e) { Debug.LogWarning("placeholder for " + t.Name + "." + f.Name + ": " + e.Message); }
+                    }
+                }
+            }
+            finally { s_Depth--; }
+        }
+
+        static object Make(MonoBehaviour owner, string name, Type type, bool single)
+        {
+            if (type == typeof(AssetBundle)) return null;
+            if (type == typeof(GameObject) || type == typeof(Object)) return ChildOf(owner.transform, name).gameObject;
+            if (type == typeof(Transform)) return ChildOf(owner.transform, name);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (single && typeof(MonoBehaviour).IsAssignableFrom(type) && !IsStandIn(type.Assembly))
+                {
+                    Component[] near = owner.transform.root.gameObject.GetComponentsInChildren<Component>(true);
+                    foreach (Component n in near) if (type.IsInstanceOfType(n) && n != owner) return n;
+                    Object live = Engine.FindObjectOfType(type);
+                    if (live != null) return live;
+                }
+                Transform c = ChildOf(owner.transform, name);
+                Component comp = c.gameObject.GetComponent(type);   // placeholder: adds the type (or a concrete one)
+                Type concrete = comp == null ? GameObject.Concrete(type) : null;
+                return concrete != null ? c.gameObject.AddComponent(concrete) : comp;
+            }
+            if (!type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                Object o = (Object)Activator.CreateInstance(type, true);
+                o.name = name;
+                return o;
+            }
+            return null;
+        }
+    }
+}
