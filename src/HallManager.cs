@@ -860,9 +860,14 @@ public class HallManager : CommonBase
             Debug.Log("@@@@@  登陆Z服务器成功");
             Loading.Instance.HideLoadingMsg();
             UIRegist uiRist = FindObjectOfType(typeof(UIRegist)) as UIRegist;
+            UIRegist_Phone uiRistPhone = FindObjectOfType(typeof(UIRegist_Phone)) as UIRegist_Phone;
             if (uiRist != null)
             {
                 uiRist.SendRegisterMsg();
+            }
+            else if (uiRistPhone != null)
+            {
+                uiRistPhone.SendRegisterMsg();
             }
             else
             {

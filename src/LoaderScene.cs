@@ -42,7 +42,7 @@ public class LoaderScene : MonoBehaviour
             Destroy(this.gameObject);
         }
 
-        if (Loading.Instance.IsNeedUpdate == false && Loading.Instance.IsNeedResUpdate == false && Loading.Instance.IsMustUpdate == false && Loading.Instance.IsLoadingConfig == true && !IsLoadGame)
+        if (Loading.Instance.IsNeedResUpdate == false && Loading.Instance.IsMustUpdate == false && Loading.Instance.IsLoadingConfig == true && !IsLoadGame)
         {
             // Set first so the music and Hall load start once, as these flags stay true on later
             // frames.

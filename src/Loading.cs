@@ -1250,7 +1250,7 @@ public class Loading : MonoBehaviour
     IEnumerator DownLoadHall(string url)
     {
         string fileName = url.Substring(url.LastIndexOf('/') + 1);
-        string desFile = Application.persistentDataPath + fileName;
+        string desFile = Application.persistentDataPath + "/" + fileName;
         if (File.Exists(desFile))
         {
             File.Delete(desFile);

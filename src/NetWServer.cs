@@ -191,7 +191,7 @@ public class NetWServer : MonoBehaviour
         if (IsLoadingGame && HasLoadGameFinish)
         {
             IsLoadingGame = false;
-            HasLoadGameFinish = true;
+            HasLoadGameFinish = false;
             TweenAlpha_GameLoading.enabled = true;  //播放动画                      
             Loading.Instance.HideLoadingMsg();
             TweenAlpha_GameLoading.SetOnFinished(OnDestroyGameLoading);
@@ -1507,7 +1507,7 @@ public class NetWServer : MonoBehaviour
     IEnumerator StartGame()
     {
         // IsStartGame blocks a second load while one is running. It is cleared in the close-client
-        // branch of Update.
+        // branch of Update, and below when the game is not installed.
         if (IsStartGame)
         {
             Debug.LogError("游戏客户端那正在启动中，启动失败！");
@@ -1521,6 +1521,7 @@ public class NetWServer : MonoBehaviour
         {
             Loading.Instance.ShowNoteMsg("启动游戏失败！");
             Debug.LogError("启动游戏失败，游戏还没有安装！ uNameID:" + CurrentRoomInfo.uNameID);
+            IsStartGame = false;
             yield break;
         }
         // Background music is silenced during the game load, and the close-client branch restores

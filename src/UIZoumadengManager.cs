@@ -78,6 +78,12 @@ public class UIZoumadengManager : MonoBehaviour
         if (HallManager.MaqMsgList.Count > 0)
         {
             MSG_MAQ_MSG msg = GetMessage();
+            // A message with iMaqType 0 is not shown; it is dropped so it cannot block the head.
+            while (msg.iMaqType == 0 && HallManager.MaqMsgList.Count > 0)
+            {
+                HallManager.MaqMsgList.RemoveAt(0);
+                msg = GetMessage();
+            }
             if (msg.iMaqType != 0)
             {
                 try

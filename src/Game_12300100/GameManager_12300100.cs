@@ -1741,6 +1741,7 @@ namespace Game_12300100
             Debuger.Log("重新色设置背景音乐的声音");
             if (BaseGameUIManager.Instance != null)
             {
+                _gameUi.Audio_Background.volume = GameSet.BGMusicVolume;
             }
         }
         //退出游戏

@@ -2273,7 +2273,7 @@ namespace Game_40000100
             {
                 Destroy(CurrentBoxObj);
             }
-            CommonManager.LoadMainGameObject(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/Hall/Hall_Shop.u3d", Parent_SecondUI);
+            StartCoroutine(CommonManager.LoadMainGameObject(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/Hall/Hall_Shop.u3d", Parent_SecondUI));
 
             if (IsAutoShot)
             {

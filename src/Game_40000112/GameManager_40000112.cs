@@ -237,6 +237,7 @@ namespace Game_40000112
         {
             ConfigData = config;
             HasReceiveConfigData = true;
+            m_GameUIManager.IsCanShoop = true;
             MyGunLevel = 0;
             int myMoney = m_GameUIManager.MyPlayerGroup != null ? m_GameUIManager.MyPlayerGroup.UserInfo.iMoney : MyUserInfo.iMoney;
             IsEnoughMoneyOnStart = myMoney >= ConfigData.iClientLessMoneyTip;

@@ -3,15 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// 大厅抽奖的消息 (main ID NetMsgType.MDM_GP_HALL_CJ); the same assistant ID goes both ways.
-/// </summary>
-public enum ASS_GP_HALL_CJ
-{
-    ASS_GP_HALL_CJ_CONFIG = 1,      //转盘配置: 请求无包体; 返回 TagDWRouletteInfo[], dwHandleCode 0 = 可以抽奖
-    ASS_GP_HALL_CJ_REWARD = 2,      //抽奖: 请求无包体; 返回 MSG_S_DW_ROULETTE_OPEN_REWARD, dwHandleCode 0 = 成功
-}
-
-/// <summary>
 /// 大厅抽奖管理: asks the lobby server for the wheel and for a draw, opens the wheel (UIHallCJ)
 /// when a draw is available and passes the replies to it.
 /// </summary>

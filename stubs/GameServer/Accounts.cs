@@ -207,6 +207,19 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// The accounts with the most money (wallet + bank), richest first.
+        /// </summary>
+        public List<Account> Richest(int count)
+        {
+            lock (Lock)
+            {
+                List<Account> list = new List<Account>(data.Accounts);
+                list.Sort((x, y) => (y.Money + y.Bank).CompareTo(x.Money + x.Bank));
+                return list.GetRange(0, Math.Min(count, list.Count));
+            }
+        }
+
         public bool IsPhoneUsed(string phone)
         {
             lock (Lock)
@@ -248,14 +261,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// --seed name:password[:money]
+        /// --seed name:password[:money[:bank]]
         /// </summary>
         public void Seed(string seed)
         {
             string[] parts = seed.Split(':');
             if (parts.Length < 2)
             {
-                throw new ArgumentException("--seed name:password[:money]");
+                throw new ArgumentException("--seed name:password[:money[:bank]]");
             }
             lock (Lock)
             {
@@ -268,6 +281,7 @@ namespace GameServer
                 if (parts.Length > 2)
                 {
                     a.Money = int.Parse(parts[2]);
+                    a.Bank = parts.Length > 3 ? int.Parse(parts[3]) : 0;
                     Save();
                 }
                 Log.Write("seeded account " + a.Name + " id " + a.UserID);

@@ -146,6 +146,10 @@ namespace GameServer
             {
                 return Utf8(NoticeXml(site));
             }
+            if (Is(path, "/Phone/Prop/prop\\.xml"))
+            {
+                return Utf8(PropXml());     //the shop's props: ZServer.Props (ZServices.cs)
+            }
             if (Is(path, "/Phone/jjhall_hot\\.xml"))
             {
                 return Utf8(HallVersionXml(site));
@@ -218,7 +222,7 @@ namespace GameServer
             sb.Append("  <pay url=\"" + site + "/web/pay.html\"/>\n");
             sb.Append("  <duihuan url=\"" + site + "/web/duihuan.html\"/>\n");
             sb.Append("  <regist hunfu=\"0\" title=\"游戏大厅\" ShareUrl=\"" + site + "/web/share.html\" logo=\"\"/>\n");
-            sb.Append("  <config logotype=\"0\" windowtype=\"0\" websitetype=\"1\" showagency=\"1\" mustagency=\"0\" showpass=\"1\" rememberpass=\"1\" familytype=\"0\" noticetype=\"1\" opentransfer=\"1\" banktype=\"1\" showpad=\"0\" registsex=\"0\" shownormalregist=\"1\" showjiandao=\"1\" showallleitai=\"0\" moneyrate=\"1\"/>\n");
+            sb.Append("  <config logotype=\"0\" windowtype=\"0\" websitetype=\"1\" showagency=\"1\" mustagency=\"0\" showpass=\"1\" rememberpass=\"1\" familytype=\"2\" qqContext=\"123456789\" noticetype=\"1\" opentransfer=\"1\" banktype=\"1\" showpad=\"0\" registsex=\"0\" shownormalregist=\"1\" showjiandao=\"1\" showallleitai=\"0\" moneyrate=\"1\"/>\n");
             sb.Append("  <PayConfig IsWeiXinpay=\"1\" IsFW=\"0\" IsJTPay=\"0\" IsAlipay=\"1\" IsCardpay=\"1\"/>\n");
             sb.Append("  <login showQQ=\"1\" showWeChat=\"1\" showYK=\"1\"/>\n");
             sb.Append("  <bserver>\n    <item ipAdress=\"" + Server.Host + "\" port=\"" + server.Options.BPort + "\"/>\n  </bserver>\n");
@@ -270,6 +274,18 @@ namespace GameServer
                 sb.Append("    <item id=\"" + n.ID + "\" name=\"" + SecurityElement.Escape(n.Title) + "\" weburl=\"" + site + "/web/notice" + n.ID + ".html\" imgurl=\"Notice/notice_" + n.ID + ".png\" phoneimgurl=\"Notice/notice_" + n.ID + ".png\" ver=\"1\"/>\n");
             }
             sb.Append("  </image>\n</notice>\n");
+            return sb.ToString();
+        }
+
+        static string PropXml()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<prop>\n");
+            foreach (ZServer.Prop p in ZServer.Props)
+            {
+                sb.Append("  <item><propid>" + p.PropID + "</propid><version>1</version><price>" + p.Price + "</price><vipprice>" + p.VipPrice + "</vipprice><propname>" + SecurityElement.Escape(p.Name) + "</propname><moneyType>" + p.MoneyType + "</moneyType><intro>" + SecurityElement.Escape(p.Intro) + "</intro><proptype>0</proptype><presentGold>" + p.PresentGold + "</presentGold></item>\n");
+            }
+            sb.Append("</prop>\n");
             return sb.ToString();
         }
 

@@ -25,11 +25,14 @@ namespace GameServer
         public int GameVersion = 1;         //game resource versions (alljjgamelist_hot.xml)
         public int StartMoney = 10000;      //money of a new account
         public int HeartBeatSeconds = 4;    //server heartbeat on Z
+        public int DropZAfter = 0;          //closes a user's Z link this many seconds after its first login (0 = never): the link drops
+        public int DropWAfter = 0;          //closes a user's room (W) link this many seconds after his first sit (0 = never): the link drops
+        public int GmReply = -1;            //GM-feedback reply (PLAYER2GM_ADVICE_RESULT) pushed after login (-1 = none)
         public string ManifestPath;         //bundle manifest (default: bundles.txt beside the program)
         public string RoomsPath;            //room table (default: rooms.txt beside the program)
         // The AES key of data_hotnew.xml: the same shared key the client's ConfigInfo.ConfigKey holds.
         public string ConfigKey = "hB7q2WzK9mR4tX6p";
-        public List<string> Seeds = new List<string>();    //name:password[:money]
+        public List<string> Seeds = new List<string>();    //name:password[:money[:bank]]
 
         public static ServerOptions Parse(string[] args)
         {
@@ -51,6 +54,9 @@ namespace GameServer
                     case "--game-version": o.GameVersion = int.Parse(next); i++; break;
                     case "--start-money": o.StartMoney = int.Parse(next); i++; break;
                     case "--heartbeat": o.HeartBeatSeconds = int.Parse(next); i++; break;
+                    case "--drop-z-after": o.DropZAfter = int.Parse(next); i++; break;
+                    case "--drop-w-after": o.DropWAfter = int.Parse(next); i++; break;
+                    case "--gm-reply": o.GmReply = int.Parse(next); i++; break;
                     case "--manifest": o.ManifestPath = next; i++; break;
                     case "--rooms": o.RoomsPath = next; i++; break;
                     case "--config-key": o.ConfigKey = next; i++; break;
@@ -92,7 +98,7 @@ namespace GameServer
             catch (Exception ex)
             {
                 Console.Error.WriteLine(ex.Message);
-                Console.Error.WriteLine("usage: GameServer --data DIR --http-port N --b-port N --z-port N --w-port N [--apk-version N] [--apk-must-update] [--hall-version N] [--game-version N] [--start-money N] [--heartbeat S] [--manifest FILE] [--rooms FILE] [--config-key KEY] [--seed name:password[:money]]");
+                Console.Error.WriteLine("usage: GameServer --data DIR --http-port N --b-port N --z-port N --w-port N [--apk-version N] [--apk-must-update] [--hall-version N] [--game-version N] [--start-money N] [--heartbeat S] [--drop-z-after S] [--drop-w-after S] [--gm-reply CODE] [--manifest FILE] [--rooms FILE] [--config-key KEY] [--seed name:password[:money[:bank]]]");
                 return 2;
             }
 
@@ -115,6 +121,7 @@ namespace GameServer
         public HttpServer Http;
         public BServer B;
         public ZServer Z;
+        public WServer W;
 
         public Server(ServerOptions options)
         {
@@ -141,11 +148,10 @@ namespace GameServer
             BundleFiles = new Bundles(Options, Games);
             BundleFiles.Build();
 
-            if (Options.WPort == 0)
-            {
-                Options.WPort = FreePort();
-            }
+            W = new WServer(this);
+            Options.WPort = W.Start(Options.WPort);
             Z = new ZServer(this);
+            Z.RoomPeopleCount = roomID => W.PeopleCount(roomID);
             Options.ZPort = Z.Start(Options.ZPort);
             B = new BServer(this);
             Options.BPort = B.Start(Options.BPort);
@@ -164,6 +170,7 @@ namespace GameServer
             Http.Stop();
             B.Stop();
             Z.Stop();
+            W.Stop();
         }
 
         static int FreePort()

@@ -30,6 +30,7 @@ namespace GameServer
         const string TreatyText = "<h3>用户协议</h3><p>1. 用户应妥善保管账号和密码。</p><p>2. 游戏币仅用于游戏内娱乐，不得用于任何形式的交易。</p><p>3. 请遵守法律法规，文明游戏。</p>";
 
         readonly Server server;
+        WebServices2 payAndBank;
         readonly Random random = new Random();
         //phone -> (code, expiry)
         readonly Dictionary<string, KeyValuePair<string, DateTime>> phoneCodes = new Dictionary<string, KeyValuePair<string, DateTime>>();
@@ -39,6 +40,7 @@ namespace GameServer
         public WebService(Server server)
         {
             this.server = server;
+            payAndBank = new WebServices2(server);
         }
 
         static string Reply(string code, string msg, JsonData data)
@@ -74,6 +76,8 @@ namespace GameServer
                 case "News_List": return NewsList();
                 case "News_Detailed": return NewsDetailed(query);
             }
+            string more = payAndBank.Handle(name, query);     //pay and bank endpoints: WebServices2.cs
+            if (more != null) return more;
             Log.Write("web service: unknown " + name);
             return Reply("-1", "未知的服务" + name, string.Empty);
         }

@@ -19,7 +19,7 @@ namespace GameServer
     /// Heartbeats: this server sends (1, 4) every few seconds; the client answers with (1, 4), which is not
     /// answered again. The genuine-version check (99999, MDM_GR_SYS, version) is never confirmed.
     /// </summary>
-    public class ZServer
+    public partial class ZServer
     {
         public const uint MESSAGE_S_Z_CONNECT = 1;      //MessageID.MESSAGE_S_Z_CONNECT, the client's answer to ASS_NET_TEST
         public const int PasswordChances = 3;           //wrong passwords a day before the account is locked for the day
@@ -154,6 +154,7 @@ namespace GameServer
                     s.Conn.Send((uint)MDM_CONNECT.MDM_CONNECT, (uint)ASS_CONNECT.ASS_CONNECT_SUCCESS, 0);
                 }
                 //(1, DMJ_HeatBest_COPYRIGH): the client's heartbeat, nothing to answer
+                if (ass == (uint)MessageCodeType.DMJ_HeatBest_COPYRIGH) ClientHeartBeat(s);     //ZHall.cs
                 return;
             }
             if (main == (uint)MDM_GP_LON.MDM_GP_LON)
@@ -182,6 +183,7 @@ namespace GameServer
                 Log.Write(s.Conn.Name + " not logged in, ignores (" + main + "," + ass + ")");
                 return;
             }
+            if (HandleService(s, a, head, body)) return;     //bank, VIP gifts, props, lottery, marquee: ZServices.cs
 
             if (main == (uint)MDM_GP_LIST.MDM_GP_LIST && ass == (uint)ASS_GP_LIST.ASS_GP_LIST_ROOMSCORELIST)
             {
@@ -301,6 +303,7 @@ namespace GameServer
             s.Conn.Send((uint)MDM_GP_LON.MDM_GP_LON, (uint)ASS_GP_LON.ASS_GP_LOGONORDER, 0, area);
             s.Conn.Send((uint)MDM_GP_LON.MDM_GP_LON, (uint)ASS_GP_LON.ASS_GP_LON_LOGONSUCCESS, 0, LogonResult(a, s.TML_SN));
             Log.Write("Z logon " + a.Name + " ok: user " + a.UserID + " money " + a.Money + " bank " + a.Bank);
+            AfterLogin(s, a);     //ranking, GM reply, link drop: ZHall.cs
         }
 
         MSG_GP_R_LogonResult LogonResult(Account a, string tmlSn)
@@ -409,7 +412,7 @@ namespace GameServer
                 info.uPeopleCount = RoomPeopleCount(r.RoomID);
                 info.uDeskPeople = r.DeskPeople;
                 info.uDeskCount = r.DeskCount;
-                info.uServicePort = (uint)server.Options.WPort;
+                info.uServicePort = (uint)server.W.PortOf(r.RoomID);
                 info.szServiceIP = ip;
                 info.szGameRoomName = GameData.Fixed(r.Name, 61);
                 info.uVer = 4;

@@ -18,7 +18,7 @@ public static class NGUITools
         if (go == null) return null;
         for (Transform t = go.transform; t != null; t = t.parent)
         {
-            T comp = t.GetComponent<T>();
+            T comp = t.gameObject.GetComponentInParent<T>();
             if (comp != null) return comp;
         }
         return null;

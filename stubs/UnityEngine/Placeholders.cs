@@ -7,6 +7,9 @@
 // asset fields (AudioClip, Texture, ...) a blank asset; AssetBundle fields stay null. A null array or List<> of such a
 // type gets that many placeholders (children "<Field>_<i>"): the length the bundle manifest gives for the field name
 // (e.g. `PlayerGroups=6`), else Placeholders.ArrayLengths[field name], else Placeholders.DefaultArrayLength (10).
+// A single field the manifest gives the length 0 (e.g. `UI_Chat=0`, a field its prefab leaves empty) stays null.
+// A behaviour with OnTriggerEnter added to a placeholder gets a BoxCollider of TriggerBoxSize when it has no collider
+// (its prefab would have one the size of its art; bullets meet fish by it).
 // Placeholders are filled at most 3 levels deep (a placeholder's own component fills its fields, and so on).
 // Transform.Find/FindChild/GameObject.Find make missing path parts as placeholder children, GetChild(i) on a
 // placeholder makes missing children, and GetComponent<T>() on a placeholder adds T when it is absent.
@@ -20,6 +23,7 @@ namespace UnityEngine
     public static class Placeholders
     {
         public static int DefaultArrayLength = 10;
+        public static float TriggerBoxSize = 40f;
         // Concrete component to add when a placeholder is asked for an abstract type (NGUI may add e.g. UIWidget → UISprite).
         public static readonly Dictionary<Type, Type> ConcreteTypes = new Dictionary<Type, Type>
         {
@@ -75,11 +79,22 @@ namespace UnityEngine
             return DefaultArrayLength;
         }
 
+        static bool LeftEmpty(string field)
+        {
+            int n;
+            return s_ManifestLengths != null && s_ManifestLengths.TryGetValue(field, out n) && n == 0;
+        }
+
         internal static List<MonoBehaviour> s_Deferred;   // while a bundle's prefab gets its components
 
         internal static void Fill(MonoBehaviour mb)
         {
             if (s_Deferred != null) { s_Deferred.Add(mb); return; }
+            GameObject owner = mb.gameObject;
+            if (owner.m_Placeholder && Engine.FindMethod(mb.GetType(), "OnTriggerEnter", 1) != null && !owner.m_Components.Exists(c => c is Collider))
+            {
+                ((BoxCollider)owner.AddComponent(typeof(BoxCollider))).size = Vector3.one * TriggerBoxSize;
+            }
             if (s_Depth >= MaxDepth) return;
             s_Depth++;
             try
@@ -89,13 +104,19 @@ namespace UnityEngine
                     if (IsStandIn(t.Assembly)) continue;
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!IsSerialized(f) || f.IsInitOnly || f.IsDefined(typeof(HideInInspector), true)) continue;
+                        if (!IsSerialized(f) || f.IsInitOnly) continue;
                         Type ft = f.FieldType;
+                        if (f.IsDefined(typeof(HideInInspector), true))
+                        {
+                            // still serialized: a hidden list is there, empty
+                            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(mb) == null) f.SetValue(mb, Activator.CreateInstance(ft));
+                            continue;
+                        }
                         try
                         {
                             if (typeof(Object).IsAssignableFrom(ft))
                             {
-                                if ((f.GetValue(mb) as Object) == null) { object v = Make(mb, f.Name, ft, true); if (v != null) f.SetValue(mb, v); }
+                                if ((f.GetValue(mb) as Object) == null && !LeftEmpty(f.Name)) { object v = Make(mb, f.Name, ft, true); if (v != null) f.SetValue(mb, v); }
                             }
                             else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                             {

@@ -1,0 +1,103 @@
+// G6: the fish games 40000108, 40000112 and 40000114 through the program's own start: enter and take a seat, fish
+// arrive and swim, a higher cannon level, lock a fish and auto-fire at it (each shot takes the cannon value), the
+// server's catch pays the fish's multiple (labels and the account file agree), another account sees the shots,
+// settlement, and leaving back to the desk list.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class FishTests
+{
+    const int StartMoney = 50000;
+
+    static string Enter(string game, int waitBeforeRoom)
+    {
+        //the first click brings the tile to the middle, the second enters
+        return "click GameItem_" + game + "/GameItemHover\nwait 1\nclick GameItem_" + game + "/GameItemHover\nwait " + waitBeforeRoom + "\n"
+            + "click UIBtn_EnterRoom\nwait 6\n";
+    }
+
+    static string Alice(string game)
+    {
+        return HallSteps.Login("alice", "secret1") + Enter(game, 2)
+            + "key Period\nclick Fish_1_1\nclick UIBtn_CancelAutoShot\nwait 4\nclick UIBtn_AutoShot\nwait 2\ndump\n"   //level, lock, auto-fire
+            + "key Escape\nwait 2\ndump\n"                                                                         //settlement
+            + "click UIBtn_Exit\nwait 3\ndump\nquit\n";                                                          //leave
+    }
+
+    static string Bob(string game)
+    {
+        return HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\nquit\n";    //while alice fires
+    }
+
+    static string SeatLabel(string dump, int seat, string label)
+    {
+        return Regex.Match(dump, "\n    Player_" + seat + "\n(      .*\n)*?      " + label + " \\| text=\"([^\"]*)\"").Groups[2].Value;
+    }
+
+    static void PlayFishGame(string game)
+    {
+        using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney);
+        Client bob = s.Start("bob", Bob(game));
+        string output = s.Run("alice", Alice(game));
+        string bobOutput = bob.WaitForExit(60);
+        string[] d = HallSteps.Dumps(output);
+        Assert.Equal(3, d.Length);
+        //the cannon one level up (key Period) is 2 x the base point of the room alice sat in (rooms.txt)
+        string room = Regex.Match(s.ServerLog, "W alice sits at desk 0 seat 0 of room (\\d+)").Groups[1].Value;
+        string[] roomLine = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "rooms.txt"))
+            .Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)).First(f => f.Length > 7 && f[1] == room);
+        int cannon = 2 * int.Parse(roomLine[7]);
+
+        //seated with fish swimming
+        Assert.Contains("GameManager_" + game + "(Clone)", d[0]);
+        Assert.Contains(HallSteps.Label("UILbl_NickName", "alice"), d[0]);
+        Assert.Matches("\n    Fish_\\d+_\\d+\n", d[0]);
+        Assert.Equal(cannon.ToString(), SeatLabel(d[0], 0, "UILbl_GunLevel"));
+
+        //the locked fish (the first one, kind 1, multiple 2) is caught first and pays 2 x the cannon value
+        MatchCollection catches = Regex.Matches(s.ServerLog, "fish " + game + " desk \\d+: seat 0 hits fish (\\d+) kind (\\d+) score (\\d+)");
+        Assert.NotEmpty(catches);
+        Assert.Equal("fish " + game + " desk 0: seat 0 hits fish 1 kind 1 score " + (2 * cannon), catches[0].Value);
+        int won = catches.Sum(m => int.Parse(m.Groups[3].Value));
+
+        //auto-fire: every shot took the cannon value from the account; the hall shows the account after leaving
+        int money = HallSteps.Accounts(s).First(a => a.GetProperty("Name").GetString() == "alice").GetProperty("Money").GetInt32();
+        int spent = StartMoney + won - money;
+        Assert.True(spent >= 5 * cannon && spent % cannon == 0, "spent " + spent);
+        Assert.Contains(HallSteps.Label("UILbl_Money", money.ToString()), d[2]);
+
+        //settlement: the fish caught by kind (kind 1 first) and the money
+        Assert.Matches("UILbl_FishJieSuan_0 \\| text=\"x[1-9]", d[1]);
+        Assert.Matches("UILbl_MyMoney \\| text=\"\\d+\"", d[1]);
+
+        //left the game: back at the desks
+        Assert.DoesNotContain("GameManager_" + game + "(Clone)", d[2]);
+        Assert.Contains("UIDeskManager", d[2]);
+
+        //bob, at the same table, saw alice's shots take her money
+        string bobDump = HallSteps.Dumps(bobOutput).Single();
+        Assert.Equal("alice", SeatLabel(bobDump, 0, "UILbl_NickName"));
+        Assert.True(int.Parse(SeatLabel(bobDump, 0, "UILbl_LeftBullet")) < StartMoney);
+    }
+
+    [Fact]
+    public void Game40000108SeatFireCatchLockSettleLeave()
+    {
+        PlayFishGame("40000108");
+    }
+
+    [Fact]
+    public void Game40000112SeatFireCatchLockSettleLeave()
+    {
+        PlayFishGame("40000112");
+    }
+
+    [Fact]
+    public void Game40000114SeatFireCatchLockSettleLeave()
+    {
+        PlayFishGame("40000114");
+    }
+}
