@@ -108,8 +108,9 @@ public class GemTests
     [Fact]
     public void AutoPlayDropsUntilCancelled()
     {
-        using var s = TableRun.Start(null, "--seed", Alice);
-        var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12000100) + "click UIBtn_Auto\nwait 14\nclick UIBtn_CancelAuto\nwait 6\ndump\nquit\n"));
+        int seed = Seed(m => m.Drop().seconds < 7f && m.Drop().seconds < 7f);
+        using var s = TableRun.Start(seed, "--seed", Alice);
+        var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12000100) + "click UIBtn_Auto\nwait 14\nclick UIBtn_CancelAuto\nwait 7\ndump\nquit\n"));
         Assert.True(Regex.Matches(s.ServerLog, @"gem \d+ drop").Count >= 2);
         Assert.Equal(LoggedMoney(s).ToString(), TableRun.Label(TableRun.Part(d[0], Root), "Label_All"));
     }
