@@ -5,9 +5,10 @@
 // reused). GameObject/Transform fields get the child itself; component fields the child with that component added,
 // except that a single field of a project MonoBehaviour type references one in the same hierarchy or live in the scene;
 // asset fields (AudioClip, Texture, ...) a blank asset; AssetBundle fields stay null. A null array or List<> of such a
-// type gets that many placeholders (children "<Field>_<i>"): the length the bundle manifest gives for the field name
+// type (an empty array too: the prefab's data would replace the initialiser) gets that many placeholders (children "<Field>_<i>"): the length the bundle manifest gives for the field name
 // (e.g. `PlayerGroups=6`), else Placeholders.ArrayLengths[field name], else Placeholders.DefaultArrayLength (10).
-// A single field the manifest gives the length 0 (e.g. `UI_Chat=0`, a field its prefab leaves empty) stays null.
+// A single field the manifest gives the length 0 (e.g. `UI_Chat=0`, a field its prefab leaves empty) stays null;
+// one it marks `off` (e.g. `Obj_Congratulate=off`, an object its prefab holds inactive) gets an inactive placeholder.
 // A behaviour with OnTriggerEnter added to a placeholder gets a BoxCollider of TriggerBoxSize when it has no collider
 // (its prefab would have one the size of its art; bullets meet fish by it).
 // Placeholders are filled at most 3 levels deep (a placeholder's own component fills its fields, and so on).
@@ -85,6 +86,12 @@ namespace UnityEngine
             return s_ManifestLengths != null && s_ManifestLengths.TryGetValue(field, out n) && n == 0;
         }
 
+        static bool StartsInactive(string field)
+        {
+            int n;
+            return s_ManifestLengths != null && s_ManifestLengths.TryGetValue(field, out n) && n < 0;
+        }
+
         internal static List<MonoBehaviour> s_Deferred;   // while a bundle's prefab gets its components
 
         internal static void Fill(MonoBehaviour mb)
@@ -116,11 +123,18 @@ namespace UnityEngine
                         {
                             if (typeof(Object).IsAssignableFrom(ft))
                             {
-                                if ((f.GetValue(mb) as Object) == null && !LeftEmpty(f.Name)) { object v = Make(mb, f.Name, ft, true); if (v != null) f.SetValue(mb, v); }
+                                if ((f.GetValue(mb) as Object) == null && !LeftEmpty(f.Name))
+                                {
+                                    object v = Make(mb, f.Name, ft, true);
+                                    if (v != null) f.SetValue(mb, v);
+                                    GameObject g = v is Component c ? c.gameObject : v as GameObject;
+                                    if (g != null && StartsInactive(f.Name)) g.SetActive(false);
+                                }
                             }
                             else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                             {
-                                if (f.GetValue(mb) != null) continue;
+                                Array cur = (Array)f.GetValue(mb);
+                                if (cur != null && cur.Length > 0) continue;   // an empty initialiser is what the prefab's data replaces
                                 int n = LengthFor(f.Name);
                                 Array a = Array.CreateInstance(ft.GetElementType(), n);
                                 for (int i = 0; i < n; i++) a.SetValue(Make(mb, f.Name + "_" + i, ft.GetElementType(), false), i);

@@ -112,7 +112,9 @@ public class GemTests
         using var s = TableRun.Start(seed, "--seed", Alice);
         var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12000100) + "click UIBtn_Auto\nwait 14\nclick UIBtn_CancelAuto\nwait 7\ndump\nquit\n"));
         Assert.True(Regex.Matches(s.ServerLog, @"gem \d+ drop").Count >= 2);
-        Assert.Equal(LoggedMoney(s).ToString(), TableRun.Label(TableRun.Part(d[0], Root), "Label_All"));
+        //the third drop's drill opens the treasure after the cancel: it waits for the player, its reward not yet shown
+        var drops = Regex.Matches(s.ServerLog, @"gem \d+ drop .* money (\d+)");
+        Assert.Equal(drops[drops.Count - 1].Groups[1].Value, TableRun.Label(TableRun.Part(d[0], Root), "Label_All"));
     }
 
     [Fact]

@@ -219,12 +219,15 @@ public class SlotTests
     {
         byte right = 0, wrong = 0;
         int score = 0;
+        string dice = null;
         int seed = Seed(m =>
         {
             var r = m.Spin();
             if (!(r.nTotalWinScore > 0 && Lines(r) == 1 && r.byGameSubStatus == 1)) return false;
             m.Send(153, new byte[] { 2 });                               //rate 1.0: the win is at stake
-            right = m.Guess(1).byResultType;                              //the dice do not depend on the choice
+            var first = m.Guess(1);
+            right = first.byResultType;                                   //the dice do not depend on the choice
+            dice = "sprite=Point_" + first.nPoint1 + "\n.*SaiZi_3 \\| sprite=Point_" + first.nPoint2;
             if (right == (byte)EBetValue.BetHe) return false;
             var again = new Sim(m.Seed);
             again.Spin();
@@ -236,7 +239,9 @@ public class SlotTests
         });
         using var s = TableRun.Start(seed, "--seed", Alice);
         var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12300100) +
-            "click UIBtn_Start\nwait 4.5\nclick UIBtn_Rate1_0\nwait 6\nclick Bet" + right + "\nwait 5\ndump\nclick Bet" + wrong + "\nwait 4\ndump\nquit\n"));
+            "click UIBtn_Start\nwait 4.5\nclick UIBtn_Rate1_0\nwait 6\nclick Bet" + right + "\nwait 1.3\ndump\nwait 3.7\ndump\nclick Bet" + wrong + "\nwait 4\ndump\nquit\n"));
+        Assert.Matches("SaiZi_2 \\| " + dice, d[0]);                   //the dice drawn
+        d = d[1..];
         Assert.Equal(score.ToString(), TableRun.Label(TableRun.Part(d[0], Root), "LblScore"));
         Assert.Contains("choose " + right + " dice", s.ServerLog);
         Assert.Contains(" score 0", s.ServerLog);
