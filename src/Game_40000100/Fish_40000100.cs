@@ -83,11 +83,13 @@ namespace Game_40000100
         private bool IsCannotDown;
         #endregion
         /// <summary>
-        /// Tween_Alpha may be null; every use checks it.
+        /// Tween_Alpha may be null; every use checks it. The fish sits on the Fish layer, the layer its
+        /// prefab is on (GameUIManager_40000100.CreateFish does not set it; bullets only hit that layer).
         /// </summary>
         void Awake()
         {
             Tween_Alpha = GetComponent<TweenAlpha>();
+            gameObject.layer = LayerMask.NameToLayer("Fish");
         }
         /// <summary>
         /// 鱼移动的深度

@@ -231,6 +231,8 @@ namespace Game_40000110
             {
                 m_GameUIManager.MyPlayerGroup.ChangeGunLevel(ConfigData.nCannonLevelValList[MyGunLevel], ConfigData.nCannonShowNumList[MyGunLevel] == 2);
             }
+            //有了配置才允许射击（GameUIManager.IsPlayShotGun 的开关）
+            m_GameUIManager.IsCanShoop = true;
             GameBase_HideGameLoadingScene();
         }
 

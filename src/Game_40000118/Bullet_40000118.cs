@@ -4,7 +4,8 @@ using Game_Fish;
 namespace Game_40000118
 {
     /// <summary>
-    /// A pooled bullet: flies straight (bouncing off the screen edges) or towards the locked fish, and
+    /// A pooled bullet: flies straight in the direction its cannon pointed (its z rotation when fired; bouncing off
+    /// the screen edges) or towards the locked fish, and
     /// on touching a fish reports the hit (own bullet) or the robot's hit (when this client helps the
     /// robot), shows the net and goes back to the pool.
     /// </summary>
@@ -25,6 +26,7 @@ namespace Game_40000118
         bool HasHit;
         Vector3 BeginLocalPos;
         float FollowDistance;
+        Vector3 StraightDirection;
 
         GameManager_40000118 m_GameManager
         {
@@ -51,6 +53,7 @@ namespace Game_40000118
             HasHit = false;
             IsCanMove = true;
             FollowDistance = 0f;
+            StraightDirection = Quaternion.Euler(0, 0, MyTransform.eulerAngles.z) * Vector3.up;
         }
 
         void Update()
@@ -65,12 +68,12 @@ namespace Game_40000118
             //边缘反射
             if (localPos.x > halfWidth || localPos.x < -halfWidth)
             {
-                MyTransform.localEulerAngles = new Vector3(MyTransform.eulerAngles.x, -MyTransform.eulerAngles.y, 0);
+                StraightDirection.x = localPos.x > 0 ? -Mathf.Abs(StraightDirection.x) : Mathf.Abs(StraightDirection.x);
                 MyTransform.localPosition = new Vector3(Mathf.Clamp(localPos.x, -halfWidth, halfWidth), localPos.y, localPos.z);
             }
             if (localPos.y > halfHeight || localPos.y < -halfHeight)
             {
-                MyTransform.localEulerAngles = new Vector3(-MyTransform.eulerAngles.x, MyTransform.eulerAngles.y, 0);
+                StraightDirection.y = localPos.y > 0 ? -Mathf.Abs(StraightDirection.y) : Mathf.Abs(StraightDirection.y);
                 MyTransform.localPosition = new Vector3(MyTransform.localPosition.x, Mathf.Clamp(localPos.y, -halfHeight, halfHeight), localPos.z);
             }
             if (FollowTargetFish != null && !FollowTargetFish.IsDead && FollowTargetFish.IsCanHit && m_GameManager.CurrentGameState != GameState_40000118.GameState_Jiesuan)
@@ -86,10 +89,13 @@ namespace Game_40000118
                 MyTransform.localEulerAngles = new Vector3(bulletAngle, 90, 0);
                 FollowDistance += Time.deltaTime * BulletSpeed;
                 MyTransform.localPosition = new Vector3(BeginLocalPos.x + 300 * moveDir.x * FollowDistance, BeginLocalPos.y + 300 * moveDir.y * FollowDistance, MyTransform.localPosition.z);
+                //if the fish dies first, the bullet flies on this way
+                StraightDirection = new Vector3(moveDir.x, moveDir.y, 0);
             }
             else
             {
-                MyTransform.Translate(MyTransform.TransformDirection(Vector3.forward) * Time.deltaTime * BulletSpeed, Space.World);
+                //as fast as towards a locked fish (300 local units a second per unit of speed)
+                MyTransform.localPosition += StraightDirection * (Time.deltaTime * BulletSpeed * 300);
             }
         }
 

@@ -379,6 +379,11 @@ namespace Game_42000106
             }
             bool isMy = userInfo.uiUserID == CommonBase._MyUserInfo.uiUserID;
             UIPlayerGroup_42000106 playerGroup = m_GameUIManager.PlayerGroups[direction];
+            //排队结果在有人加入时会再次列出桌上所有人：已经坐在这个座位上的玩家保持原样（炮的等级、锁定、场景）
+            if (playerGroup.gameObject.activeSelf && playerGroup.UserInfo != null && playerGroup.UserInfo.uiUserID == userInfo.uiUserID)
+            {
+                return;
+            }
             playerGroup.gameObject.SetActive(true);
             playerGroup.ShowUserInfo(userInfo, isMy);
             if (isMy)

@@ -228,6 +228,8 @@ namespace Game_42000106
             Obj_CompetitionCostGold = transform.FindChild("Sprite_Coin").gameObject;
             Obj_CompetitionRank = transform.FindChild("Game_Box_Group_Down").gameObject;
             Obj_CompetitionCostGold.SetActive(false);
+            // The rank frame shows only at the end of a competition (WaitShowCompetitionRank opens it when hidden).
+            Obj_CompetitionRank.SetActive(false);
 
 
 

@@ -38,6 +38,13 @@ namespace GameServer
             { 40000108, () => new FishTable(40000108) },
             { 40000112, () => new FishTable(40000112) },
             { 40000114, () => new FishTable(40000114) },
+            { 40000118, () => new FishTable(40000118) },
+            { 42000116, () => new FishTable(42000116) },
+            { 42000106, () => new FishTable(42000106) },
+            { 40000104, () => new FishTable(40000104) },
+            { 40000110, () => new FishTable(40000110) },
+            { 40000100, () => new FishTable(40000100) },
+            { 40000102, () => new FishTable(40000102) },
         };
     }
 

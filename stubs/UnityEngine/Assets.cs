@@ -4,7 +4,8 @@
 // `Game_40000108.GameManager_40000108 Game_40000108.GameUIManager_40000108 PlayerGroups=6`. Types are found by full
 // name (or simple name) across the loaded assemblies. A first token naming an asset type instead of a component
 // (`AudioClip`, `Texture2D`, ...) makes the main asset a blank asset of that type; a token `NAME:TYPE` (e.g.
-// `Wave:AudioClip`) says what Load(NAME) gives; any other Load(name) gives a placeholder prefab of that name.
+// `Wave:AudioClip`) says what Load(NAME) gives (`NAME:main`: the main asset, as a bundle's prefab loaded by its name);
+// any other Load(name) gives a placeholder prefab of that name.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -33,6 +34,7 @@ namespace UnityEngine
         readonly Dictionary<string, int> m_Lengths = new Dictionary<string, int>();
         readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
         readonly Dictionary<string, Type> m_AssetTypes = new Dictionary<string, Type>();
+        readonly List<string> m_MainNames = new List<string>();
         Object m_Main;
         Type m_MainType;
         string m_MainName = "MainAsset";
@@ -56,6 +58,7 @@ namespace UnityEngine
                 if (eq > 0 && int.TryParse(token.Substring(eq + 1), out int n)) { b.m_Lengths[token.Substring(0, eq)] = n; continue; }
                 if (eq > 0 && token.Substring(eq + 1) == "off") { b.m_Lengths[token.Substring(0, eq)] = -1; continue; }
                 int colon = token.IndexOf(':');
+                if (colon > 0 && token.Substring(colon + 1) == "main") { b.m_MainNames.Add(token.Substring(0, colon)); continue; }
                 if (colon > 0)
                 {
                     Type at = TypeResolver.Find(token.Substring(colon + 1));
@@ -122,6 +125,7 @@ namespace UnityEngine
         public Object Load(string name, Type type)
         {
             if (m_Destroyed) return null;
+            if (m_MainNames.Contains(name)) return mainAsset;
             string key = name + "|" + (type == null ? "" : type.FullName);
             if (m_Loaded.TryGetValue(key, out Object o) && o != null) return o;
             o = Blank(name, type);

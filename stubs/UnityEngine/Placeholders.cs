@@ -5,7 +5,7 @@
 // reused). GameObject/Transform fields get the child itself; component fields the child with that component added,
 // except that a single field of a project MonoBehaviour type references one in the same hierarchy or live in the scene;
 // asset fields (AudioClip, Texture, ...) a blank asset; AssetBundle fields stay null. A null array or List<> of such a
-// type (an empty array too: the prefab's data would replace the initialiser) gets that many placeholders (children "<Field>_<i>"): the length the bundle manifest gives for the field name
+// type (an empty array or one of nulls too, keeping its length: the prefab's data would replace the initialiser) gets that many placeholders (children "<Field>_<i>"): the length the bundle manifest gives for the field name
 // (e.g. `PlayerGroups=6`), else Placeholders.ArrayLengths[field name], else Placeholders.DefaultArrayLength (10).
 // A single field the manifest gives the length 0 (e.g. `UI_Chat=0`, a field its prefab leaves empty) stays null;
 // one it marks `off` (e.g. `Obj_Congratulate=off`, an object its prefab holds inactive) gets an inactive placeholder.
@@ -115,8 +115,9 @@ namespace UnityEngine
                         Type ft = f.FieldType;
                         if (f.IsDefined(typeof(HideInInspector), true))
                         {
-                            // still serialized: a hidden list is there, empty
+                            // still serialized: a hidden list or array is there, empty
                             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && f.GetValue(mb) == null) f.SetValue(mb, Activator.CreateInstance(ft));
+                            else if (ft.IsArray && ft.GetArrayRank() == 1 && f.GetValue(mb) == null) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
                             continue;
                         }
                         try
@@ -134,8 +135,10 @@ namespace UnityEngine
                             else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                             {
                                 Array cur = (Array)f.GetValue(mb);
-                                if (cur != null && cur.Length > 0) continue;   // an empty initialiser is what the prefab's data replaces
-                                int n = LengthFor(f.Name);
+                                bool allNull = cur != null && cur.Length > 0;
+                                if (cur != null) foreach (object o in cur) if ((o as Object) != null) allNull = false;
+                                if (cur != null && cur.Length > 0 && !allNull) continue;   // an empty initialiser (or one of nulls, e.g. new UILabel[3]) is what the prefab's data replaces
+                                int n = allNull ? cur.Length : LengthFor(f.Name);
                                 Array a = Array.CreateInstance(ft.GetElementType(), n);
                                 for (int i = 0; i < n; i++) a.SetValue(Make(mb, f.Name + "_" + i, ft.GetElementType(), false), i);
                                 f.SetValue(mb, a);

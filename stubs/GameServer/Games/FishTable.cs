@@ -24,7 +24,7 @@ namespace GameServer
     /// money labels themselves (a shot takes the cannon value, a CMD_S_HitFish adds its score), so no USERPOINT
     /// (a delta the clients would count twice); the room gets the account's money when the player stands up.
     /// </summary>
-    public class FishTable : ITableGame
+    public partial class FishTable : ITableGame
     {
         public const float ScreenWidth = 1440f;
         public const float ScreenHeight = 900f;
@@ -155,6 +155,7 @@ namespace GameServer
                 {
                     return;
                 }
+                CompetitionLeft(chair);
                 seats[chair].Used = false;
                 seats[chair].Ready = false;
                 foreach (LiveFish f in fish.Values)
@@ -195,8 +196,9 @@ namespace GameServer
             //the first fish: one of each of the smallest kinds, already on the screen, slowly to the right edge
             for (int i = 1; i <= FirstFishCount; i++)
             {
-                NewTrace(now, (byte)i);
+                NewTrace(now, Game.FirstKinds != null ? Game.FirstKinds[i - 1] : (byte)i);
             }
+            CompetitionReset(now);
             if (timer == null)
             {
                 timer = new Timer(Tick, null, 100, 100);
@@ -251,6 +253,7 @@ namespace GameServer
                         break;
                     case FishMsgID.C_RefreshScore:
                         desk.W.FlashUser(desk.Seats[chair].UserID);
+                        SendRefreshScore(chair);
                         break;
                     case FishMsgID.C_LockFish:
                         OnLock(chair, DataParse.BytesToStruct<CMD_C_LockFish>(Fit<CMD_C_LockFish>(body)));
@@ -265,6 +268,7 @@ namespace GameServer
                         if (body.Length >= 2)
                         {
                             seats[chair].CannonType = body[1];
+                            CannonChanged(chair);
                         }
                         break;
                     default:
@@ -300,6 +304,8 @@ namespace GameServer
                 eat.btEatFishKindMax = Game.EatKindMax;
                 Send(chair, FishMsgID.S_LiKuiEatConfig, eat);
             }
+            SendCompetitionScene(chair);
+            SendPaoDian(chair);                                             //FishTable_40000100.cs
             s.Ready = true;
             //the fish already swimming, from where they are now
             DateTime now = DateTime.UtcNow;
@@ -328,12 +334,12 @@ namespace GameServer
                 c.nCannonLevelValList[i] = cannonValues[i];
                 c.nCannonShowNumList[i] = i < cannonValues.Length / 2 ? 2 : 3;
             }
-            c.nBulletCountInSereen = 20;
+            c.nBulletCountInSereen = Game.BulletsOnScreen;
             c.iClientNotOperateTipTimes = 180;
             c.iClientExitTimes = 30;
             c.iClientLessMoneyTip = cannonValues[0];
             c.iTipBaoJiMoney = 100000000;
-            c.btFixTimes = 10;
+            c.btFixTimes = FixSeconds;
             c.fishTypeBaseMul = new tagFishBaseCfgItem[40];
             for (int k = 1; k <= c.fishTypeBaseMul.Length; k++)
             {
@@ -352,7 +358,7 @@ namespace GameServer
             {
                 return;
             }
-            int cost = cannonValues[shoot.byCannonLevelIndex];
+            int cost = ShotCost(chair, shoot.byCannonLevelIndex, shoot.btCurCannonType);
             if (MoneyOf(chair) < cost)
             {
                 return;
@@ -397,6 +403,10 @@ namespace GameServer
             {
                 return;
             }
+            if (HitSpecial(chair, f, level, netX, netY))
+            {
+                return;
+            }
             if (Game.Is(Game.BombKinds, f.Kind))
             {
                 //the shooter's client answers with the fish near it; until then the collector stays
@@ -409,7 +419,7 @@ namespace GameServer
             fish.Remove(f.ID);
             int score = f.Multiple * cost;
             CountCatch(s, f.Kind);
-            if (f.Kind == Game.KillKindKind && f.Group1 != 0)
+            if ((f.Kind == Game.KillKindKind || Game.Is(Game.MoreKillKindKinds, f.Kind)) && f.Group1 != 0)
             {
                 //every live fish of the part kind dies with it (the clients kill them by kind)
                 List<uint> dead = new List<uint>();
@@ -427,8 +437,10 @@ namespace GameServer
                     fish.Remove(id);
                 }
             }
-            AddMoney(chair, score);
-            SendHit(chair, f.ID, f.Kind, score, level, netX, netY, f.Group1, null);
+            List<HitSubFishItem> subs = KillAll(s, f, cost, ref score);    //FishTable_40000100.cs
+            PayCatch(chair, score);
+            SendHit(chair, f.ID, f.Kind, score, level, netX, netY, f.Group1, subs);
+            AfterCatch(f, netX, netY);                                      //FishTable_40000100.cs: freeze, rings
         }
 
         void OnBombList(int chair, byte[] body)
@@ -472,7 +484,7 @@ namespace GameServer
                 score += item.iFishScore;
                 subs.Add(item);
             }
-            AddMoney(chair, score);
+            PayCatch(chair, score);
             SendHit(chair, bomb.ID, ResultKind, score, bomb.BombLevel, 0, 0, bomb.Kind, subs);
         }
 
@@ -488,6 +500,7 @@ namespace GameServer
             hit.nCaptureNetX = netX;
             hit.nCaptureNetY = netY;
             hit.FishKindGroup1 = group1;
+            hit.btPropMark = CatchGunStatus(chair, kind, score);
             hit.nSubFishCount = (short)(subs == null ? 0 : subs.Count);
             List<byte> bytes = new List<byte>(DataParse.StructToBytes(hit));
             if (subs != null)
@@ -582,6 +595,10 @@ namespace GameServer
                     foreach (LiveFish b in bombs)
                     {
                         PayBomb(b, new List<uint>());
+                    }
+                    if (SpecialTick(now))
+                    {
+                        return;
                     }
                     if (now >= nextScene)
                     {
@@ -679,7 +696,7 @@ namespace GameServer
         }
 
         /// <summary>Scene change: the clients wash the fish away and, once the wave ends, build the formation sent right after.</summary>
-        void ChangeScene(DateTime now)
+        void ChangeScene(DateTime now, byte zhenKind = 0, int zhenType = -1)
         {
             fish.Clear();
             sceneIndex = (sceneIndex + 1) % Math.Max(1, Game.SceneCount);
@@ -692,10 +709,10 @@ namespace GameServer
             SendAllReady(FishMsgID.S_ChangeScene, DataParse.StructToBytes(change));
 
             CMD_S_FishZhen zhen = new CMD_S_FishZhen();
-            zhen.btZhenType = (byte)rnd.Next(0, 2);
+            zhen.btZhenType = (byte)(zhenType >= 0 ? zhenType : rnd.Next(0, 2));
             zhen.nCenterPX = (short)(ScreenWidth / 2);
             zhen.nCenterPY = (short)(ScreenHeight / 2);
-            zhen.btFishKind = Game.ZhenKinds[rnd.Next(Game.ZhenKinds.Length)];
+            zhen.btFishKind = zhenKind != 0 ? zhenKind : Game.ZhenKinds[rnd.Next(Game.ZhenKinds.Length)];
             zhen.nSpead = SpeedOf(80f);
             zhen.btTotalCircleCount = 3;
             zhen.nFishCountEveryCircle = 12;
