@@ -623,6 +623,8 @@ namespace Game_42000106
                     yield return null;
                 }
                 roundControl.InitData(zhen.nRotateTime / 1000f, zhen.nRotateSpeed, zhen.nSpead * 0.01f, Vector3.forward);
+                //比赛中鱼阵一直旋转到比赛结束
+                m_GameUIManager.SetRoundFishControlTime(roundControl);
             }
             SetInGameAfterChangeScene();
         }

@@ -509,7 +509,13 @@ namespace GameServer
             {
                 BitConverter.GetBytes(best.Seats[i] != null ? best.Seats[i].UserID : 0).CopyTo(result, (i + 1) * 4);
             }
-            SendToRoom(room, (uint)MainID_t.MDM_GR_STATUS, (uint)ASS_GR_USER_MESSAGE.ASS_GR_REQUEUE_RESULT, 0, result);
+            byte[] sit = DataParse.StructToBytes(SitInfo(u));
+            foreach (WUser x in room.Users)
+            {
+                //the desk's earlier players learn of the newcomer alone: the queue result would sit them all again
+                if (x != u && x.DeskNo == best.DeskNo) x.Conn.Send((uint)MainID_t.MDM_GR_STATUS, (uint)ASS_GR_USER_MESSAGE.ASS_GR_USER_SIT, 0, sit);
+                else x.Conn.Send((uint)MainID_t.MDM_GR_STATUS, (uint)ASS_GR_USER_MESSAGE.ASS_GR_REQUEUE_RESULT, 0, result);
+            }
             best.UserSit(u);
         }
 

@@ -18,6 +18,8 @@
 // every participant gets iExtraScore back as returnBeas, each only with at least iCompetitionLowScore points; both are
 // paid into the account, and the client asks for its money afterwards (0x10000005). Players who sat down after the
 // start play for money as usual.
+// FishTable joins it at: StartSwimming (CompetitionReset), Tick (SpecialTick -> CompetitionTick), SendScene
+// (SendCompetitionScene), UserLeft (CompetitionLeft), OnShoot (ShotCost: free in the round), OnHit/PayBomb (PayCatch).
 using System;
 using System.Collections.Generic;
 using Game_Fish;
@@ -41,9 +43,9 @@ namespace GameServer
 
         // Timing (seconds), short enough for a test: the first countdown starts this long after the table's first sit,
         // then the countdown, the round, and the next countdown that long after the end.
-        public static float CompetitionFirstSeconds = 10f;
-        public static int CompetitionCountDownSeconds = 3;
-        public static int CompetitionRoundSeconds = 5;
+        public static float CompetitionFirstSeconds = 11f;
+        public static int CompetitionCountDownSeconds = 2;
+        public static int CompetitionRoundSeconds = 6;
         public static float CompetitionEverySeconds = 120f;
         public static int CompetitionFrameSeconds = 4;      //the clients show the rank frames this long
 
@@ -62,13 +64,14 @@ namespace GameServer
         readonly Dictionary<int, Competitor> competitors = new Dictionary<int, Competitor>();     //by user id
         readonly HashSet<int> compBrokeOff = new HashSet<int>();                                    //user ids
 
-        /// <summary>A table starts (or stops) swimming: no competition yet, the first one comes CompetitionFirstSeconds on.</summary>
+        /// <summary>A table starts swimming: no competition yet, the first one comes CompetitionFirstSeconds on.</summary>
         void CompetitionReset(DateTime now)
         {
             compState = CompetitionState.None;
             compNext = now.AddSeconds(CompetitionFirstSeconds);
             competitors.Clear();
             compBrokeOff.Clear();
+            later.Clear();      //nothing left due from the last players (FishGunStatus.cs)
         }
 
         /// <summary>Every tick: start, begin and end the competition. True when it changed the scene this tick.</summary>
@@ -182,6 +185,10 @@ namespace GameServer
             CMD_S_GameState state = new CMD_S_GameState();
             state.CurGameState = 0;
             SendAllReady(S_GameState, DataParse.StructToBytes(state));
+            foreach (Competitor c in ranked)
+            {
+                desk.W.FlashUser(c.UserID);     //the money shown: the account's (the round's shots were free, the award is in)
+            }
             competitors.Clear();
             compBrokeOff.Clear();
         }

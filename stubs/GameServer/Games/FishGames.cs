@@ -100,7 +100,7 @@ namespace GameServer
             // no other kinds; the specials' multiples are the stand-in's. The first fish include 30 and 25.
             { 40000118, new FishGameDef {
                 GameID = 40000118, Seats = 4, BulletsOnScreen = 50,
-                Multiples = Multiples(60, 80, 100, 120, 10, 40, 50, 60, 80, 10, 12, 12, 200),
+                Multiples = Multiples(60, 80, 100, 120, 10, 40, 50, 60, 80, 6, 12, 12, 200),
                 SwimKinds = new byte[] { 1, 1, 1, 2, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 26, 27, 28, 29, 30, 31, 32, 33 },
                 LineKinds = new byte[] { 1, 2, 3, 4, 5 }, ZhenKinds = new byte[] { 1, 2, 3, 6, 8 },
                 Competition = true, CannonStatus = true,
@@ -113,7 +113,7 @@ namespace GameServer
             // and 27.
             { 42000116, new FishGameDef {
                 GameID = 42000116, Seats = 4, BulletsOnScreen = 50, SceneCount = 4,
-                Multiples = Multiples(0, 0, 0, 0, 0, 40, 10, 60, 80, 10, 12, 80, 200),
+                Multiples = Multiples(0, 0, 0, 0, 0, 40, 10, 60, 80, 6, 12, 80, 200),
                 SwimKinds = new byte[] { 1, 1, 1, 2, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 26, 27, 28, 29, 30, 31, 32, 33 },
                 LineKinds = new byte[] { 1, 2, 3, 4, 5 }, ZhenKinds = new byte[] { 1, 2, 3, 6, 8 },
                 Competition = true, CannonStatus = true,
