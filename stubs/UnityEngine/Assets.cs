@@ -56,7 +56,7 @@ namespace UnityEngine
             {
                 int eq = token.IndexOf('=');
                 if (eq > 0 && int.TryParse(token.Substring(eq + 1), out int n)) { b.m_Lengths[token.Substring(0, eq)] = n; continue; }
-                if (eq > 0 && token.Substring(eq + 1) == "off") { b.m_Lengths[token.Substring(0, eq)] = -1; continue; }
+                if (eq > 0 && token.Substring(eq + 1) == "off") { b.m_Lengths[token.Substring(0, eq)] = -1; Placeholders.OffNames.Add(token.Substring(0, eq)); continue; }
                 int colon = token.IndexOf(':');
                 if (colon > 0 && token.Substring(colon + 1) == "main") { b.m_MainNames.Add(token.Substring(0, colon)); continue; }
                 if (colon > 0)

@@ -8,7 +8,8 @@
 // type (an empty array or one of nulls too, keeping its length: the prefab's data would replace the initialiser) gets that many placeholders (children "<Field>_<i>"): the length the bundle manifest gives for the field name
 // (e.g. `PlayerGroups=6`), else Placeholders.ArrayLengths[field name], else Placeholders.DefaultArrayLength (10).
 // A single field the manifest gives the length 0 (e.g. `UI_Chat=0`, a field its prefab leaves empty) stays null;
-// one it marks `off` (e.g. `Obj_Congratulate=off`, an object its prefab holds inactive) gets an inactive placeholder.
+// one it marks `off` (e.g. `Obj_Congratulate=off`, an object its prefab holds inactive) gets an inactive placeholder,
+// as does from then on every placeholder child of that name (e.g. one that Transform.Find makes).
 // A behaviour with OnTriggerEnter added to a placeholder gets a BoxCollider of TriggerBoxSize when it has no collider
 // (its prefab would have one the size of its art; bullets meet fish by it).
 // Placeholders are filled at most 3 levels deep (a placeholder's own component fills its fields, and so on).
@@ -31,6 +32,7 @@ namespace UnityEngine
             { typeof(Collider), typeof(BoxCollider) }, { typeof(Renderer), typeof(MeshRenderer) },
         };
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
+        public static readonly HashSet<string> OffNames = new HashSet<string>();   // names a bundle text marks `off`
         internal static Dictionary<string, int> s_ManifestLengths;
         static int s_Depth;
         const int MaxDepth = 3;
@@ -60,6 +62,7 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(name);
             g.m_Placeholder = true;
+            if (OffNames.Contains(name)) g.SetActive(false);
             g.layer = parent.gameObject.layer;
             g.transform.SetParent(parent, false);
             return g.transform;

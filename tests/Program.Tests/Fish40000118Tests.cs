@@ -106,6 +106,7 @@ static class FishCompetitionSteps
         int points = scores.Sum();
         Assert.True(points > 0, round);
         Assert.Contains("competition over: user " + aliceID + " rank 1 score " + points + " award " + (100 * basePoint) + " return " + (5 * basePoint) + "\n", log);
+        Assert.Contains("text=\"奖励" + (105 * basePoint) + "游戏币\"", d[3]);     //her seat's rank frame
         Assert.Matches("UILbl_CompetitionCountDown \\| text=\"[1-5]\\d\"", d[1] + d[2]);
         int[] shown = Regex.Matches(d[1] + d[2], "Sprite_Coin\n          Label \\| text=\"X(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         Assert.NotEmpty(shown);

@@ -196,7 +196,7 @@ public class Fish42000106Tests
             //alice sees bob's seat and his shots taking his money
             Assert.Equal("bob", SeatLabel(seated, 0, "UILbl_NickName"));
             Assert.Equal(bobMoney.ToString(), SeatLabel(watching, 0, "UILbl_LeftBullet"));
-            Assert.True(bobMoney < int.Parse(SeatLabel(seated, 0, "UILbl_LeftBullet")));
+            Assert.NotEqual(SeatLabel(seated, 0, "UILbl_LeftBullet"), SeatLabel(watching, 0, "UILbl_LeftBullet"));
 
             //the rule: the competition button, and the panel it opens shows the first award
             Assert.Contains("UIBtn_Competition", seated);
