@@ -139,8 +139,12 @@ public class Fish42000106Tests
             string rule = Dump(alice);
             Send(alice, "click UICompetition(Clone)/UIBtn_Close\n");
             WaitFor(() => s.ServerLog.Contains("competition countdown"), 30, () => s.ServerLog);
-            Send(alice, "wait 0.5\n");
             string countdown = Dump(alice);
+            for (int i = 0; i < 15 && !countdown.Contains("\n  Obj_YuZhenNote\n"); i++)
+            {
+                Send(alice, "wait 0.2\n");
+                countdown = Dump(alice);
+            }
             WaitFor(() => s.ServerLog.Contains("competition round starts"), 30, () => s.ServerLog);
             string round = Dump(alice);
             //(the client's countdown ends with the server's: its competition clock starts and the old fish are gone)
