@@ -241,7 +241,7 @@ namespace GameServer
             }
             else if (main == (uint)MainID_t.MDM_GR_USER_NICK && ass == (uint)AssistantID_t.ASS_GR_USER_FLASH)
             {
-                SendToRoom(u.Room, (uint)MainID_t.MDM_GR_USER_NICK, (uint)AssistantID_t.ASS_GR_USER_FLASH, 0, DataParse.StructToBytes(Reflash(u.Account)));
+                SendToRoom(u.Room, (uint)MainID_t.MDM_GR_USER_NICK, (uint)AssistantID_t.ASS_GR_USER_FLASH, 0, DataParse.StructToBytes(server.Z.UserReflash(u.Account)));
             }
             else if (u.DeskNo != 255)
             {
@@ -553,27 +553,10 @@ namespace GameServer
                     WUser u = users.Find(x => x.Account != null && x.UserID == userID && x.Room != null);
                     if (u != null)
                     {
-                        SendToRoom(u.Room, (uint)MainID_t.MDM_GR_USER_NICK, (uint)AssistantID_t.ASS_GR_USER_FLASH, 0, DataParse.StructToBytes(Reflash(u.Account)));
+                        SendToRoom(u.Room, (uint)MainID_t.MDM_GR_USER_NICK, (uint)AssistantID_t.ASS_GR_USER_FLASH, 0, DataParse.StructToBytes(server.Z.UserReflash(u.Account)));
                     }
                 }
             });
-        }
-
-        MSG_GP_USER_REFLASH Reflash(Account a)
-        {
-            GameData g = server.Games;
-            int level = g.LevelOf(a.Experience);
-            MSG_GP_USER_REFLASH r = new MSG_GP_USER_REFLASH();
-            r.dwUserID = a.UserID;
-            r.dwBank = a.Bank;
-            r.dwMoney = a.Money;
-            r.dwTreasure = a.Treasure;
-            r.iExperience = a.Experience;
-            r.iExchangeBill = a.ExchangeBill;
-            r.iMaxExpVal = g.MaxExpOf(level);
-            r.iLevel = level;
-            r.iVipLevel = GameData.VipLevelOf(a.VipRecharge);
-            return r;
         }
 
         //---------------- sending ----------------

@@ -184,7 +184,7 @@ namespace GameServer
             StartMarqueeTimer();
         }
 
-        MSG_GP_USER_REFLASH UserReflash(Account a)
+        public MSG_GP_USER_REFLASH UserReflash(Account a)
         {
             GameData g = server.Games;
             int level = g.LevelOf(a.Experience);

@@ -8,9 +8,13 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-public class Fish40000104Tests
+/// <summary>
+/// One run of a fish game with a special second fish (40000104, 40000110): seat, cannon level, lock and auto-fire at
+/// fish 1, then the special fish (id 2) locked and caught, settlement and leaving. The game's checks get the server's
+/// catches of fish 2, the cannon value and the settlement dump.
+/// </summary>
+public static class FishSpecialSteps
 {
-    const string Game = "40000104";
     const int StartMoney = 50000;
 
     static string SeatLabel(string dump, int seat, string label)
@@ -18,15 +22,14 @@ public class Fish40000104Tests
         return Regex.Match(dump, "\n    Player_" + seat + "\n(      .*\n)*?      " + label + " \\| text=\"([^\"]*)\"").Groups[2].Value;
     }
 
-    [Fact]
-    public void SeatFireCatchLockScreenBombSettleLeave()
+    public static void Play(string game, string special, Action<Match[], int, string> specialChecks)
     {
         using var s = new Session("--seed", "alice:secret1:" + StartMoney);
         string output = s.Run("alice", HallSteps.Login("alice", "secret1")
-            + "click GameItem_" + Game + "/GameItemHover\nwait 1\nclick GameItem_" + Game + "/GameItemHover\nwait 2\n"
+            + "click GameItem_" + game + "/GameItemHover\nwait 1\nclick GameItem_" + game + "/GameItemHover\nwait 2\n"
             + "click UIBtn_EnterRoom\nwait 6\n"
             + "key Period\nclick Fish_1_1\nclick UIBtn_CancelAutoShot\nwait 3\n"      //level, lock, auto-fire
-            + "click Fish_26_2\nclick UIBtn_CancelSpeed\nwait 6\ndump\n"                 //the screen bomb, faster
+            + "click " + special + "\nclick UIBtn_CancelSpeed\nwait 6\ndump\n"          //the special fish, faster
             + "click UIBtn_AutoShot\nwait 1\nkey Escape\nwait 2\ndump\n"                //settlement
             + "click UIBtn_Exit\nwait 3\ndump\nquit\n");                               //leave
         string[] d = HallSteps.Dumps(output);
@@ -38,18 +41,14 @@ public class Fish40000104Tests
         int cannon = 2 * int.Parse(roomLine[7]);
 
         //seated with fish swimming, the cannon one level up
-        Assert.Contains("GameManager_" + Game + "(Clone)", d[0]);
+        Assert.Contains("GameManager_" + game + "(Clone)", d[0]);
         Assert.Equal("alice", SeatLabel(d[0], 0, "UILbl_NickName"));
         Assert.Matches("\n    Fish_\\d+_\\d+\n", d[0]);
         Assert.Equal(cannon.ToString(), SeatLabel(d[0], 0, "UILbl_GunLevel"));
 
-        //the locked fish (kind 1, multiple 2) is caught first; then the screen bomb (multiple 20) with every fish
-        //alive then: more than its own 20 x the cannon value
-        MatchCollection catches = Regex.Matches(s.ServerLog, "fish " + Game + " desk \\d+: seat 0 hits fish (\\d+) kind (\\d+) score (\\d+)");
-        Assert.Equal("fish " + Game + " desk 0: seat 0 hits fish 1 kind 1 score " + (2 * cannon), catches[0].Value);
-        Match bomb = catches.Cast<Match>().Single(m => m.Groups[1].Value == "2");
-        Assert.Equal("26", bomb.Groups[2].Value);
-        Assert.True(int.Parse(bomb.Groups[3].Value) > 20 * cannon, bomb.Value);
+        //the locked fish (kind 1, multiple 2) is caught first; then the special fish
+        MatchCollection catches = Regex.Matches(s.ServerLog, "fish " + game + " desk \\d+: seat 0 hits fish (\\d+) kind (\\d+) score (\\d+)");
+        Assert.Equal("fish " + game + " desk 0: seat 0 hits fish 1 kind 1 score " + (2 * cannon), catches[0].Value);
         int won = catches.Sum(m => int.Parse(m.Groups[3].Value));
 
         //every shot took the cannon value; the seat's label, the settlement and the account agree
@@ -59,11 +58,28 @@ public class Fish40000104Tests
         Assert.Equal(money.ToString(), SeatLabel(d[1], 0, "UILbl_LeftBullet"));
         Assert.Contains(HallSteps.Label("UILbl_MyMoney", money.ToString()), d[1]);
         Assert.Matches("UILbl_FishJieSuan_0 \\| text=\"x[1-9]", d[1]);
-        Assert.Matches("UILbl_FishJieSuan_25 \\| text=\"x[1-9]", d[1]);      //the bomb (and any other 26 it killed)
 
         //left the game: back at the desks, the hall shows the account
-        Assert.DoesNotContain("GameManager_" + Game + "(Clone)", d[2]);
+        Assert.DoesNotContain("GameManager_" + game + "(Clone)", d[2]);
         Assert.Contains("UIDeskManager", d[2]);
         Assert.Contains(HallSteps.Label("UILbl_Money", money.ToString()), d[2]);
+
+        specialChecks(catches.Cast<Match>().Where(m => m.Groups[1].Value == "2").ToArray(), cannon, d[1]);
+    }
+}
+
+public class Fish40000104Tests
+{
+    [Fact]
+    public void SeatFireCatchLockScreenBombSettleLeave()
+    {
+        FishSpecialSteps.Play("40000104", "Fish_26_2", (special, cannon, settled) =>
+        {
+            //the screen bomb (multiple 20) with every fish alive then: more than its own 20 x the cannon value
+            Match bomb = Assert.Single(special);
+            Assert.Equal("26", bomb.Groups[2].Value);
+            Assert.True(int.Parse(bomb.Groups[3].Value) > 20 * cannon, bomb.Value);
+            Assert.Matches("UILbl_FishJieSuan_25 \\| text=\"x[1-9]", settled);      //the bomb (and any other 26 it killed)
+        });
     }
 }

@@ -3,71 +3,24 @@
 // fish's multiple, then the 金鲨 (kind 23, the second fish of the table) locked and caught: the client names the
 // small fish near it (0x1000000D) and the server's kind-99 result (皮元炸死) pays the shark with them; settlement
 // (labels and the account file agree), and leaving.
-using System;
-using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class Fish40000110Tests
 {
-    const string Game = "40000110";
-    const int StartMoney = 50000;
-
-    static string SeatLabel(string dump, int seat, string label)
-    {
-        return Regex.Match(dump, "\n    Player_" + seat + "\n(      .*\n)*?      " + label + " \\| text=\"([^\"]*)\"").Groups[2].Value;
-    }
-
     [Fact]
     public void SeatFireCatchLockSharkSettleLeave()
     {
-        using var s = new Session("--seed", "alice:secret1:" + StartMoney);
-        string output = s.Run("alice", HallSteps.Login("alice", "secret1")
-            + "click GameItem_" + Game + "/GameItemHover\nwait 1\nclick GameItem_" + Game + "/GameItemHover\nwait 2\n"
-            + "click UIBtn_EnterRoom\nwait 6\n"
-            + "key Period\nclick Fish_1_1\nclick UIBtn_CancelAutoShot\nwait 3\n"      //level, lock, auto-fire
-            + "click Fish_23_2\nclick UIBtn_CancelSpeed\nwait 6\ndump\n"                 //the shark, faster
-            + "click UIBtn_AutoShot\nwait 1\nkey Escape\nwait 2\ndump\n"                //settlement
-            + "click UIBtn_Exit\nwait 3\ndump\nquit\n");                               //leave
-        string[] d = HallSteps.Dumps(output);
-        Assert.Equal(3, d.Length);
-        //the cannon one level up (key Period) is 2 x the base point of the room alice sat in (rooms.txt)
-        string room = Regex.Match(s.ServerLog, "W alice sits at desk 0 seat 0 of room (\\d+)").Groups[1].Value;
-        string[] roomLine = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "rooms.txt"))
-            .Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)).First(f => f.Length > 7 && f[1] == room);
-        int cannon = 2 * int.Parse(roomLine[7]);
-
-        //seated with fish swimming, the cannon one level up
-        Assert.Contains("GameManager_" + Game + "(Clone)", d[0]);
-        Assert.Equal("alice", SeatLabel(d[0], 0, "UILbl_NickName"));
-        Assert.Matches("\n    Fish_\\d+_\\d+\n", d[0]);
-        Assert.Equal(cannon.ToString(), SeatLabel(d[0], 0, "UILbl_GunLevel"));
-
-        //the locked fish (kind 1, multiple 2) is caught first; then the shark (multiple 20): first its catch with no
-        //score, then the kind-99 result that pays it (20 x the cannon value) and the small fish the client named (the
-        //first fish swim slowly through the middle together, so some are near it)
-        MatchCollection catches = Regex.Matches(s.ServerLog, "fish " + Game + " desk \\d+: seat 0 hits fish (\\d+) kind (\\d+) score (\\d+)");
-        Assert.Equal("fish " + Game + " desk 0: seat 0 hits fish 1 kind 1 score " + (2 * cannon), catches[0].Value);
-        Match[] shark = catches.Cast<Match>().Where(m => m.Groups[1].Value == "2").ToArray();
-        Assert.Equal(2, shark.Length);
-        Assert.Equal("kind 23 score 0", shark[0].Value.Substring(shark[0].Value.IndexOf("kind")));
-        Assert.Equal("99", shark[1].Groups[2].Value);
-        Assert.True(int.Parse(shark[1].Groups[3].Value) > 20 * cannon, shark[1].Value);
-        int won = catches.Sum(m => int.Parse(m.Groups[3].Value));
-
-        //every shot took the cannon value; the seat's label, the settlement and the account agree
-        int money = HallSteps.Accounts(s).First(a => a.GetProperty("Name").GetString() == "alice").GetProperty("Money").GetInt32();
-        int spent = StartMoney + won - money;
-        Assert.True(spent >= 20 * cannon && spent % cannon == 0, "spent " + spent);
-        Assert.Equal(money.ToString(), SeatLabel(d[1], 0, "UILbl_LeftBullet"));
-        Assert.Contains(HallSteps.Label("UILbl_MyMoney", money.ToString()), d[1]);
-        Assert.Matches("UILbl_FishJieSuan_0 \\| text=\"x[1-9]", d[1]);
-        Assert.Contains("UILbl_FishJieSuan_22 | text=\"x1\"", d[1]);
-
-        //left the game: back at the desks, the hall shows the account
-        Assert.DoesNotContain("GameManager_" + Game + "(Clone)", d[2]);
-        Assert.Contains("UIDeskManager", d[2]);
-        Assert.Contains(HallSteps.Label("UILbl_Money", money.ToString()), d[2]);
+        FishSpecialSteps.Play("40000110", "Fish_23_2", (shark, cannon, settled) =>
+        {
+            //the shark (multiple 20): first its catch with no score, then the kind-99 result that pays it (20 x the
+            //cannon value) and the small fish the client named (the first fish swim slowly through the middle
+            //together, so some are near it)
+            Assert.Equal(2, shark.Length);
+            Assert.Equal("kind 23 score 0", shark[0].Value.Substring(shark[0].Value.IndexOf("kind")));
+            Assert.Equal("99", shark[1].Groups[2].Value);
+            Assert.True(int.Parse(shark[1].Groups[3].Value) > 20 * cannon, shark[1].Value);
+            Assert.Contains("UILbl_FishJieSuan_22 | text=\"x1\"", settled);
+        });
     }
 }
