@@ -324,7 +324,7 @@ public class NetZServer : MonoBehaviour
                     }
                     else if (maniStructHead.dwHandleCode == (uint)NetMsgType.ASS_GR_WITHDRAW_GIFT_MONEY_NO_BALANCE)
                     {
-                        Loading.Instance.ShowNoteMsg("提取赠币失败，赠币余额不足！");
+                        Loading.Instance.ShowNoteMsg("提取赠币成功，赠币余额不足！");
                     }
                     else
                     {

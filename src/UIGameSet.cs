@@ -62,15 +62,7 @@ public class UIGameSet : MonoBehaviour {
 
         Debug.LogError("   GameMusicVolume:" + GameSet.GameMusicVolume + "  BGMusicVolume:" + GameSet.BGMusicVolume);
 
-        // In the hall there is no game: the hall's background music is Loading.Audio_BG.
-        if (NetWServer.Instance.GameManager != null)
-        {
-            NetWServer.Instance.GameManager.Action_ResetBGVolume();
-        }
-        else
-        {
-            Loading.Instance.Audio_BG.volume = GameSet.BGMusicVolume;
-        }
+        NetWServer.Instance.GameManager.Action_ResetBGVolume();
     }
     
     /// <summary>

@@ -228,13 +228,13 @@ public class UIHallLogin : MonoBehaviour
 		if (UIBtn_ID_UserNameList)
 		{
 			EventDelegate.Set (UIBtn_ID_UserNameList.onClick, OnBtnShowUserNameList);
-			UIBtn_ID_UserNameList.gameObject.SetActive(HallManager.DicUserNamePwd.Count > 0);
+			UIBtn_ID_UserNameList.gameObject.SetActive(false);
 		}
 
 		if (UIBtn_Phone_UserNameList)
 		{
 			EventDelegate.Set (UIBtn_Phone_UserNameList.onClick, OnBtnShowPhoneList);
-            UIBtn_Phone_UserNameList.gameObject.SetActive(HallManager.DicPhonePwd.Count > 0);
+            UIBtn_Phone_UserNameList.gameObject.SetActive(false);
 		}
 
         SpriteAni_Coin.gameObject.SetActive(false);

@@ -132,7 +132,7 @@ public class UIRoom_ShiTou : MonoBehaviour
     void Start()
     {
         //进来这里的时候，我们就锁定了房间为超级石头剪刀布的房间。
-        AllRoomList = new List<RoomInfo>(HallManager.DicGameRoomList[ConfigInfo.JianDaoGameID]);
+        AllRoomList = new List<RoomInfo>(HallManager.DicGameRoomList[ConfigInfo.ShiTouJianDaoBuGameID]);
         EnterShiTouGameRoom();
     }
 
@@ -165,13 +165,13 @@ public class UIRoom_ShiTou : MonoBehaviour
         {
             Debug.LogError("  房间为空，加入失败！CurrentGameID:" + HallManager.CurrentGameID);
             //为空重新请求房间列表
-            HallManager.Instance.RequestRoomListByGameID(ConfigInfo.JianDaoGameID);
+            HallManager.Instance.RequestRoomListByGameID(ConfigInfo.ShiTouJianDaoBuGameID);
             if (mConnectCount <= 2)
             {
                 mConnectCount++;
                 Loading.Instance.ShowBoxMsg("与服务器失去连接了，即将重新连接。", delegate ()
                 {
-                    AllRoomList = new List<RoomInfo>(HallManager.DicGameRoomList[ConfigInfo.JianDaoGameID]);
+                    AllRoomList = new List<RoomInfo>(HallManager.DicGameRoomList[ConfigInfo.ShiTouJianDaoBuGameID]);
                     EnterShiTouGameRoom();
                 }, true, false, true, false, null);
             }

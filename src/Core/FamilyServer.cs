@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -28,23 +27,10 @@ public class FamilyServer : MonoBehaviour
     [NonSerialized]
     public int FServerPort = 0;
 
-    //消息队列
-    public List<byte[]> FServerMessageList = new List<byte[]>();
-
     void Awake()
     {
-        // ServerTypes has no family member: the type only names the link in the logs, and
-        // NetController does not pump this socket (Update below does).
+        // ServerTypes has no family member: the type only names the link in the logs.
         FServerSocket = new NetSocket(NetController.Instance, ServerTypes.Z_SERVER, false);
-    }
-
-    void Update()
-    {
-        byte[] frame;
-        while (FServerSocket.TryGetFrame(out frame))
-        {
-            FServerMessageList.Add(frame);
-        }
     }
 
     public void ConnnectFServer()

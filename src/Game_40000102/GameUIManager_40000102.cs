@@ -2288,6 +2288,7 @@ namespace Game_40000102
             {
                 Destroy(CurrentBoxObj);
             }
+            Debug.Log("请求结算信息 time:" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             StartCoroutine(CreateJieSuan());
         }
         /// <summary>

@@ -196,7 +196,6 @@ namespace  Game_40000114
                     CMD_C_RobotHitFishFromUser HitSomeFish;
                     // Robot bullets are reported only when the local group's direction matches the
                     // direction of the robot's helper id. The chair id names the robot that fired.
-                    GameManager_40000114.Instance.RealPointToScreenPoint(ref fx, ref fy);
                     HitSomeFish = new CMD_C_RobotHitFishFromUser();
                     HitSomeFish.btRobotChairID = btProcUserChairID;
                     HitSomeFish.dwBulletID = BulletID;

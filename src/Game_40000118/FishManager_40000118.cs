@@ -227,19 +227,6 @@ namespace Game_40000118
             fish.IsDead = true;
             Destroy(fish.gameObject, time);
         }
-
-        /// <summary>
-        /// 清除所有的鱼（场景切换、重连）
-        /// </summary>
-        public void ClearAllFish()
-        {
-            List<Fish_40000118> fishs = new List<Fish_40000118>(FishList.Values);
-            for (int i = 0; i < fishs.Count; i++)
-            {
-                DestroyFish(fishs[i], 0f);
-            }
-            FishList.Clear();
-        }
         #endregion
 
         #region 击中鱼

@@ -2832,14 +2832,14 @@ namespace Game_42000106
 			{
 				return;
 			}
-			// A left swipe triggers the group's left button.
+			// A left swipe triggers the group's right button.
 			if (_is_left)
 			{
-				MyPlayerGroup.leftbutton.OnClick();
+				MyPlayerGroup.rightbutton.OnClick();
 			}
 			else
 			{
-				MyPlayerGroup.rightbutton.OnClick();
+				MyPlayerGroup.leftbutton.OnClick();
 			}
 		}
 

@@ -54,22 +54,11 @@ namespace Game_Fish
     }
 
     /// <summary>
-    /// Sub IDs of the fish games. C->S (main 180) as the games send them; S->C (main MDM_GR_GAME) echo
-    /// the same number where a client message has one (shoot, hit, settlement, lock), the rest follow.
+    /// Sub IDs of the fish games, S->C (main MDM_GR_GAME): they echo the number the games send C->S (main 180)
+    /// where a client message has one (shoot, hit, settlement, lock), the rest follow.
     /// </summary>
     public static class FishMsgID
     {
-        //客户端->服务器
-        public const int C_UserShoot = 0x10000001;
-        public const int C_HitFish = 0x10000002;
-        public const int C_Settlement = 0x10000003;
-        public const int C_RefreshScore = 0x10000005;
-        public const int C_LockFish = 0x10000009;
-        public const int C_PartBombKilledList = 0x1000000D;
-        public const int C_LiKuiEatFishHit = 0x1000000F;
-        public const int C_RobotHitFishFromUser = 0x10000014;
-        public const int C_CannonChanged = 0x10000032;
-
         //服务器->客户端
         public const int S_UserShoot = 0x10000001;          //CMD_S_UserShoot
         public const int S_HitFish = 0x10000002;            //CMD_S_HitFish + HitSubFishItem[nSubFishCount]

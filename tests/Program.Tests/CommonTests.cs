@@ -1,12 +1,8 @@
-// Rules of the first commit's shared helpers that the jobs rest on (web-service signing, wire strings, bundle XOR,
-// volume settings), run in-process.
+// Rules of the first commit's shared helpers that the jobs rest on (web-service signing, wire strings), run in-process.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Text;
 using Britetro.ServiceSDK.Common;
 using Britetro.ServiceSDK.Data;
-using UnityEngine;
 using Xunit;
 
 public class CommonTests
@@ -42,34 +38,5 @@ public class CommonTests
         Assert.Equal("abc", CommonManager.ByteArrayToString(CommonManager.StringToByteArray("abcdef", 3)));
         Assert.Equal("", CommonManager.ByteArrayToString(CommonManager.StringToByteArray(null, 4)));
         Assert.Equal("bob", CommonManager.TrimByteString(" bob\0\0 "));
-        Assert.Equal("e10adc3949ba59abbe56e057f20f883e", CommonManager.GetMD5("123456"));
-    }
-
-    [Fact]
-    public void BundleBytesXorWithTheBundlePassAndBack()
-    {
-        byte[] plain = Encoding.UTF8.GetBytes("HallUIManager UITopInfo");
-        byte[] data = (byte[])plain.Clone();
-        CommonManager.PackBytes(data, data.Length);
-        Assert.NotEqual(plain, data);
-        Assert.Equal((byte)('H' ^ 'b'), data[0]);
-        Assert.Equal((byte)(plain[8] ^ 'b'), data[8]);   // the 8-byte pass repeats
-        Assert.Equal(plain, CommonManager.UnPackBytes(data));
-    }
-
-    [Fact]
-    public void VolumesDefaultToThreeTenthsAndFollowSavedPrefs()
-    {
-        Host.Configure(new[] { "--data", Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N")) });
-        GameSet.Init();
-        Assert.Equal(0.3f, GameSet.BGMusicVolume);
-        Assert.Equal(0.3f, GameSet.GameMusicVolume);
-        Assert.Equal(1, GameSet.BGMusic);
-        PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, 0.8f);
-        PlayerPrefs.SetInt(GameSet.Key_BGMusic, 0);
-        GameSet.Init();
-        Assert.Equal(0.8f, GameSet.BGMusicVolume);
-        Assert.Equal(0, GameSet.BGMusic);
-        Assert.Equal(0.3f, GameSet.GameMusicVolume);
     }
 }

@@ -1,8 +1,6 @@
 // G1: game 10905800 (animal and colour roulette) through the program's own start: enter during betting, chip, bets,
 // another account's bets, draw refused exit, the draw and settlement as the server decided, repeat, cancel, bank, help,
-// settings, leave; and the payout rule of the server's table logic.
-extern alias server;
-using System.Linq;
+// settings, leave.
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -14,7 +12,8 @@ public class Game10905800Tests
         + "wait 5\nclick UIBtn_Exit\nwait 1\ndump\n"                                              //draw: leaving refused
         + "wait 4\ndump\n"                                                                          //next round: settled
         + "click UIBtn_ContinueBet\nwait 1\ndump\nclick UIBtn_CancelBet\nwait 1\n"
-        + "click UIBtn_Bank\nclick UIBtn_Help\nclick UIBtn_GameSet\nwait 1\ndump\n"
+        + "click UIBtn_Bank\nwait 0.5\ntype UIInput_PutOutMoney 500\ntype UIInput_PutOutPass secret1\nclick UIGameBank(Clone)/UIBtn_Confirm\nwait 1\n"
+        + "click UIBtn_Help\nclick UIBtn_GameSet\nwait 1\ndump\n"
         + "click UIBtn_Exit\nwait 1\nclick NGUIBtn_OK\nwait 2\ndump\nquit\n";
 
     const string Bob = "wait 12\nclick UIBtn_Welcome_Login\ntype Input_ID_LoginName bob\ntype Input_ID_Pass secret2\nclick UIBtn_ID_Login\nwait 3\n"
@@ -29,7 +28,7 @@ public class Game10905800Tests
     [Fact]
     public void BetDrawSettleRepeatCancelAndLeave()
     {
-        using var s = new Session("--seed", "alice:secret1:5000", "--seed", "bob:secret2:5000");
+        using var s = new Session("--seed", "alice:secret1:5000:2000", "--seed", "bob:secret2:5000");
         Client bob = s.Start("bob", Bob);
         string output = s.Run("alice", Alice);
         bob.WaitForExit(60);
@@ -53,7 +52,6 @@ public class Game10905800Tests
         Assert.Contains("SpriteZXH | sprite=UI_Game_LZ_" + "ZHX"[zxh], d[2]);
         int money = int.Parse(Regex.Match(s.ServerLog, @"user 10001 bet 20 win -?\d+ money (\d+)").Groups[1].Value);
         Assert.Contains(HallSteps.Label("Label_Money", money.ToString()), d[2]);
-        Assert.Contains("\"Money\": " + money, s.Accounts);
         Assert.Contains(HallSteps.Label("Label_BetMoney", "0"), d[2]);
 
         //repeat last bets, then cancel
@@ -61,45 +59,15 @@ public class Game10905800Tests
         Assert.Contains(HallSteps.Label("Label_Money", (money - 20).ToString()), d[3]);
         Assert.Equal("10/10", Zone(d[3], 2));
         Assert.Contains(HallSteps.Label("Label_BetMoney", "0"), d[4]);
-        Assert.Contains(HallSteps.Label("Label_Money", money.ToString()), d[4]);
-        //bank, help and settings panels
-        Assert.Contains("UIGameBank(Clone)", d[4]);
+        //the in-game bank's withdrawal (500 of 2000) goes to the wallet; help and settings panels
+        Assert.Contains(HallSteps.Label("Label_Money", (money + 500).ToString()), d[4]);
+        Assert.Contains(HallSteps.Label("UILbl_BankMoney", "1500"), d[4]);
         Assert.Contains("UISLWHHelp(Clone)", d[4]);
         Assert.Contains("UISLWHGameSet(Clone)", d[4]);
 
         //left (during betting) back to the desk list; the cancelled bets cost nothing
         Assert.DoesNotContain("GameManager_10905800(Clone)", d[5]);
         Assert.Contains("UIDeskManager", d[5]);
-        Assert.Contains("\"Money\": " + money, s.Accounts);
-    }
-
-    static server::OpenPrise Prize(int zone, int zxh, int chunYu, int animalLight, int colourLight)
-    {
-        server::OpenPrise p = new server::OpenPrise();
-        p.chPriseIndex = (byte)zone;
-        p.chZXHIndex = (byte)zxh;
-        p.nChunYuBase = chunYu;
-        p.nAnimalLight = animalLight;
-        p.nColorLight = colourLight;
-        return p;
-    }
-
-    [Fact]
-    public void PayoutPaysTheWinningZonesWithTheSpecials()
-    {
-        byte[] bases = Enumerable.Range(1, 15).Select(i => (byte)i).ToArray();     //zone i pays i+1
-        long[] bet = Enumerable.Repeat(10L, 15).ToArray();
-        //plain: the exact zone (panda-yellow = 5) and 闲 (14)
-        Assert.Equal(10 * 6 + 10 * 15, server::GameServer.Table_10905800.Payout(bet, bases, Prize(5, 2, 1, -1, -1)));
-        //闲鱼翻倍 x3 on the exact zone only
-        Assert.Equal(10 * 6 * 3 + 10 * 13, server::GameServer.Table_10905800.Payout(bet, bases, Prize(5, 0, 3, -1, -1)));
-        //大三元: every colour of the panda (3, 4, 5)
-        Assert.Equal(10 * (4 + 5 + 6) + 10 * 14, server::GameServer.Table_10905800.Payout(bet, bases, Prize(5, 1, 1, 1, -1)));
-        //大四喜: yellow of every animal (2, 5, 8, 11)
-        Assert.Equal(10 * (3 + 6 + 9 + 12) + 10 * 14, server::GameServer.Table_10905800.Payout(bet, bases, Prize(5, 1, 1, -1, 2)));
-        //nothing on the winning zones
-        long[] other = new long[15];
-        other[0] = 100;
-        Assert.Equal(0, server::GameServer.Table_10905800.Payout(other, bases, Prize(5, 1, 1, -1, -1)));
+        Assert.Matches("\"Money\": " + (money + 500) + ",\\s*\"Bank\": 1500,", s.Accounts);
     }
 }

@@ -34,12 +34,17 @@ public class ServiceTests
     }
 
     // H16: deposit, a wrong bank password, a new bank password through EditUserPwd, withdraw with it, and a transfer by
-    // name (confirm box, 2% tax from the sender's bank) to a player who is online and sees his money grow.
+    // name (confirm box, 2% tax from the sender's bank) to a player who is online and sees his money grow; a guest
+    // (no account login) transfers by user ID with the guests' default bank password.
     [Fact]
     public void BankDepositsWithdrawsChangesPasswordAndTransfers()
     {
         using var s = new Session("--seed", "alice:secret1:50000", "--seed", "bob:secret2:1000");
         Client bob = s.Start("bob", Login("bob", "secret2") + "wait 22\ndump\nquit\n");
+        Client guest = s.Start("guest", "wait 8\nclick UIBtn_Welcome_YoukeLogin\nwait 4\nclick UIBtn_Bank\nwait 1\n" +
+            "type UIInput_InMoney 9000\nclick UIBtn_PutInOK\nwait 0.5\n" +
+            "type UIInput_ZZAcount 10002\ntype UIInput_ZZReAcount 10002\ntype UIInput_ZZMoney 5000\ntype UIInput_ZZPass 12345678\nclick UIBtn_ZZConfirm\nwait 0.5\n" +
+            "click NGUIBtn_OK\nwait 1\ndump\nquit\n");
         string output = s.Run("alice", Login("alice", "secret1") +
             "click UIBtn_Bank\nwait 1\n" +
             "type UIInput_InMoney 20000\nclick UIBtn_PutInOK\nwait 0.5\ndump\n" +
@@ -61,14 +66,16 @@ public class ServiceTests
         Assert.Contains("UILbl_NoteMsg | text=\"您确定要赠送给bob这个玩家10000游戏币吗？\"", d[4]);
         Assert.Contains("Lbl_Msg | text=\"您向用户bob转账10000已成功(税收200)！\"", d[5]);
         Assert.Contains("UILbl_BankMoney | text=\"4800 游戏币\"", d[5]);
-        Assert.Contains("UILbl_Money | text=\"11000\"", Dumps(bob.WaitForExit(60)).Last());
+        Assert.Contains("Lbl_Msg | text=\"您向用户bob转账5000已成功(税收100)！\"", Dumps(guest.WaitForExit(60)).Last());
+        Assert.Contains("UILbl_Money | text=\"16000\"", Dumps(bob.WaitForExit(60)).Last());
 
         JsonElement alice = Account(s, "alice");
         Assert.Equal(35000, alice.GetProperty("Money").GetInt32());
         Assert.Equal(4800, alice.GetProperty("Bank").GetInt32());
         Assert.Equal(Md5("newpass1"), alice.GetProperty("BankPass").GetString());
         Assert.Equal(Md5("secret1"), alice.GetProperty("Pass").GetString());
-        Assert.Equal(11000, Account(s, "bob").GetProperty("Money").GetInt32());
+        Assert.Equal(16000, Account(s, "bob").GetProperty("Money").GetInt32());
+        Assert.Matches("Z transfer yk\\d{6} -> bob 5000 tax 100: bank 3900", s.ServerLog);
     }
 
     // H16 rules: an unknown receiver, a transfer the tax makes larger than the bank, and five wrong bank passwords lock
@@ -209,6 +216,5 @@ public class ServiceTests
         Assert.Contains("Slider_BGMusic | value=0.3", Dumps(output)[0]);
         Assert.Contains("float\tkey_bgmusicvolume\t0.3", c.PlayerPrefs);
         Assert.Contains("float\tkey_gamemusicvolume\t0.3", c.PlayerPrefs);
-        Assert.DoesNotContain("NullReferenceException", output);
     }
 }

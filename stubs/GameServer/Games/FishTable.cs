@@ -26,6 +26,20 @@ namespace GameServer
     /// </summary>
     public partial class FishTable : ITableGame
     {
+        /// <summary>Sub IDs the fish games send C->S on main 180.</summary>
+        static class ClientMsgID
+        {
+            public const int C_UserShoot = 0x10000001;
+            public const int C_HitFish = 0x10000002;
+            public const int C_Settlement = 0x10000003;
+            public const int C_RefreshScore = 0x10000005;
+            public const int C_LockFish = 0x10000009;
+            public const int C_PartBombKilledList = 0x1000000D;
+            public const int C_LiKuiEatFishHit = 0x1000000F;
+            public const int C_RobotHitFishFromUser = 0x10000014;
+            public const int C_CannonChanged = 0x10000032;
+        }
+
         public const float ScreenWidth = 1440f;
         public const float ScreenHeight = 900f;
         public const int ResultKind = 99;       //kind of the second hit of a collector (never a live fish)
@@ -236,35 +250,35 @@ namespace GameServer
                     case (int)SceneRequest:
                         SendScene(chair);
                         break;
-                    case FishMsgID.C_UserShoot:
+                    case ClientMsgID.C_UserShoot:
                         OnShoot(chair, DataParse.BytesToStruct<CMD_C_UserShoot>(Fit<CMD_C_UserShoot>(body)));
                         break;
-                    case FishMsgID.C_HitFish:
+                    case ClientMsgID.C_HitFish:
                         {
                             CMD_C_HitFish hit = DataParse.BytesToStruct<CMD_C_HitFish>(Fit<CMD_C_HitFish>(body));
                             OnHit(chair, hit.dwBulletID, hit.dwFishID, hit.nCaptureNetX, hit.nCaptureNetY);
                         }
                         break;
-                    case FishMsgID.C_RobotHitFishFromUser:
+                    case ClientMsgID.C_RobotHitFishFromUser:
                         //no robots sit at the stand-in's tables, so no client reports for one
                         break;
-                    case FishMsgID.C_Settlement:
+                    case ClientMsgID.C_Settlement:
                         OnSettlement(chair);
                         break;
-                    case FishMsgID.C_RefreshScore:
+                    case ClientMsgID.C_RefreshScore:
                         desk.W.FlashUser(desk.Seats[chair].UserID);
                         SendRefreshScore(chair);
                         break;
-                    case FishMsgID.C_LockFish:
+                    case ClientMsgID.C_LockFish:
                         OnLock(chair, DataParse.BytesToStruct<CMD_C_LockFish>(Fit<CMD_C_LockFish>(body)));
                         break;
-                    case FishMsgID.C_PartBombKilledList:
+                    case ClientMsgID.C_PartBombKilledList:
                         OnBombList(chair, body);
                         break;
-                    case FishMsgID.C_LiKuiEatFishHit:
+                    case ClientMsgID.C_LiKuiEatFishHit:
                         OnEat(DataParse.BytesToStruct<Game_40000112.CMD_C_LIKUI_EATFISH_HIT>(Fit<Game_40000112.CMD_C_LIKUI_EATFISH_HIT>(body)));
                         break;
-                    case FishMsgID.C_CannonChanged:
+                    case ClientMsgID.C_CannonChanged:
                         if (body.Length >= 2)
                         {
                             seats[chair].CannonType = body[1];
