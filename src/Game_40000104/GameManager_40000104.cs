@@ -172,6 +172,11 @@ namespace Game_40000104
                         {
                             dasiyuNum++;
                         }
+                        //百发百中（23）：其死亡处开始圈鱼（CMD_S_FishSpecialTrace2），直到下一次切换场景
+                        if (hitFish.btFishKind == 23)
+                        {
+                            CurrentGameState = GameState.GameState_BaiFaBaiZhong;
+                        }
                         m_GameUIManager.HandleHitFish(hitFish, subFishList);
                     }
                     break;

@@ -866,6 +866,7 @@ namespace Game_40000104
             EventDelegate.Set(UIBtn_Speed.onClick, OnBtnCancelSpeed);
             EventDelegate.Set(UIBtn_CancelSpeed.onClick, OnBtnSpeed);
             EventDelegate.Set(UIBtn_beilv.onClick, OnBtnBeilv);
+            EventDelegate.Set(UIBtn_Help.onClick, OnBtnHelp);
             EventDelegate.Set(button_right.onClick, ClickRightRetractBtn);
         }
 

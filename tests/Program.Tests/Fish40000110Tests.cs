@@ -11,7 +11,7 @@ public class Fish40000110Tests
     [Fact]
     public void SeatFireCatchLockSharkSettleLeave()
     {
-        FishSpecialSteps.Play("40000110", "Fish_23_2", (shark, cannon, settled) =>
+        FishSpecialSteps.Play("40000110", "Fish_23_2", (shark, cannon, log, d) =>
         {
             //the shark (multiple 20): first its catch with no score, then the kind-99 result that pays it (20 x the
             //cannon value) and the small fish the client named (the first fish swim slowly through the middle
@@ -20,7 +20,7 @@ public class Fish40000110Tests
             Assert.Equal("kind 23 score 0", shark[0].Value.Substring(shark[0].Value.IndexOf("kind")));
             Assert.Equal("99", shark[1].Groups[2].Value);
             Assert.True(int.Parse(shark[1].Groups[3].Value) > 20 * cannon, shark[1].Value);
-            Assert.Contains("UILbl_FishJieSuan_22 | text=\"x1\"", settled);
+            Assert.Contains("UILbl_FishJieSuan_22 | text=\"x1\"", d[^2]);
         });
     }
 }

@@ -121,17 +121,18 @@ namespace GameServer
                 LhzdxKind = 27,
                 FirstKinds = new byte[] { 1, 30, 3, 27, 5, 6 } } },
             // 40000104: 17-19 big fish, 20 (三元, drawn with parts) and 30 红鱼 kill all of their part kind, 21 大三元,
-            // 22 大四喜, 23 百发百中, 25 collects the fish near it, 26 全屏炸弹 kills every fish, 28 龙啸九天, 29 big fish.
+            // 22 大四喜, 23 百发百中 then starts rings (multiple 30, as the ring fish of 40000100/40000102), 25 collects
+            // the fish near it, 26 全屏炸弹 kills every fish, 28 龙啸九天, 29 big fish. The first fish include 26 and 23.
             // Unsent: 24 and 27 (their catch is neither shown nor paid by the client: HandleHitFish returns), 31 (the
             // prefab of kind 101, a result kind the client knows but its table does not).
             { 40000104, new FishGameDef {
                 GameID = 40000104, Seats = 6,
-                Multiples = Multiples(60, 80, 100, 120, 40, 20, 150, 30, 50, 40),
+                Multiples = Multiples(60, 80, 30, 120, 40, 20, 150, 30, 50, 40),
                 SwimKinds = new byte[] { 1, 1, 1, 2, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 25, 26, 28, 29, 30 },
-                BombKinds = new byte[] { 25 }, KillKindKind = 20, MoreKillKindKinds = new byte[] { 30 }, KillAllKinds = new byte[] { 26 },
+                BombKinds = new byte[] { 25 }, KillKindKind = 20, MoreKillKindKinds = new byte[] { 30 }, KillAllKinds = new byte[] { 26 }, RingKinds = new byte[] { 23 },
                 Group1Kinds = new byte[] { 20, 30 },
                 LineKinds = new byte[] { 1, 2, 3, 4, 5 }, ZhenKinds = new byte[] { 1, 2, 3, 6, 8 },
-                FirstKinds = new byte[] { 1, 26, 3, 4, 5, 6 } } },
+                FirstKinds = new byte[] { 1, 26, 23, 4, 5, 6 } } },
             // 40000110 (FishKind): 20 银鲨 / 23 金鲨 collect the small fish near them (kind-99 result), 21/22/28/29 group
             // fish (FishKindGroup1 in every slot), 25 兰鲨 kills all of its part kind, 26 大四海胆 dies into its part kind.
             // Unsent: 27 (no prefab).
