@@ -132,8 +132,8 @@ namespace Game_42000116
         void OnBtnConfirm()
         {
             // Both slider values are saved each time, whichever slider was dragged.
-            PlayerPrefs.SetFloat(GameSet.Key_GameMusic, Slider_GameMusic.value);
-            PlayerPrefs.SetFloat(GameSet.Key_BGMusic, Slider_BGMusic.value);
+            PlayerPrefs.SetFloat(GameSet.Key_GameMusicVolume, Slider_GameMusic.value);
+            PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, Slider_BGMusic.value);
 
             GameSet.BGMusicVolume = Slider_BGMusic.value;
             GameSet.GameMusicVolume = Slider_GameMusic.value;
@@ -206,14 +206,14 @@ namespace Game_42000116
         {
             if (_is_music)
             {
-                PlayerPrefs.SetFloat(GameSet.Key_BGMusic, GameSet.BGMusicVolume);
+                PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, GameSet.BGMusicVolume);
                 // Only music changes are reapplied at once; the game-sound value is just saved and
                 // set in GameSet.
                 NetWServer.Instance.GameManager.Action_ResetBGVolume();
             }
             else
             {
-                PlayerPrefs.SetFloat(GameSet.Key_GameMusic, GameSet.GameMusicVolume);
+                PlayerPrefs.SetFloat(GameSet.Key_GameMusicVolume, GameSet.GameMusicVolume);
             }
         }
 
