@@ -726,6 +726,8 @@ namespace GameServer
                 f.Expires = now.AddSeconds(SceneWaveSeconds + 40);
                 fish[f.ID] = f;
             }
+            Log.Write("fish " + Game.GameID + " desk " + desk.DeskNo + ": scene " + sceneIndex + ", formation of kind " + zhen.btFishKind
+                + ", fish " + zhen.dwStartFishID + "-" + (nextFishID - 1));
             SendAllReady(FishMsgID.S_FishZhen, DataParse.StructToBytes(zhen));
         }
 
