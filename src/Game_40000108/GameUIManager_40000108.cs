@@ -605,6 +605,7 @@ namespace Game_40000108
             EventDelegate.Set(UIBtn_Speed.onClick, OnBtnCancelSpeed);
             EventDelegate.Set(UIBtn_CancelSpeed.onClick, OnBtnSpeed);
             EventDelegate.Set(UIBtn_beilv.onClick, OnBtnBeilv);
+            EventDelegate.Set(UIBtn_Help.onClick, OnBtnHelp);
             EventDelegate.Set(button_right.onClick, ClickRightRetractBtn);
         }
 

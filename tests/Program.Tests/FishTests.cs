@@ -1,7 +1,7 @@
 // G6: the fish games 40000108, 40000112 and 40000114 through the program's own start: enter and take a seat, fish
 // arrive and swim, a higher cannon level, lock a fish and auto-fire at it (each shot takes the cannon value), the
-// server's catch pays the fish's multiple (labels and the account file agree), another account sees the shots,
-// settlement, and leaving back to the desk list.
+// server's catch pays the fish's multiple (labels and the account file agree), the help button (40000108 only),
+// another account sees the shots and a scene change with its formation, settlement, and leaving back to the desk list.
 using System;
 using System.IO;
 using System.Linq;
@@ -22,14 +22,14 @@ public class FishTests
     static string Alice(string game)
     {
         return HallSteps.Login("alice", "secret1") + Enter(game, 2)
-            + "key Period\nclick Fish_1_1\nclick UIBtn_CancelAutoShot\nwait 4\nclick UIBtn_AutoShot\nwait 2\ndump\n"   //level, lock, auto-fire
+            + "key Period\nclick Fish_1_1\nclick UIBtn_CancelAutoShot\nwait 4\nclick UIBtn_AutoShot\nclick UIBtn_Help\nwait 2\ndump\n"   //level, lock, auto-fire, help
             + "key Escape\nwait 2\ndump\n"                                                                         //settlement
             + "click UIBtn_Exit\nwait 3\ndump\nquit\n";                                                          //leave
     }
 
     static string Bob(string game)
     {
-        return HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\nquit\n";    //while alice fires
+        return HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\nwait 9\ndump\nquit\n";    //while alice fires; the scene change
     }
 
     static string SeatLabel(string dump, int seat, string label)
@@ -39,7 +39,7 @@ public class FishTests
 
     static void PlayFishGame(string game)
     {
-        using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney);
+        using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney, "--fish-scene-seconds", "10");
         Client bob = s.Start("bob", Bob(game));
         string output = s.Run("alice", Alice(game));
         string bobOutput = bob.WaitForExit(60);
@@ -69,6 +69,10 @@ public class FishTests
         Assert.True(spent >= 5 * cannon && spent % cannon == 0, "spent " + spent);
         Assert.Contains(HallSteps.Label("UILbl_Money", money.ToString()), d[2]);
 
+        //the help button opens the help panel in 40000108; the prefabs of 40000112 and 40000114 have none
+        Assert.Equal(game == "40000108", d[0].Contains("UIBtn_Help\n"));
+        Assert.Equal(game == "40000108", d[0].Contains("UIHelp_40000108(Clone)\n"));
+
         //settlement: the fish caught by kind (kind 1 first) and the money
         Assert.Matches("UILbl_FishJieSuan_0 \\| text=\"x[1-9]", d[1]);
         Assert.Matches("UILbl_MyMoney \\| text=\"\\d+\"", d[1]);
@@ -78,9 +82,16 @@ public class FishTests
         Assert.Contains("UIDeskManager", d[2]);
 
         //bob, at the same table, saw alice's shots take her money
-        string bobDump = HallSteps.Dumps(bobOutput).Single();
-        Assert.Equal("alice", SeatLabel(bobDump, 0, "UILbl_NickName"));
-        Assert.True(int.Parse(SeatLabel(bobDump, 0, "UILbl_LeftBullet")) < StartMoney);
+        string[] bobDumps = HallSteps.Dumps(bobOutput);
+        Assert.Equal(2, bobDumps.Length);
+        Assert.Equal("alice", SeatLabel(bobDumps[0], 0, "UILbl_NickName"));
+        Assert.True(int.Parse(SeatLabel(bobDumps[0], 0, "UILbl_LeftBullet")) < StartMoney);
+
+        //10 s after the first sit the scene changes: bob's game builds the formation the server sent with it
+        Match scene = Regex.Match(s.ServerLog, "fish " + game + " desk 0: scene 1, formation of kind (\\d+), fish (\\d+)-(\\d+)");
+        Assert.True(scene.Success, s.ServerLog);
+        int first = int.Parse(scene.Groups[2].Value), last = int.Parse(scene.Groups[3].Value);
+        Assert.Contains(Regex.Matches(bobDumps[1], "\n *Fish_" + scene.Groups[1].Value + "_(\\d+)\n"), m => int.Parse(m.Groups[1].Value) is int id && id >= first && id <= last);
     }
 
     [Fact]
