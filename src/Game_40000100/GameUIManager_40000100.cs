@@ -542,6 +542,7 @@ namespace Game_40000100
             EventDelegate.Set(UIBtn_CancelLock.onClick, OnBtnCancelLock);
             EventDelegate.Set(UIBtn_BeiLV.onClick, OnBtnBeiLV);
             EventDelegate.Set(UIBtn_JieSuan.onClick, OnBtnJieSuan);
+            EventDelegate.Set(UIBtn_GameExit.onClick, OnBtnGameExit);
             EventDelegate.Set(button_right.onClick, ClickRightRetractBtn);
         }
 

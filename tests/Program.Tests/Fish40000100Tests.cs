@@ -2,7 +2,7 @@
 // cannon level, speed and auto-fire at a locked 红色炸弹 (kind 31, one of the first fish), whose catch pays its
 // multiple (and the fish of its part kind) and starts rings of fish from where it died, a plain fish that pays its
 // multiple, the online reward (跑点) every 10 s seated, labels and the account file agree with the server, another
-// account sees the shots, settlement, leaving.
+// account sees the shots and leaves through the exit button, settlement, leaving.
 using System;
 using System.IO;
 using System.Linq;
@@ -45,7 +45,8 @@ static class FishRingsPlay
             + "click Fish_" + specialKind + "_2\nwait 9\ndump\n"                                        //the special fish
             + "key Escape\nwait 1.5\ndump\n"                                                          //settlement
             + "click UIBtn_Exit\nwait 2\ndump\nquit\n";                                               //leave
-        string bob = HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\nquit\n";
+        string bob = HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\n"
+            + "click UIBtn_GameExit\nwait 1\nclick NGUIBtn_OK\nwait 2\ndump\nquit\n";                        //the exit button
 
         using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney);
         Client b = s.Start("bob", bob);
@@ -105,8 +106,12 @@ static class FishRingsPlay
         Assert.Contains(HallSteps.Label("UILbl_Money", money.ToString()), d[3]);
 
         //bob, at the same table, saw alice's shots take her money
-        string bobDump = HallSteps.Dumps(bobOutput).Single();
-        Assert.Equal("alice", SeatLabel(bobDump, 0, "UILbl_NickName"));
-        Assert.True(int.Parse(SeatLabel(bobDump, 0, "UILbl_LeftBullet")) < StartMoney);
+        string[] bobDumps = HallSteps.Dumps(bobOutput);
+        Assert.Equal(2, bobDumps.Length);
+        Assert.Equal("alice", SeatLabel(bobDumps[0], 0, "UILbl_NickName"));
+        Assert.True(int.Parse(SeatLabel(bobDumps[0], 0, "UILbl_LeftBullet")) < StartMoney);
+
+        //the exit button of 40000100 asks and, confirmed, takes bob back to the desks (40000102's does nothing)
+        Assert.Equal(game == "40000100", !bobDumps[1].Contains("GameManager_" + game + "(Clone)") && bobDumps[1].Contains("UIDeskManager"));
     }
 }
