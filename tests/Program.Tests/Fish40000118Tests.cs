@@ -2,7 +2,8 @@
 // and take a seat (fish swim), a higher cannon, lock and auto-fire, a catch that pays the fish's multiple, the speed
 // cannon and the railgun won from fish 30 (0x10000032 cannon statuses, one free shot), the lucky seat drawn by fish 25,
 // settlement, a competition from its countdown to the awards (free shots, points for catches, a player who breaks off,
-// awards paid into the account), and leaving; another player at the table sees the shots.
+// awards paid into the account), and leaving; another player at the table sees the shots and turns music and sound
+// off in the settings window, which keeps them for the next start.
 // FishCompetitionSteps is shared with Fish42000116Tests.
 using System;
 using System.IO;
@@ -38,8 +39,10 @@ static class FishCompetitionSteps
 
     static string Bob(string game)
     {
-        //sits after alice, watches, and leaves during the round
-        return HallSteps.Login("bob", "secret2") + Enter(game, 4) + "wait 1\ndump\nwait 9\nkey Escape\nwait 1\nclick UIBtn_Exit\nwait 2\nquit\n";
+        //sits after alice, watches, turns music and sound off, and leaves during the round
+        return HallSteps.Login("bob", "secret2") + Enter(game, 4) + "wait 1\ndump\n"
+            + "click UIBtn_GameSet\nwait 1\nclick btn_music_close\nclick btn_sound_close\nclick UIBtn_Close\nwait 8\n"
+            + "key Escape\nwait 1\nclick UIBtn_Exit\nwait 2\nquit\n";
     }
 
     public static string SeatLabel(string dump, int seat, string label)
@@ -134,6 +137,11 @@ static class FishCompetitionSteps
         Assert.Equal("alice", SeatLabel(bobDump, 0, "UILbl_NickName"));
         Assert.Equal(cannon.ToString(), SeatLabel(bobDump, 0, "UILbl_GunLevel"));
         Assert.True(int.Parse(SeatLabel(bobDump, 0, "UILbl_LeftBullet")) < StartMoney);
+
+        //bob's volumes are kept where GameSet.Init reads them at the next start; the hall's music switch is untouched
+        Assert.Equal("0", HallSteps.Pref(bob, GameSet.Key_BGMusicVolume));
+        Assert.Equal("0", HallSteps.Pref(bob, GameSet.Key_GameMusicVolume));
+        Assert.Null(HallSteps.Pref(bob, GameSet.Key_BGMusic));
 
         specialChecks(s, log, d, cannon);
     }
