@@ -17,6 +17,7 @@ public class UISLWHHelp : MonoBehaviour
     {
         TweenPosition tp = gameObject.GetComponent<TweenPosition>();
         tp.enabled = true;
+        tp.SetOnFinished(PlayFinished);
         tp.PlayReverse();
     }
 

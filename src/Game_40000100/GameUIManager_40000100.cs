@@ -53,6 +53,7 @@ namespace Game_40000100
         public UIButton UIBtn_GameSet;
         public UIButton UIBtn_BeiLV;
         public UIButton UIBtn_JieSuan;
+        public UIButton UIBtn_Shop;
         public UIPaoDian UI_PaoDian;
         public AudioSource Audio_GameBG;
         public AudioSource Audio_HitAudio;
@@ -542,6 +543,7 @@ namespace Game_40000100
             EventDelegate.Set(UIBtn_CancelLock.onClick, OnBtnCancelLock);
             EventDelegate.Set(UIBtn_BeiLV.onClick, OnBtnBeiLV);
             EventDelegate.Set(UIBtn_JieSuan.onClick, OnBtnJieSuan);
+            EventDelegate.Set(UIBtn_Shop.onClick, OnBtnGameShop);
             EventDelegate.Set(button_right.onClick, ClickRightRetractBtn);
         }
 

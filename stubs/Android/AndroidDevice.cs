@@ -1,6 +1,7 @@
 // Stand-in for the Android side (the activity behind com.unity3d.player.UnityPlayer.currentActivity) that JavaManager
 // talks to through AndroidJavaObject: a device with no QQ, WeChat, channel SDK or payment app. Sign-in is refused and
-// payments stay unpaid. Settings (environment): PROGRAM_CONFIG_URL (default http://127.0.0.1:8700), PROGRAM_AREA
+// payments stay unpaid (the player is away for a second, as if the payment app had been shown).
+// Settings (environment): PROGRAM_CONFIG_URL (default http://127.0.0.1:8700), PROGRAM_AREA
 // (default 1), PROGRAM_WBFLAG (default 1), PROGRAM_APK_VERSION ("code|name", default 1|1.0.1).
 using System;
 using System.Collections.Generic;
@@ -60,6 +61,7 @@ public static class AndroidDevice
             case "FWPay":
             case "Pay":
                 Debug.Log("android: payment " + member + " left unpaid (no payment app)");
+                Host.LeaveAndReturn(1f);
                 return null;
             default:
                 Debug.Log("android: " + kind + " " + member + " ignored");

@@ -222,7 +222,7 @@ namespace GameServer
             sb.Append("  <pay url=\"" + site + "/web/pay.html\"/>\n");
             sb.Append("  <duihuan url=\"" + site + "/web/duihuan.html\"/>\n");
             sb.Append("  <regist hunfu=\"0\" title=\"游戏大厅\" ShareUrl=\"" + site + "/web/share.html\" logo=\"\"/>\n");
-            sb.Append("  <config logotype=\"0\" windowtype=\"0\" websitetype=\"1\" showagency=\"1\" mustagency=\"0\" showpass=\"1\" rememberpass=\"1\" familytype=\"2\" qqContext=\"123456789\" noticetype=\"1\" opentransfer=\"1\" banktype=\"1\" showpad=\"0\" registsex=\"0\" shownormalregist=\"1\" showjiandao=\"1\" showallleitai=\"0\" moneyrate=\"1\"/>\n");
+            sb.Append("  <config logotype=\"0\" windowtype=\"0\" websitetype=\"1\" showagency=\"1\" mustagency=\"0\" showpass=\"1\" rememberpass=\"1\" familytype=\"2\" qqContext=\"官方QQ群：123456789|123456789\" noticetype=\"1\" opentransfer=\"1\" banktype=\"1\" showpad=\"0\" registsex=\"0\" shownormalregist=\"1\" showjiandao=\"1\" showallleitai=\"0\" moneyrate=\"1\"/>\n");
             sb.Append("  <PayConfig IsWeiXinpay=\"1\" IsFW=\"0\" IsJTPay=\"0\" IsAlipay=\"1\" IsCardpay=\"1\"/>\n");
             sb.Append("  <login showQQ=\"1\" showWeChat=\"1\" showYK=\"1\"/>\n");
             sb.Append("  <bserver>\n    <item ipAdress=\"" + Server.Host + "\" port=\"" + server.Options.BPort + "\"/>\n  </bserver>\n");

@@ -10,6 +10,7 @@ static class NGUIHost
     internal static void Register()
     {
         // type NAME|PATH TEXT: the text typed into the field (as its validation and limit take it), then Enter.
+        // On a slider: TEXT is the value it is dragged to (onChange), then the drag ends (onDragFinished).
         Host.Commands["type"] = args =>
         {
             string target = args, text = "";
@@ -18,6 +19,17 @@ static class NGUIHost
             {
                 target = args.Substring(0, space);
                 text = args.Substring(space + 1);
+            }
+            GameObject go = Host.FindTarget(target);
+            if (go == null) return;
+            UISlider[] sliders = go.GetComponents<UISlider>();
+            if (sliders.Length > 0)
+            {
+                float v;
+                if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out v)) { Debug.LogWarning("not a number: " + text); return; }
+                sliders[0].value = v;
+                if (sliders[0].onDragFinished != null) sliders[0].onDragFinished();
+                return;
             }
             UIInput input = Find<UIInput>(target);
             if (input == null) return;

@@ -42,10 +42,15 @@ public class UIButton : UIButtonColor
 
     [SerializeField] bool mIsEnabled = true;
 
-    // Disabled buttons ignore clicks; the collider (if any) follows, as NGUI does.
+    // Disabled buttons ignore clicks; the collider (if any) follows, as NGUI does. A button whose colliders are all
+    // disabled is disabled too.
     public virtual bool isEnabled
     {
-        get { return enabled && mIsEnabled; }
+        get
+        {
+            Collider[] cols = GetComponents<Collider>();
+            return enabled && mIsEnabled && (cols.Length == 0 || System.Array.Exists(cols, c => c.enabled));
+        }
         set
         {
             mIsEnabled = value;

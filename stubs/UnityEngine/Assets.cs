@@ -57,6 +57,8 @@ namespace UnityEngine
                 int eq = token.IndexOf('=');
                 if (eq > 0 && int.TryParse(token.Substring(eq + 1), out int n)) { b.m_Lengths[token.Substring(0, eq)] = n; continue; }
                 if (eq > 0 && token.Substring(eq + 1) == "off") { b.m_Lengths[token.Substring(0, eq)] = -1; Placeholders.OffNames.Add(token.Substring(0, eq)); continue; }
+                if (eq > 0 && token.Substring(eq + 1) == "disabled") { b.m_Lengths[token.Substring(0, eq)] = -2; continue; }
+                if (eq > 0 && token.Substring(eq + 1).StartsWith("under:")) { Placeholders.Under[token.Substring(0, eq)] = token.Substring(eq + 7); continue; }
                 int colon = token.IndexOf(':');
                 if (colon > 0 && token.Substring(colon + 1) == "main") { b.m_MainNames.Add(token.Substring(0, colon)); continue; }
                 if (colon > 0)
@@ -86,6 +88,7 @@ namespace UnityEngine
             GameObject g = new GameObject(name);
             g.m_Asset = true;
             g.m_Placeholder = true;
+            g.m_BundleLengths = lengths;
             Dictionary<string, int> old = Placeholders.s_ManifestLengths;
             Placeholders.s_ManifestLengths = lengths;
             try

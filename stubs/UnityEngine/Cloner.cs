@@ -57,6 +57,8 @@ namespace UnityEngine
             GameObject dst = new GameObject(src.name);
             dst.m_ActiveSelf = src.m_ActiveSelf;
             dst.m_Placeholder = src.m_Placeholder;
+            dst.m_PlaceholderChild = src.m_PlaceholderChild;
+            dst.m_BundleLengths = src.m_BundleLengths;
             dst.layer = src.layer;
             dst.tag = src.tag;
             Transform st = src.transform, dt = dst.transform;

@@ -365,12 +365,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void Broadcast(string message)
+        internal static void Broadcast(string message, object arg = null)
         {
             foreach (MonoBehaviour mb in Behaviours.ToArray())
             {
                 if (mb.m_Destroyed || !mb.m_Started || !mb.m_Enabled || !mb.gameObject.activeInHierarchy) continue;
-                if (FindMethod(mb.GetType(), message, 0) != null) Call(mb, message);
+                if (arg != null) Call(mb, message, arg);
+                else if (FindMethod(mb.GetType(), message, 0) != null) Call(mb, message);
             }
         }
     }

@@ -12,6 +12,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_DontDestroy;
         internal bool m_Placeholder;   // made by the stand-in for something a scene or prefab would hold
+        internal bool m_PlaceholderChild;   // a placeholder made as a child of another object (for a field or path)
+        internal Dictionary<string, int> m_BundleLengths;   // a bundle prefab's (and its copies') Field=N lengths
         internal bool m_Asset;         // root of a prefab / bundle asset: not part of the scene, never runs
         string m_Tag = "Untagged";
 

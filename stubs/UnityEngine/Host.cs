@@ -7,7 +7,8 @@
 // About 60 frames a second. Frame: Start of new behaviours, one command, trigger step, FixedUpdate, Update, Invoke,
 // coroutines, LateUpdate, end-of-frame coroutines, scene loads, destroys.
 // Commands, one a line (executed one a frame, each echoed as "> line"):
-//   click NAME|PATH   OnPress(true), OnPress(false), OnClick to every MonoBehaviour on the object (as NGUI's UICamera)
+//   click NAME|PATH   OnPress(true), OnPress(false), OnClick to every MonoBehaviour on the object (as NGUI's UICamera;
+//                     not when its colliders are all disabled)
 //   key KEYCODE       GetKeyDown/GetKey this frame, GetKeyUp the next
 //   mouse X Y         Input.mousePosition = (X, Y, 0)
 //   press / release   mouse button 0 down / up
@@ -81,13 +82,25 @@ namespace UnityEngine
         }
         static GameObject Target(string nameOrPath) { return FindTarget(nameOrPath); }
 
-        // NGUI's click: OnPress(true), OnPress(false), OnClick to every MonoBehaviour on the object.
+        // NGUI's click: OnPress(true), OnPress(false), OnClick to every MonoBehaviour on the object; an object whose
+        // colliders are all disabled is not hit.
         static void Click(GameObject go)
         {
+            Collider[] cols = go.GetComponents<Collider>();
+            if (cols.Length > 0 && Array.TrueForAll(cols, c => !c.enabled)) { Print("! collider disabled " + go.name); return; }
             Engine.SendMessageTo(go, "OnPress", true);
             Engine.SendMessageTo(go, "OnPress", false);
             Engine.SendMessageTo(go, "OnClick", null);
         }
+
+        // The player leaves for another app (an Android intent) and comes back after that many seconds: every behaviour
+        // gets OnApplicationFocus(false) now and OnApplicationFocus(true) on the return, as Unity sends them.
+        public static void LeaveAndReturn(float seconds)
+        {
+            Engine.Broadcast("OnApplicationFocus", false);
+            s_ReturnAt = Time.realtimeSinceStartup + seconds;
+        }
+        static float s_ReturnAt = -1f;
 
         static void Dump()
         {
@@ -200,6 +213,7 @@ namespace UnityEngine
         static void Frame()
         {
             Input.NextFrame();
+            if (s_ReturnAt >= 0f && Time.realtimeSinceStartup >= s_ReturnAt) { s_ReturnAt = -1f; Engine.Broadcast("OnApplicationFocus", true); }
             Engine.RunStarts();
             if (Time.realtimeSinceStartup >= s_WaitUntil && s_Input.TryDequeue(out string line)) Execute(line);
             Physics.Step();

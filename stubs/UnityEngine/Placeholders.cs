@@ -3,13 +3,17 @@
 // [SerializeField] instance field (not [HideInInspector]: no Inspector could have set it) of a UnityEngine.Object type
 // that is still null gets a placeholder: a child GameObject named after the field (an existing child of that name is
 // reused). GameObject/Transform fields get the child itself; component fields the child with that component added,
-// except that a single field of a project MonoBehaviour type references one in the same hierarchy or live in the scene;
+// except that a single field of a project MonoBehaviour type references one in the same hierarchy or live in the scene
+// (not one on a placeholder child made for another field or object);
 // asset fields (AudioClip, Texture, ...) a blank asset; AssetBundle fields stay null. A null array or List<> of such a
 // type (an empty array or one of nulls too, keeping its length: the prefab's data would replace the initialiser) gets that many placeholders (children "<Field>_<i>"): the length the bundle manifest gives for the field name
-// (e.g. `PlayerGroups=6`), else Placeholders.ArrayLengths[field name], else Placeholders.DefaultArrayLength (10).
+// (e.g. `PlayerGroups=6`; also for components added later to the copies of that bundle's prefab), else
+// Placeholders.ArrayLengths[field name], else Placeholders.DefaultArrayLength (10).
 // A single field the manifest gives the length 0 (e.g. `UI_Chat=0`, a field its prefab leaves empty) stays null;
 // one it marks `off` (e.g. `Obj_Congratulate=off`, an object its prefab holds inactive) gets an inactive placeholder,
-// as does from then on every placeholder child of that name (e.g. one that Transform.Find makes).
+// as does from then on every placeholder child of that name (e.g. one that Transform.Find makes); one it marks
+// `disabled` (e.g. `MyTurn=disabled`, a component its prefab holds disabled) gets its component disabled; one it
+// places `under:Other` (e.g. `UILbl_DownloadNote=under:UISlider_Download`) is made under the owner's child Other.
 // A behaviour with OnTriggerEnter added to a placeholder gets a BoxCollider of TriggerBoxSize when it has no collider
 // (its prefab would have one the size of its art; bullets meet fish by it).
 // Placeholders are filled at most 3 levels deep (a placeholder's own component fills its fields, and so on).
@@ -33,6 +37,7 @@ namespace UnityEngine
         };
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
         public static readonly HashSet<string> OffNames = new HashSet<string>();   // names a bundle text marks `off`
+        public static readonly Dictionary<string, string> Under = new Dictionary<string, string>();   // `Field=under:Other`
         internal static Dictionary<string, int> s_ManifestLengths;
         static int s_Depth;
         const int MaxDepth = 3;
@@ -62,6 +67,7 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(name);
             g.m_Placeholder = true;
+            g.m_PlaceholderChild = true;
             if (OffNames.Contains(name)) g.SetActive(false);
             g.layer = parent.gameObject.layer;
             g.transform.SetParent(parent, false);
@@ -73,6 +79,13 @@ namespace UnityEngine
         {
             foreach (Transform c in owner.m_Children) if (c.gameObject.name == name && !c.m_Destroyed) return c;
             return Child(owner, name);
+        }
+
+        // The owner's child a bundle text puts this field's placeholder under, else the owner.
+        static Transform Holder(Transform owner, string name)
+        {
+            string other;
+            return Under.TryGetValue(name, out other) ? ChildOf(owner, other) : owner;
         }
 
         static int LengthFor(string field)
@@ -92,7 +105,13 @@ namespace UnityEngine
         static bool StartsInactive(string field)
         {
             int n;
-            return s_ManifestLengths != null && s_ManifestLengths.TryGetValue(field, out n) && n < 0;
+            return s_ManifestLengths != null && s_ManifestLengths.TryGetValue(field, out n) && n == -1;
+        }
+
+        static bool StartsDisabled(string field)
+        {
+            int n;
+            return s_ManifestLengths != null && s_ManifestLengths.TryGetValue(field, out n) && n == -2;
         }
 
         internal static List<MonoBehaviour> s_Deferred;   // while a bundle's prefab gets its components
@@ -107,8 +126,11 @@ namespace UnityEngine
             }
             if (s_Depth >= MaxDepth) return;
             s_Depth++;
+            Dictionary<string, int> outer = s_ManifestLengths;
             try
             {
+                // a component added later to a bundle prefab's copy still gets the bundle's lengths
+                for (Transform p = owner.transform; s_ManifestLengths == null && p != null; p = p.m_Parent) s_ManifestLengths = p.gameObject.m_BundleLengths;
                 for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
                     if (IsStandIn(t.Assembly)) continue;
@@ -133,6 +155,7 @@ namespace UnityEngine
                                     if (v != null) f.SetValue(mb, v);
                                     GameObject g = v is Component c ? c.gameObject : v as GameObject;
                                     if (g != null && StartsInactive(f.Name)) g.SetActive(false);
+                                    if (v is Behaviour b && StartsDisabled(f.Name)) b.enabled = false;
                                 }
                             }
                             else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()))
@@ -159,24 +182,24 @@ namespace UnityEngine
                     }
                 }
             }
-            finally { s_Depth--; }
+            finally { s_Depth--; s_ManifestLengths = outer; }
         }
 
         static object Make(MonoBehaviour owner, string name, Type type, bool single)
         {
             if (type == typeof(AssetBundle)) return null;
-            if (type == typeof(GameObject) || type == typeof(Object)) return ChildOf(owner.transform, name).gameObject;
-            if (type == typeof(Transform)) return ChildOf(owner.transform, name);
+            if (type == typeof(GameObject) || type == typeof(Object)) return ChildOf(Holder(owner.transform, name), name).gameObject;
+            if (type == typeof(Transform)) return ChildOf(Holder(owner.transform, name), name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (single && typeof(MonoBehaviour).IsAssignableFrom(type) && !IsStandIn(type.Assembly))
                 {
                     Component[] near = owner.transform.root.gameObject.GetComponentsInChildren<Component>(true);
-                    foreach (Component n in near) if (type.IsInstanceOfType(n) && n != owner) return n;
+                    foreach (Component n in near) if (type.IsInstanceOfType(n) && n != owner && !n.gameObject.m_PlaceholderChild) return n;
                     Object live = Engine.FindObjectOfType(type);
-                    if (live != null) return live;
+                    if (live != null && !((Component)live).gameObject.m_PlaceholderChild) return live;
                 }
-                Transform c = ChildOf(owner.transform, name);
+                Transform c = ChildOf(Holder(owner.transform, name), name);
                 Component comp = c.gameObject.GetComponent(type);   // placeholder: adds the type (or a concrete one)
                 Type concrete = comp == null ? GameObject.Concrete(type) : null;
                 return concrete != null ? c.gameObject.AddComponent(concrete) : comp;
