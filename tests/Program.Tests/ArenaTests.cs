@@ -50,6 +50,8 @@ public class ArenaTests
         Assert.Equal(5, d.Length);
         Assert.Contains("UILbl_Tax | text=\"获胜需缴纳5%手续费\"", d[0]);           // config 102/25
         Assert.Contains("UILbl_MinMoney | text=\"最少擂金：100\"", d[0]);
+        Assert.Contains("UIToggle_Hand_2", d[0]);                                        // three hands to pick from
+        Assert.DoesNotContain("UIToggle_Hand_3", d[0]);
         Assert.Contains("UILbl_TodayCount | text=\"今日已摆擂1次\"", d[1]);          // create 102/22 answered 0
         Assert.Matches("Label_LZ \\| text=\"owner\"\\s+Label_LJ \\| text=\"1000\"\\s+Label_OveT[^\\n]*\\s+Button_Cancel\\n", d[2]);
         Assert.Contains("arena 0 created by owner stake 1000", s.ServerLog);
@@ -78,6 +80,7 @@ public class ArenaTests
         Assert.Contains("Label_Name | text=\"owner\"", c[0]);                           // 51: the arena's owner and stake
         Assert.Contains("Label_Money | text=\"1000\"", c[0]);
         Assert.Contains("Label_cost | text=\"获胜需缴纳[FF0000]5%[-]手续费。\"", c[0]);
+        Assert.DoesNotContain("JS_Group", c[0]);                                         // no result before the challenge
         Assert.Contains("Label_Money | text=\"+950\"", c[1]);                           // 55: rock beats scissors, 5% tax
         Assert.Contains("Left | sprite=UI_Game_JD_Lose", c[1]);
         Assert.Contains("Right | sprite=UI_Game_ST_Win", c[1]);

@@ -15,7 +15,8 @@ public class Game10905800Tests
         + "wait 4\ndump\n"                                                                          //next round: settled
         + "click UIBtn_ContinueBet\nwait 1\ndump\nclick UIBtn_CancelBet\nwait 1\n"
         + "click UIBtn_Bank\nclick UIBtn_Help\nclick UIBtn_GameSet\nwait 1\ndump\n"
-        + "click UIBtn_Exit\nwait 1\nclick NGUIBtn_OK\nwait 2\ndump\nquit\n";
+        + "click UISLWHHelp(Clone)/UIBtn_Close\nclick UIBtn_Exit\nwait 1\ndump\n"                //the help closes
+        + "click NGUIBtn_OK\nwait 2\ndump\nquit\n";
 
     const string Bob = "wait 12\nclick UIBtn_Welcome_Login\ntype Input_ID_LoginName bob\ntype Input_ID_Pass secret2\nclick UIBtn_ID_Login\nwait 3\n"
         + "click GameItem_10905800/GameItemHover\nwait 2\nclick UIBtn_EnterRoom\nwait 2\nclick Desk_0/UIBtn_Chairs_5\nwait 2\nclick mBetIterm_2\nwait 3\nquit\n";
@@ -34,7 +35,7 @@ public class Game10905800Tests
         string output = s.Run("alice", Alice);
         bob.WaitForExit(60);
         string[] d = HallSteps.Dumps(output);
-        Assert.Equal(6, d.Length);
+        Assert.Equal(7, d.Length);
 
         //betting: wallet and zone totals change; bob's bet on the same zone is seen in the table total
         Assert.Contains(HallSteps.Label("Label_BetMoney", "20"), d[0]);
@@ -66,10 +67,14 @@ public class Game10905800Tests
         Assert.Contains("UIGameBank(Clone)", d[4]);
         Assert.Contains("UISLWHHelp(Clone)", d[4]);
         Assert.Contains("UISLWHGameSet(Clone)", d[4]);
+        Assert.DoesNotContain("UISLWHHelp(Clone)", d[5]);
+        //the reels wait disabled for the first draw; every sound the game plays is there
+        Assert.DoesNotContain("UITurnCtrl.Update", output);
+        Assert.DoesNotContain("音乐错误", output);
 
         //left (during betting) back to the desk list; the cancelled bets cost nothing
-        Assert.DoesNotContain("GameManager_10905800(Clone)", d[5]);
-        Assert.Contains("UIDeskManager", d[5]);
+        Assert.DoesNotContain("GameManager_10905800(Clone)", d[6]);
+        Assert.Contains("UIDeskManager", d[6]);
         Assert.Contains("\"Money\": " + money, s.Accounts);
     }
 

@@ -19,16 +19,25 @@ public class RoomPickGameTests
     [Fact]
     public void PickAGameShowsItsRoomLevels()
     {
-        using var s = new Session("--seed", "alice:secret1:5000");
-        string output = s.Run("alice", RoomSteps.Login("alice", "secret1") + RoomSteps.PickGame + "dump\nclick UIBtn_ReturnHall\nwait 1\ndump\nquit\n");
+        using var s = new Session("--seed", "alice:secret1:5000", "--game-version", "2");
+        //an older version of the game is installed: the pick offers the update
+        string version = Path.Combine(s.Dir, "alice", "Phone", "AssetBundle", "Android", "10905800", "version.txt");
+        Directory.CreateDirectory(Path.GetDirectoryName(version));
+        File.WriteAllText(version, "1");
+        string output = s.Run("alice", RoomSteps.Login("alice", "secret1") + RoomSteps.PickGame + "dump\nclick NGUIBtn_OK\nwait 3\ndump\n"
+            + RoomSteps.PickGame + "dump\nclick UIBtn_ReturnHall\nwait 1\ndump\nquit\n");
         string[] d = HallSteps.Dumps(output);
-        //the game's resources were fetched and unpacked (version file of the game folder)
-        Assert.True(File.Exists(Path.Combine(s.Dir, "alice", "Phone", "AssetBundle", "Android", "10905800", "version.txt")));
-        Assert.Contains("UIRoomManager", d[0]);
-        Assert.Contains(HallSteps.Label("UILbl_GameName", "森林舞会"), d[0]);
-        Assert.Contains(HallSteps.Label("UILbl_LessMoneyEnter", "100币"), d[0]);
-        Assert.DoesNotContain("UIRoomManager", d[1]);
+        Assert.Contains(HallSteps.Label("UILbl_NoteMsg", "是否需要更新森林舞会"), d[0]);
+        //the game's resources were fetched and unpacked (version file of the game folder); the tile's note went with
+        //its download slider
+        Assert.Equal("2", File.ReadAllText(version));
         Assert.Contains("GameItem_10905800", d[1]);
+        Assert.DoesNotContain("游戏更新中", d[1]);
+        Assert.Contains("UIRoomManager", d[2]);
+        Assert.Contains(HallSteps.Label("UILbl_GameName", "森林舞会"), d[2]);
+        Assert.Contains(HallSteps.Label("UILbl_LessMoneyEnter", "100币"), d[2]);
+        Assert.DoesNotContain("UIRoomManager", d[3]);
+        Assert.Contains("GameItem_10905800", d[3]);
     }
 }
 

@@ -1,4 +1,4 @@
-// H16–H27: the hall services (bank, recharge, notices, marquee, lottery wheel, web pages, share, QQ group, settings),
+// H16–H27: the hall services (bank, shop, recharge, notices, marquee, lottery wheel, web pages, share, QQ group, settings),
 // driven through the program's own start against the server stand-in.
 using System;
 using System.IO;
@@ -96,14 +96,34 @@ public class ServiceTests
         Assert.Equal(1000, Account(s, "bob").GetProperty("Money").GetInt32());
     }
 
+    // H18: game 40000100's shop button opens the shop with prop.xml's props; a prop is bought with enough money (the
+    // lobby takes its price) and refused with too little (the seat's online reward may add a little meanwhile).
+    [Fact]
+    public void ShopOpensFromTheFishGameAndBuysWithEnoughMoneyOnly()
+    {
+        using var s = new Session("--seed", "alice:secret1:1500");
+        const string buy = "click Pre_ShopItem(Clone)/UIBtn_Buy\nwait 0.5\nclick NGUIBtn_OK\nwait 1\ndump\n";
+        string output = s.Run("alice", Login("alice", "secret1") +
+            "click GameItem_40000100/GameItemHover\nwait 1\nclick GameItem_40000100/GameItemHover\nwait 2\nclick UIBtn_EnterRoom\nwait 6\n" +
+            "click UIBtn_Shop\nwait 2\ndump\n" + buy + buy + "quit\n");
+        string[] d = Dumps(output);
+        Assert.Contains("UILbl_Price | text=\"1000游戏币\"", d[0]);
+        Assert.Contains("UILbl_Price | text=\"100奖券\"", d[0]);
+        Assert.Contains("Lbl_Msg | text=\"购买成功！\"", d[1]);
+        Assert.Contains("Lbl_Msg | text=\"购买失败，富贵豆不足！\"", d[2]);
+        Assert.Single(Regex.Matches(s.ServerLog, "Z prop alice buys 200 x1 for 1000"));   //the lobby took the price once
+        Assert.Matches(@"Z prop alice buys 200: not enough \(\d+ < 1000\)", s.ServerLog);
+    }
+
     // H20: the pay panel offers the config's methods, the Alipay amounts come from Pay_Money, an order is made and
-    // handed to the (absent) payment app, card pay is refused; no money is ever credited.
+    // handed to the (absent) payment app; back from it (focus lost and regained) the order query says it is unpaid;
+    // card pay is refused; no money is ever credited.
     [Fact]
     public void RechargeListsAmountsMakesUnpaidOrdersAndRefusesCards()
     {
         using var s = new Session("--seed", "bob:secret2:1000");
         string output = s.Run("bob", Login("bob", "secret2") +
-            "click UIBtn_Pay\nwait 1\ndump\nclick UIBtn_Alipay\nwait 1.5\nclick UIBtn_OnPay\nwait 1\ndump\n" +
+            "click UIBtn_Pay\nwait 1\ndump\nclick UIBtn_Alipay\nwait 1.5\nclick UIBtn_OnPay\nwait 3\ndump\n" +
             "click UICZList(Clone)/UIBtn_Close\nclick UIBtn_Cardpay\nwait 1\n" +
             "type Input_ID bob\ntype Input_ReID bob\ntype Input_CardID 88886666\ntype Input_CardPW 123456\nclick UIBtn_OK\nwait 1\ndump\nquit\n");
         string[] d = Dumps(output);
@@ -114,6 +134,8 @@ public class ServiceTests
         Assert.Contains("Label_Value | text=\"298\"", d[1]);
         Assert.Contains("android: payment PayByAlipayFromWeb left unpaid", output);
         Assert.Matches(@"web service: order \d+ alipay user \d+ amount 6 \(unpaid\)", s.ServerLog);
+        Assert.Contains("HTTP 200 /Pay_QueryOrder.britetro", s.ServerLog);
+        Assert.Contains("Lbl_Msg | text=\"支付未完成\"", d[1]);
         Assert.Contains("Lbl_Msg | text=\"请求点卡充值错误:点卡充值暂未开通\"", d[2]);
         Assert.Equal(1000, Account(s, "bob").GetProperty("Money").GetInt32());
         Assert.Equal(0, Account(s, "bob").GetProperty("Treasure").GetInt32());
@@ -148,17 +170,20 @@ public class ServiceTests
     }
 
     // H24: the wheel opens after login while a draw is left today; the server draws the reward and adds it to the
-    // account, the client adds it after the spin; a second login the same day gets no wheel.
+    // account, the client adds it after the spin (a second press while it spins is not taken); a second login the same
+    // day gets no wheel.
     [Fact]
     public void LotteryWheelDrawsOnTheServerOnceADay()
     {
         using var s = new Session("--seed", "alice:secret1:50000");
-        string output = s.Run("alice", Login("alice", "secret1") + "dump\nclick UI_Btn_Open\nwait 22\ndump\nquit\n");
+        string output = s.Run("alice", Login("alice", "secret1") + "dump\nclick UI_Btn_Open\nwait 1.5\nclick UI_Btn_Open\nwait 20.5\ndump\nquit\n");
         string[] d = Dumps(output);
         Assert.Contains("RewardList_7 | text=\"50000\"", d[0]);
         int reward = int.Parse(Regex.Match(s.ServerLog, @"Z wheel alice: slot \d reward (\d+)").Groups[1].Value);
         Assert.Contains("UILbl_Money | text=\"" + (50000 + reward) + "\"", d[1]);
         Assert.Equal(50000 + reward, Account(s, "alice").GetProperty("Money").GetInt32());
+        Assert.DoesNotContain("already drawn today", s.ServerLog);
+        Assert.DoesNotContain("抽奖失败", output);
 
         string again = s.Run("alice2", Login("alice", "secret1") + "wait 1\ndump\nquit\n");
         Assert.DoesNotContain("UIHallCJ(Clone)", again);
@@ -187,28 +212,38 @@ public class ServiceTests
         Assert.Contains("HTTP 200 /web/share.html", s.ServerLog);
     }
 
-    // H26: the QQ group button (config familytype 2, context = the group number) copies the number and offers to open
-    // QQ. (The next box, "您还没有安装QQ！", is not checked: the engine stand-in gives a second message box the first
-    // box's OK button, so confirming closes it at once.)
+    // H26: the QQ group button (config familytype 2, context = "text|group number") shows the text with a copy
+    // button, copies the number and offers to open QQ; QQ is not installed, which the next box says.
     [Fact]
     public void QqGroupButtonCopiesTheNumberAndOffersToOpenQq()
     {
         using var s = new Session("--seed", "bob:secret2:1000");
-        string output = s.Run("bob", Login("bob", "secret2") + "click UIBtn_Family\nwait 0.5\ndump\nquit\n");
+        string output = s.Run("bob", Login("bob", "secret2") + "click UIBtn_Family\nwait 0.5\ndump\n" +
+            "click NGUIBtn_Copy\nwait 0.5\ndump\nclick NGUIBtn_OK\nwait 0.5\ndump\nquit\n");
+        string[] d = Dumps(output);
+        Assert.Contains("UILbl_NoteMsg | text=\"官方QQ群：123456789\"", d[0]);
+        Assert.Contains("NGUIBtn_Copy", d[0]);
+        Assert.DoesNotContain("NGUIBtn_OK", d[0]);
         Assert.Contains("android: clipboard 123456789", output);
-        Assert.Contains("UILbl_NoteMsg | text=\"复制成功，是否打开QQ？\"", Dumps(output)[0]);
+        Assert.Contains("UILbl_NoteMsg | text=\"复制成功，是否打开QQ？\"", d[1]);
+        Assert.Contains("UILbl_NoteMsg | text=\"您还没有安装QQ！\"", d[2]);
     }
 
-    // H27: the settings panel shows the volumes and keeps them in PlayerPrefs (in the hall, where no game runs).
+    // H27: the settings panel shows the volumes; a slider's drag end keeps them in PlayerPrefs (in the hall, where no
+    // game runs), and the next start shows the chosen volumes.
     [Fact]
     public void SettingsKeepVolumesInPlayerPrefs()
     {
         using var s = new Session("--seed", "bob:secret2:1000");
-        Client c = s.Start("bob", Login("bob", "secret2") + "click UIBtn_GameSet\nwait 1\ndump\nclick UIBtn_Ok\nwait 0.5\nquit\n");
+        Client c = s.Start("bob", Login("bob", "secret2") + "click UIBtn_GameSet\nwait 1\ndump\n" +
+            "type Slider_BGMusic 0.8\ntype Slider_GameMusic 0.5\nwait 0.5\nquit\n");
         string output = c.WaitForExit(60);
         Assert.Contains("Slider_BGMusic | value=0.3", Dumps(output)[0]);
-        Assert.Contains("float\tkey_bgmusicvolume\t0.3", c.PlayerPrefs);
-        Assert.Contains("float\tkey_gamemusicvolume\t0.3", c.PlayerPrefs);
-        Assert.DoesNotContain("NullReferenceException", output);
+        Assert.Contains("float\tkey_bgmusicvolume\t0.8", c.PlayerPrefs);
+        Assert.Contains("float\tkey_gamemusicvolume\t0.5", c.PlayerPrefs);
+
+        string again = Dumps(s.Run("bob", Login("bob", "secret2") + "click UIBtn_GameSet\nwait 1\ndump\nquit\n", 60))[0];
+        Assert.Contains("Slider_BGMusic | value=0.8", again);
+        Assert.Contains("Slider_GameMusic | value=0.5", again);
     }
 }
