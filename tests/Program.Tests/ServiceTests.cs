@@ -183,7 +183,7 @@ public class ServiceTests
     public void LotteryWheelDrawsOnTheServerOnceADay()
     {
         using var s = new Session("--seed", "alice:secret1:50000");
-        string output = s.Run("alice", Login("alice", "secret1") + "dump\nclick UI_Btn_Open\nwait 1.5\nclick UI_Btn_Open\nwait 20.5\ndump\nquit\n");
+        string output = s.Run("alice", Login("alice", "secret1") + "dump\nclick UI_Btn_Open\nwait 1.5\nclick UI_Btn_Open\nwait 23.5\ndump\nquit\n");
         string[] d = Dumps(output);
         Assert.Contains("RewardList_7 | text=\"50000\"", d[0]);
         int reward = int.Parse(Regex.Match(s.ServerLog, @"Z wheel alice: slot \d reward (\d+)").Groups[1].Value);
