@@ -18,7 +18,7 @@ public class Game10905800Tests
         + "click NGUIBtn_OK\nwait 2\ndump\nquit\n";
 
     const string Bob = "wait 10\nclick UIBtn_Welcome_Login\ntype Input_ID_LoginName bob\ntype Input_ID_Pass secret2\nclick UIBtn_ID_Login\nwait 3\n"
-        + "click GameItem_10905800/GameItemHover\nwait 2\nclick UIBtn_EnterRoom\nwait 2\nclick Desk_0/UIBtn_Chairs_5\nwait 2\nclick mBetIterm_2\nwait 3\nquit\n";
+        + "click GameItem_10905800/GameItemHover\nwait 2\nclick UIBtn_EnterRoom\nwait 2\nclick Desk_0/UIBtn_Chairs_5\nwait 2\nclick mBetIterm_2\nwait 8\nquit\n";
 
     static string Zone(string dump, int zone)
     {
