@@ -157,7 +157,7 @@ public class Bullet_40000112 : MonoBehaviour
                     else
         {
             //如果非导弹，正常前进
-            MyTransform.Translate(transform.TransformDirection(Vector3.forward) * Time.deltaTime * BulletSpeed);
+            MyTransform.Translate(transform.TransformDirection(Vector3.forward) * Time.deltaTime * BulletSpeed, Space.World);
         }
     }
 

@@ -105,6 +105,10 @@ namespace Game_40000118
             {
                 return;
             }
+            if (other.gameObject.layer != LayerMask.NameToLayer("Fish"))
+            {
+                return;
+            }
             Fish_40000118 hitFish = other.gameObject.GetComponent<Fish_40000118>();
             if (hitFish == null || hitFish.IsDead)
             {

@@ -163,6 +163,7 @@ namespace Game_40000118
             }
             GameObject fishObj = Instantiate(asset) as GameObject;
             fishObj.name = "Fish_" + fishData.btFishKind + "_" + fishData.dwFishID;
+            fishObj.layer = LayerMask.NameToLayer("Fish");   //bullets hit only what is on the fish layer
             fishObj.transform.parent = m_GameUIManager.Parent_Fish;
             fishObj.transform.localScale = Vector3.one;
             if (pointsList != null && pointsList.Count > 0)

@@ -105,6 +105,10 @@ namespace Game_42000116
             {
                 return;
             }
+            if (other.gameObject.layer != LayerMask.NameToLayer("Fish"))
+            {
+                return;
+            }
             Fish_42000116 hitFish = other.gameObject.GetComponent<Fish_42000116>();
             if (hitFish == null || hitFish.IsDead)
             {

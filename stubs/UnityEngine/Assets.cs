@@ -8,6 +8,7 @@
 // any other Load(name) gives a placeholder prefab of that name.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace UnityEngine
@@ -31,6 +32,7 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         readonly List<Type> m_Types = new List<Type>();
+        readonly List<KeyValuePair<string, Type>> m_ChildTypes = new List<KeyValuePair<string, Type>>();   // `Child/Type`
         readonly Dictionary<string, int> m_Lengths = new Dictionary<string, int>();
         readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
         readonly Dictionary<string, Type> m_AssetTypes = new Dictionary<string, Type>();
@@ -59,6 +61,20 @@ namespace UnityEngine
                 if (eq > 0 && token.Substring(eq + 1) == "off") { b.m_Lengths[token.Substring(0, eq)] = -1; Placeholders.OffNames.Add(token.Substring(0, eq)); continue; }
                 if (eq > 0 && token.Substring(eq + 1) == "disabled") { b.m_Lengths[token.Substring(0, eq)] = -2; continue; }
                 if (eq > 0 && token.Substring(eq + 1).StartsWith("under:")) { Placeholders.Under[token.Substring(0, eq)] = token.Substring(eq + 7); continue; }
+                if (eq > 0 && token.Substring(eq + 1).StartsWith("at:"))
+                {
+                    float[] v = Array.ConvertAll((token.Substring(eq + 4) + ":0:0:0:0:0").Split(':'), x => float.Parse(x, CultureInfo.InvariantCulture));
+                    Placeholders.At[token.Substring(0, eq)] = new[] { new Vector3(v[0], v[1], v[2]), new Vector3(v[3], v[4], v[5]) };
+                    continue;
+                }
+                int slash = token.LastIndexOf('/');
+                if (slash > 0)
+                {
+                    Type ct = TypeResolver.Find(token.Substring(slash + 1));
+                    if (ct != null && typeof(Component).IsAssignableFrom(ct)) b.m_ChildTypes.Add(new KeyValuePair<string, Type>(token.Substring(0, slash), ct));
+                    else Debug.LogWarning("AssetBundle: unknown component in '" + token + "'");
+                    continue;
+                }
                 int colon = token.IndexOf(':');
                 if (colon > 0 && token.Substring(colon + 1) == "main") { b.m_MainNames.Add(token.Substring(0, colon)); continue; }
                 if (colon > 0)
@@ -83,7 +99,9 @@ namespace UnityEngine
         }
 
         // An inactive template outside the scene, like a prefab; Instantiate makes live copies.
-        internal static GameObject Prefab(string name, IEnumerable<Type> components, Dictionary<string, int> lengths)
+        // A child component (`Child/Type`) that takes presses and has no collider is the screen behind the fish (the sea):
+        // its BoxCollider covers the screen.
+        internal static GameObject Prefab(string name, IEnumerable<Type> components, Dictionary<string, int> lengths, IEnumerable<KeyValuePair<string, Type>> childComponents = null)
         {
             GameObject g = new GameObject(name);
             g.m_Asset = true;
@@ -96,7 +114,18 @@ namespace UnityEngine
                 // all components first, then their placeholders, so fields find their sibling components
                 List<MonoBehaviour> added = new List<MonoBehaviour>();
                 Placeholders.s_Deferred = added;
-                try { if (components != null) foreach (Type t in components) g.AddComponent(t); }
+                try
+                {
+                    if (components != null) foreach (Type t in components) g.AddComponent(t);
+                    if (childComponents != null)
+                        foreach (KeyValuePair<string, Type> kv in childComponents)
+                        {
+                            GameObject c = g.transform.Find(kv.Key).gameObject;
+                            c.AddComponent(kv.Value);
+                            if (Engine.FindMethod(kv.Value, "OnPress", 1) != null && !c.m_Components.Exists(x => x is Collider))
+                                ((BoxCollider)c.AddComponent(typeof(BoxCollider))).size = new Vector3(10000f, 10000f, 1f);
+                        }
+                }
                 finally { Placeholders.s_Deferred = null; }
                 foreach (MonoBehaviour mb in added) Placeholders.Fill(mb);
             }
@@ -120,7 +149,7 @@ namespace UnityEngine
             get
             {
                 if (m_Destroyed) return null;
-                if (m_Main == null) m_Main = m_MainType != null ? Blank(m_MainName, m_MainType) : Prefab(m_MainName, m_Types, m_Lengths);
+                if (m_Main == null) m_Main = m_MainType != null ? Blank(m_MainName, m_MainType) : Prefab(m_MainName, m_Types, m_Lengths, m_ChildTypes);
                 return m_Main;
             }
         }

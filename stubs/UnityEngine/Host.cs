@@ -11,9 +11,10 @@
 //                     not when its colliders are all disabled)
 //   key KEYCODE       GetKeyDown/GetKey this frame, GetKeyUp the next
 //   mouse X Y         Input.mousePosition = (X, Y, 0)
-//   press / release   mouse button 0 down / up
+//   press / release   mouse button 0 down / up, with OnPress(true/false) to the object under the pointer that takes presses
 //   wait SECONDS      the next command waits that long
-//   dump              the active hierarchy, one object a line, indented, with what Host.Describers say
+//   dump              the active hierarchy, one object a line, indented, with what Host.Describers say (a collider's
+//                     object: its place on the screen, at=X,Y)
 //   quit              Application.Quit()
 // NGUI adds more (type, toggle) through Host.Commands. A NAME is the first active object of that name (breadth-first
 // over the roots); a PATH contains '/' and is followed from any active object named like its first part.
@@ -47,8 +48,13 @@ namespace UnityEngine
                         || !float.TryParse(p[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) { Print("! usage: mouse X Y"); return; }
                     Input.s_MousePosition = new Vector3(x, y, 0f);
                 } },
-            { "press", rest => Input.Press(KeyCode.Mouse0) },
-            { "release", rest => Input.Release(KeyCode.Mouse0) },
+            { "press", rest => { Input.Press(KeyCode.Mouse0); s_Pressed = UnderPointer(); if (s_Pressed != null) Engine.SendMessageTo(s_Pressed, "OnPress", true); } },
+            { "release", rest =>
+                {
+                    Input.Release(KeyCode.Mouse0);
+                    if (s_Pressed != null && !s_Pressed.m_Destroyed) Engine.SendMessageTo(s_Pressed, "OnPress", false);
+                    s_Pressed = null;
+                } },
             { "wait", rest =>
                 {
                     if (!float.TryParse(rest.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) { Print("! usage: wait SECONDS"); return; }
@@ -59,7 +65,10 @@ namespace UnityEngine
         };
 
         // Each is asked for a component's extra text in `dump`; null = nothing.
-        public static readonly List<Func<Component, string>> Describers = new List<Func<Component, string>>();
+        public static readonly List<Func<Component, string>> Describers = new List<Func<Component, string>>
+        {
+            c => c is Collider col && col.enabled && ToScreen(c.transform.position) is Vector3 p ? "at=" + Math.Round(p.x) + "," + Math.Round(p.y) : null,
+        };
 
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly ConcurrentQueue<string> s_Input = new ConcurrentQueue<string>();
@@ -91,6 +100,20 @@ namespace UnityEngine
             Engine.SendMessageTo(go, "OnPress", true);
             Engine.SendMessageTo(go, "OnPress", false);
             Engine.SendMessageTo(go, "OnClick", null);
+        }
+
+        // The camera's view (one world unit is half the screen height, the origin at the screen's middle) between the
+        // world and the screen.
+        static Vector3 ToScreen(Vector3 world) { return new Vector3(Screen.width / 2f + world.x * Screen.height / 2f, Screen.height / 2f + world.y * Screen.height / 2f, 0f); }
+
+        // NGUI's press goes to the nearest object under the pointer that takes presses (a live collider on an object with OnPress).
+        static GameObject s_Pressed;
+        static GameObject UnderPointer()
+        {
+            Vector3 m = Input.s_MousePosition;
+            Ray ray = new Ray(new Vector3((m.x - Screen.width / 2f) * 2f / Screen.height, (m.y - Screen.height / 2f) * 2f / Screen.height, -1e5f), Vector3.forward);
+            Collider c = Physics.Nearest(ray, o => o.m_Components.Exists(x => x is MonoBehaviour mb && Engine.FindMethod(mb.GetType(), "OnPress", 1) != null));
+            return c != null ? c.gameObject : null;
         }
 
         // The player leaves for another app (an Android intent) and comes back after that many seconds: every behaviour

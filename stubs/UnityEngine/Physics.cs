@@ -161,6 +161,17 @@ namespace UnityEngine
             return true;
         }
 
+        // The nearest live collider the ray meets whose object passes the test.
+        internal static Collider Nearest(Ray ray, Predicate<GameObject> accept)
+        {
+            Collider best = null;
+            float bestDistance = float.PositiveInfinity;
+            s_Colliders.RemoveAll(c => c.m_Destroyed);
+            foreach (Collider c in s_Colliders)
+                if (c.Live && Intersect(ray, c, out float t) && t < bestDistance && accept(c.gameObject)) { best = c; bestDistance = t; }
+            return best;
+        }
+
         // The nearest live collider the ray meets within distance (objects on layer 2, "Ignore Raycast", are skipped).
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {

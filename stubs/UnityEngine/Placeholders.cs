@@ -13,7 +13,9 @@
 // one it marks `off` (e.g. `Obj_Congratulate=off`, an object its prefab holds inactive) gets an inactive placeholder,
 // as does from then on every placeholder child of that name (e.g. one that Transform.Find makes); one it marks
 // `disabled` (e.g. `MyTurn=disabled`, a component its prefab holds disabled) gets its component disabled; one it
-// places `under:Other` (e.g. `UILbl_DownloadNote=under:UISlider_Download`) is made under the owner's child Other.
+// places `under:Other` (e.g. `UILbl_DownloadNote=under:UISlider_Download`) is made under the owner's child Other;
+// every placeholder child of a name it places `at:x:y[:z[:rx:ry:rz]]` (e.g. `Parent_Gun=at:0:-400`) gets that local
+// position (and rotation).
 // A behaviour with OnTriggerEnter added to a placeholder gets a BoxCollider of TriggerBoxSize when it has no collider
 // (its prefab would have one the size of its art; bullets meet fish by it).
 // Placeholders are filled at most 3 levels deep (a placeholder's own component fills its fields, and so on).
@@ -38,6 +40,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
         public static readonly HashSet<string> OffNames = new HashSet<string>();   // names a bundle text marks `off`
         public static readonly Dictionary<string, string> Under = new Dictionary<string, string>();   // `Field=under:Other`
+        public static readonly Dictionary<string, Vector3[]> At = new Dictionary<string, Vector3[]>();   // `Field=at:x:y[:z[:rx:ry:rz]]`
         internal static Dictionary<string, int> s_ManifestLengths;
         static int s_Depth;
         const int MaxDepth = 3;
@@ -71,6 +74,7 @@ namespace UnityEngine
             if (OffNames.Contains(name)) g.SetActive(false);
             g.layer = parent.gameObject.layer;
             g.transform.SetParent(parent, false);
+            if (At.TryGetValue(name, out Vector3[] at)) { g.transform.localPosition = at[0]; g.transform.localEulerAngles = at[1]; }
             return g.transform;
         }
 

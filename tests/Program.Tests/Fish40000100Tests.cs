@@ -48,6 +48,7 @@ static class FishRingsPlay
         string bob = HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\n"
             + "click UIBtn_GameExit\nwait 1\nclick NGUIBtn_OK\nwait 2\ndump\nquit\n";                        //the exit button
 
+        using var shot = new FreeShot(game);
         using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney);
         Client b = s.Start("bob", bob);
         string output = s.Run("alice", alice);
@@ -65,7 +66,7 @@ static class FishRingsPlay
         //seated with fish swimming, the first cannon level
         Assert.Contains("GameManager_" + game + "(Clone)", d[0]);
         Assert.Equal("alice", SeatLabel(d[0], 0, "UILbl_NickName"));
-        Assert.Matches("\n    Fish_\\d+_\\d+\n", d[0]);
+        Assert.Matches("\n    Fish_\\d+_\\d+[ \n]", d[0]);
         Assert.Equal(basePoint.ToString(), SeatLabel(d[0], 0, "UILbl_GunLevel"));
         Assert.Equal(cannon.ToString(), SeatLabel(d[1], 0, "UILbl_GunLevel"));
 
@@ -83,7 +84,7 @@ static class FishRingsPlay
         Match rings = Regex.Match(log, "fish " + game + " desk 0: rings of kind (\\d+) from fish 2, fish (\\d+)-(\\d+)");
         Assert.True(rings.Success, log);
         int first = int.Parse(rings.Groups[2].Value), last = int.Parse(rings.Groups[3].Value);
-        int[] ringFish = Regex.Matches(d[1], "\n    Fish_" + rings.Groups[1].Value + "_(\\d+)\n").Select(m => int.Parse(m.Groups[1].Value))
+        int[] ringFish = Regex.Matches(d[1], "\n    Fish_" + rings.Groups[1].Value + "_(\\d+)[ \n]").Select(m => int.Parse(m.Groups[1].Value))
             .Where(id => id >= first && id <= last).ToArray();
         Assert.NotEmpty(ringFish);
 
@@ -113,5 +114,6 @@ static class FishRingsPlay
 
         //the exit button of 40000100 asks and, confirmed, takes bob back to the desks (40000102's does nothing)
         Assert.Equal(game == "40000100", !bobDumps[1].Contains("GameManager_" + game + "(Clone)") && bobDumps[1].Contains("UIDeskManager"));
+        shot.Check();
     }
 }

@@ -26,6 +26,7 @@ public static class FishSpecialSteps
 
     public static void Play(string game, string special, Action<Match[], int, string, string[]> specialChecks, string rings = null)
     {
+        using var shot = new FreeShot(game);
         using var s = new Session("--seed", "alice:secret1:" + StartMoney);
         string output = s.Run("alice", HallSteps.Login("alice", "secret1")
             + "click GameItem_" + game + "/GameItemHover\nwait 1\nclick GameItem_" + game + "/GameItemHover\nwait 2\n"
@@ -34,7 +35,7 @@ public static class FishSpecialSteps
             + (rings == null ? "" : "click " + rings + "\nclick UIBtn_CancelSpeed\nwait 4\ndump\n")   //the rings, faster
             + "click " + special + "\nclick UIBtn_CancelSpeed\nwait 5\n"                 //the special fish, faster
             + "click UIBtn_Help\nwait 1\ndump\n"                                         //help (stops auto-fire)
-            + "click UIBtn_AutoShot\nwait 1\nkey Escape\nwait 2\ndump\n"                //settlement
+            + "click UIBtn_AutoShot\nwait 4\nkey Escape\nwait 2\ndump\n"                //shots land; settlement
             + "click UIBtn_Exit\nwait 3\ndump\nquit\n");                               //leave
         string[] all = HallSteps.Dumps(output), d = all.Skip(all.Length - 3).ToArray();
         Assert.Equal(rings == null ? 3 : 4, all.Length);
@@ -47,7 +48,7 @@ public static class FishSpecialSteps
         //seated with fish swimming, the cannon one level up
         Assert.Contains("GameManager_" + game + "(Clone)", d[0]);
         Assert.Equal("alice", SeatLabel(d[0], 0, "UILbl_NickName"));
-        Assert.Matches("\n    Fish_\\d+_\\d+\n", d[0]);
+        Assert.Matches("\n    Fish_\\d+_\\d+[ \n]", d[0]);
         Assert.Equal(cannon.ToString(), SeatLabel(d[0], 0, "UILbl_GunLevel"));
 
         //the locked fish (kind 1, multiple 2) is caught first; then the special fish
@@ -69,6 +70,7 @@ public static class FishSpecialSteps
         Assert.Contains(HallSteps.Label("UILbl_Money", money.ToString()), d[2]);
 
         specialChecks(catches.Cast<Match>().Where(m => m.Groups[1].Value == "2").ToArray(), cannon, s.ServerLog, all);
+        shot.Check();
     }
 }
 
@@ -84,7 +86,7 @@ public class Fish40000104Tests
             Match rings = Regex.Match(log, "fish 40000104 desk 0: rings of kind (\\d+) from fish 3, fish (\\d+)-(\\d+)");
             Assert.True(rings.Success, log);
             int first = int.Parse(rings.Groups[2].Value), last = int.Parse(rings.Groups[3].Value);
-            Assert.Contains(Regex.Matches(d[0], "\n    Fish_" + rings.Groups[1].Value + "_(\\d+)\n"), m => int.Parse(m.Groups[1].Value) is int id && id >= first && id <= last);
+            Assert.Contains(Regex.Matches(d[0], "\n    Fish_" + rings.Groups[1].Value + "_(\\d+)[ \n]"), m => int.Parse(m.Groups[1].Value) is int id && id >= first && id <= last);
 
             //the screen bomb (multiple 20) with every fish alive then: more than its own 20 x the cannon value
             Match bomb = Assert.Single(special);

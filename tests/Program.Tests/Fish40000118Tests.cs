@@ -61,6 +61,7 @@ static class FishCompetitionSteps
     /// </summary>
     public static void Play(string game, string special, Action<Session, string, string[], int> specialChecks)
     {
+        using var shot = new FreeShot(game);
         using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney);
         Client bob = s.Start("bob", Bob(game));
         string output = s.Run("alice", Alice(game, special));
@@ -144,6 +145,7 @@ static class FishCompetitionSteps
         Assert.Null(HallSteps.Pref(bob, GameSet.Key_BGMusic));
 
         specialChecks(s, log, d, cannon);
+        shot.Check();
     }
 }
 

@@ -86,6 +86,7 @@ public class Fish42000106Tests
     [Fact]
     public void Game42000106SeatFireCatchLockSettleLeaveAndCompetition()
     {
+        using var shot = new FreeShot(Game);
         using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney);
         Client alice = StartLive(s, "alice");
         Client bob = StartLive(s, "bob");
@@ -127,9 +128,9 @@ public class Fish42000106Tests
             //bob fires a while (no lock: his shots fly on) and sees alice at the table, who sees his shots; settlement; leave
             Send(bob, "click UIBtn_CancelAutoShot\nwait 1\nclick UIBtn_AutoShot\nwait 0.5\n");
             string bobPlayed = Dump(bob);
-            string watching = Dump(alice);
             Send(bob, "key Escape\nwait 2\n");
             string bobSettled = Dump(bob);
+            string watching = Dump(alice);     //(settled, bob's shots that fly on no longer hit)
             Send(bob, "click UIBtn_Exit\nwait 2\n");
             string bobLeft = Dump(bob);
             Send(bob, "quit\n");
@@ -148,13 +149,13 @@ public class Fish42000106Tests
             WaitFor(() => s.ServerLog.Contains("competition round starts"), 30, () => s.ServerLog);
             string round = Dump(alice);
             //(the client's countdown ends with the server's: its competition clock starts and the old fish are gone)
-            for (int i = 0; i < 30 && !(Regex.IsMatch(round, "UILbl_CompetitionCountDown \\| text=\"\\d+\"") && Regex.IsMatch(round, "\n +Fish_\\d+_\\d+\n")); i++)
+            for (int i = 0; i < 30 && !(Regex.IsMatch(round, "UILbl_CompetitionCountDown \\| text=\"\\d+\"") && Regex.IsMatch(round, "\n +Fish_\\d+_\\d+[ \n]")); i++)
             {
                 Send(alice, "wait 0.2\n");
                 round = Dump(alice);
             }
             //(the formation's fish have the smallest ids: the ordinary fish come after it, from outside the screen)
-            Match fish = Regex.Matches(round, "\n +(Fish_\\d+_(\\d+))\n").OrderBy(m => long.Parse(m.Groups[2].Value)).First();
+            Match fish = Regex.Matches(round, "\n +(Fish_\\d+_(\\d+))[ \n]").OrderBy(m => long.Parse(m.Groups[2].Value)).First();
             Send(alice, "click " + fish.Groups[1].Value + "\nclick UIBtn_CancelAutoShot\n");
             WaitFor(() => s.ServerLog.Contains("seat " + seat + " hits fish"), 20, () => s.ServerLog);
             string scored = Dump(alice);
@@ -174,7 +175,7 @@ public class Fish42000106Tests
             //bob: seated with fish swimming; the cannon one level up (key Period) is 2 x the room's base point
             Assert.Contains("GameManager_" + Game + "(Clone)", bobSeated);
             Assert.Equal("bob", SeatLabel(bobSeated, 0, "UILbl_NickName"));
-            Assert.Matches("\n    Fish_\\d+_\\d+\n", bobSeated);
+            Assert.Matches("\n    Fish_\\d+_\\d+[ \n]", bobSeated);
             Assert.Equal(cannon.ToString(), SeatLabel(bobPlayed, 0, "UILbl_GunLevel"));
             Assert.Equal("alice", SeatLabel(bobPlayed, seat, "UILbl_NickName"));
 
@@ -186,7 +187,7 @@ public class Fish42000106Tests
             int bobMoney = HallSteps.Accounts(s).First(a => a.GetProperty("Name").GetString() == "bob").GetProperty("Money").GetInt32();
             int spent = StartMoney + won - bobMoney;
             Assert.True(spent >= 2 * cannon && spent % cannon == 0, "spent " + spent);
-            Assert.Equal(bobMoney.ToString(), SeatLabel(bobPlayed, 0, "UILbl_LeftBullet"));
+            Assert.Equal(bobMoney.ToString(), SeatLabel(bobSettled, 0, "UILbl_LeftBullet"));
 
             //settlement: the fish caught by kind (kind 1 first) and the money
             Assert.Matches("UILbl_FishJieSuan_0 \\| text=\"x[1-9]", bobSettled);
@@ -214,7 +215,7 @@ public class Fish42000106Tests
 
             //the round: the formation (3 rings of 12 fish), the competition countdown label runs, the catch scores
             //points shown on her seat
-            Assert.True(Regex.Matches(scored, "\n +Fish_\\d+_\\d+\n").Count >= 30);
+            Assert.True(Regex.Matches(scored, "\n +Fish_\\d+_\\d+[ \n]").Count >= 30);
             Assert.Matches("UILbl_CompetitionCountDown \\| text=\"\\d+\"", round);
             Assert.Equal("alice", HallSteps.Accounts(s).First(a => a.GetProperty("UserID").GetInt32() == int.Parse(result.Groups[1].Value)).GetProperty("Name").GetString());
             Assert.True(int.Parse(result.Groups[2].Value) > 0);
@@ -226,6 +227,7 @@ public class Fish42000106Tests
             int aliceMoney = HallSteps.Accounts(s).First(a => a.GetProperty("Name").GetString() == "alice").GetProperty("Money").GetInt32();
             Assert.Equal(StartMoney + award, aliceMoney);
             Assert.Equal(aliceMoney.ToString(), SeatLabel(over, seat, "UILbl_LeftBullet"));
+            shot.Check();
         }
         finally
         {

@@ -2,7 +2,9 @@
 // arrive and swim, a higher cannon level, lock a fish and auto-fire at it (each shot takes the cannon value), the
 // server's catch pays the fish's multiple (labels and the account file agree), the help button (40000108 only),
 // another account sees the shots and a scene change with its formation, settlement, and leaving back to the desk list.
+extern alias server;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -39,6 +41,7 @@ public class FishTests
 
     static void PlayFishGame(string game)
     {
+        using var shot = new FreeShot(game);
         using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney, "--fish-scene-seconds", "10");
         Client bob = s.Start("bob", Bob(game));
         string output = s.Run("alice", Alice(game));
@@ -54,7 +57,7 @@ public class FishTests
         //seated with fish swimming
         Assert.Contains("GameManager_" + game + "(Clone)", d[0]);
         Assert.Contains(HallSteps.Label("UILbl_NickName", "alice"), d[0]);
-        Assert.Matches("\n    Fish_\\d+_\\d+\n", d[0]);
+        Assert.Matches("\n    Fish_\\d+_\\d+[ \n]", d[0]);
         Assert.Equal(cannon.ToString(), SeatLabel(d[0], 0, "UILbl_GunLevel"));
 
         //the locked fish (the first one, kind 1, multiple 2) is caught first and pays 2 x the cannon value
@@ -91,7 +94,8 @@ public class FishTests
         Match scene = Regex.Match(s.ServerLog, "fish " + game + " desk 0: scene 1, formation of kind (\\d+), fish (\\d+)-(\\d+)");
         Assert.True(scene.Success, s.ServerLog);
         int first = int.Parse(scene.Groups[2].Value), last = int.Parse(scene.Groups[3].Value);
-        Assert.Contains(Regex.Matches(bobDumps[1], "\n *Fish_" + scene.Groups[1].Value + "_(\\d+)\n"), m => int.Parse(m.Groups[1].Value) is int id && id >= first && id <= last);
+        Assert.Contains(Regex.Matches(bobDumps[1], "\n *Fish_" + scene.Groups[1].Value + "_(\\d+)[ \n]"), m => int.Parse(m.Groups[1].Value) is int id && id >= first && id <= last);
+        shot.Check();
     }
 
     [Fact]
@@ -111,4 +115,59 @@ public class FishTests
     {
         PlayFishGame("40000114");
     }
+}
+
+/// <summary>
+/// Fish swim at their speed and a free shot (no lock) flies where the cannon aims and catches: carol, alone at a desk
+/// of a server of her own (her catches leave the other players' fish alone) and before its first competition, dumps
+/// twice a second apart, then holds the press over the sea with the pointer at the aim point (a long touch in the
+/// games that read the touch themselves, FishInputManager). Start it with the game's test, Check at its end.
+/// </summary>
+public sealed class FreeShot : IDisposable
+{
+    const float AimX = 640, AimY = 400;
+    readonly Session s = new Session("--seed", "carol:secret3:50000");
+    readonly string game;
+    readonly Client carol;
+
+    public FreeShot(string game)
+    {
+        this.game = game;
+        carol = s.Start("carol", HallSteps.Login("carol", "secret3") + "click GameItem_" + game + "/GameItemHover\nwait 2\nclick GameItem_" + game
+            + "/GameItemHover\nwait 3\nclick UIBtn_EnterRoom\nwait 6\ndump\nwait 1\ndump\n"
+            + "mouse " + AimX + " " + AimY + "\npress\nwait 0.3\ndump\nwait 2\ndump\nwait 0.1\ndump\nwait 0.1\ndump\nwait 6\nrelease\nwait 1\nquit\n");
+    }
+
+    static Dictionary<string, (float x, float y)> Places(string dump, string pattern)
+    {
+        return Regex.Matches(dump, "\n *(" + pattern + ") \\| at=(-?\\d+),(-?\\d+)").GroupBy(m => m.Groups[1].Value)
+            .ToDictionary(g => g.Key, g => (float.Parse(g.First().Groups[2].Value), float.Parse(g.First().Groups[3].Value)));
+    }
+
+    public void Check()
+    {
+        string[] d = HallSteps.Dumps(carol.WaitForExit(90));
+        Assert.Equal(6, d.Length);
+        //in a second most fish on the screen swim 60-600 screen pixels, at the speeds the server sent
+        var before = Places(d[0], "Fish_\\d+_\\d+");
+        var after = Places(d[1], "Fish_\\d+_\\d+");
+        var moved = before.Keys.Where(after.ContainsKey).Select(k => Math.Sqrt(Math.Pow(after[k].x - before[k].x, 2) + Math.Pow(after[k].y - before[k].y, 2))).ToList();
+        Assert.True(moved.Count > 0 && moved.Count(m => m > 60 && m < 600) * 2 > moved.Count, string.Join(" ", moved));
+
+        //the shots fly toward the aim point: of the shots seen soon after the press and after a long touch, one lies
+        //further along the line from another to the aim point
+        var shots = d.Skip(2).SelectMany(x => Places(Regex.Match(x, "\n( *)BulletSpawnPool((\n\\1  .*)*)").Groups[2].Value, "\\S+").Values).ToList();
+        Assert.Contains(shots, p => shots.Any(q => Math.Sqrt(Math.Pow(q.x - p.x, 2) + Math.Pow(q.y - p.y, 2)) > 20
+            && Math.Abs(Math.Atan2(q.y - p.y, q.x - p.x) - Math.Atan2(AimY - p.y, AimX - p.x)) < 0.1));
+
+        //a free shot's catch pays the fish's multiple times the cannon value (the room's base point, rooms.txt)
+        string room = Regex.Match(s.ServerLog, "W carol sits at desk \\d+ seat \\d+ of room (\\d+)").Groups[1].Value;
+        int cannon = int.Parse(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "rooms.txt"))
+            .Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries)).First(f => f.Length > 7 && f[1] == room)[7]);
+        server::GameServer.FishGameDef def = server::GameServer.FishGames.Table[uint.Parse(game)];
+        Assert.Contains(Regex.Matches(s.ServerLog, "hits fish \\d+ kind (\\d+) score (\\d+)\n"),
+            m => def.MultipleOf(byte.Parse(m.Groups[1].Value)) is int k && k > 0 && int.Parse(m.Groups[2].Value) == k * cannon);
+    }
+
+    public void Dispose() { s.Dispose(); }
 }
