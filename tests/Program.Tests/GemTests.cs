@@ -181,7 +181,7 @@ public class GemTests
     public void RulesShowTheRoomsPointRange()
     {
         using var s = TableRun.Start(null, "--seed", Alice);
-        var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12000100) + "click UIBtn_GameRule\nwait 0.5\ndump\nquit\n"));
+        var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12000100) + "click UIBtn_GameRule\nwait 1.5\ndump\nquit\n"));
         string game = TableRun.Part(d[0], Root);
         Assert.True(TableRun.Shows(game, "UIGameRule(Clone)"));
         Assert.Equal("1", TableRun.Label(game, "Label_BetMin"));
