@@ -176,18 +176,10 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
             hitInfo = default(RaycastHit);
-            bool hit = false;
-            s_Colliders.RemoveAll(c => c.m_Destroyed);
-            foreach (Collider c in s_Colliders)
-            {
-                if (!c.Live || c.gameObject.layer == IgnoreRaycastLayer) continue;
-                if (Intersect(ray, c, out float t) && t <= distance && (!hit || t < hitInfo.m_Distance))
-                {
-                    hitInfo = new RaycastHit { m_Collider = c, m_Distance = t };
-                    hit = true;
-                }
-            }
-            return hit;
+            Collider c = Nearest(ray, g => g.layer != IgnoreRaycastLayer);
+            if (c == null || !Intersect(ray, c, out float t) || t > distance) return false;
+            hitInfo = new RaycastHit { m_Collider = c, m_Distance = t };
+            return true;
         }
     }
 }
