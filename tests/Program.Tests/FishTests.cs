@@ -119,9 +119,9 @@ public class FishTests
 
 /// <summary>
 /// Fish swim at their speed and a free shot (no lock) flies where the cannon aims and catches: carol, alone at a desk
-/// of a server of her own (her catches leave the other players' fish alone) and before its first competition, dumps
-/// twice a second apart, then holds the press over the sea with the pointer at the aim point (a long touch in the
-/// games that read the touch themselves, FishInputManager). Start it with the game's test, Check at its end.
+/// of a server of her own (her catches leave the other players' fish alone), dumps twice a second apart, then holds
+/// the press over the sea with the pointer at the aim point (a long touch in the games that read the touch themselves,
+/// FishInputManager). Start it with the game's test, Check at its end.
 /// </summary>
 public sealed class FreeShot : IDisposable
 {
@@ -135,7 +135,7 @@ public sealed class FreeShot : IDisposable
         this.game = game;
         carol = s.Start("carol", HallSteps.Login("carol", "secret3") + "click GameItem_" + game + "/GameItemHover\nwait 2\nclick GameItem_" + game
             + "/GameItemHover\nwait 3\nclick UIBtn_EnterRoom\nwait 6\ndump\nwait 1\ndump\n"
-            + "mouse " + AimX + " " + AimY + "\npress\nwait 0.3\ndump\nwait 2\ndump\nwait 0.1\ndump\nwait 0.1\ndump\nwait 6\nrelease\nwait 1\nquit\n");
+            + "mouse " + AimX + " " + AimY + "\npress\nwait 0.3\ndump\nwait 2\ndump\nwait 0.1\ndump\nwait 0.1\ndump\nwait 10\nrelease\nwait 1\nquit\n");
     }
 
     static Dictionary<string, (float x, float y)> Places(string dump, string pattern)

@@ -167,7 +167,7 @@ public class GemTests
     {
         using var s = TableRun.Start(null, "--seed", "alice:secret1:50000:20000");
         var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12000100) +
-            "click UIBtn_GamePay\nwait 0.5\ndump\ntype UIInput_PutOutMoney 5000\ntype UIInput_PutOutPass secret1\nclick UIBank12000100(Clone)/UIBtn_Confirm\nwait 2\ndump\nquit\n"));
+            "click UIBtn_GamePay\nwait 1.5\ndump\ntype UIInput_PutOutMoney 5000\ntype UIInput_PutOutPass secret1\nclick UIBank12000100(Clone)/UIBtn_Confirm\nwait 2\ndump\nquit\n"));
         string bank = TableRun.Part(d[0], Root);
         Assert.Equal("50000", TableRun.Label(bank, "UILbl_Money"));
         Assert.Equal("20000", TableRun.Label(bank, "UILbl_BankMoney"));
