@@ -1,7 +1,8 @@
 // G6: the fish games 40000108, 40000112 and 40000114 through the program's own start: enter and take a seat, fish
 // arrive and swim, a higher cannon level, lock a fish and auto-fire at it (each shot takes the cannon value), the
-// server's catch pays the fish's multiple (labels and the account file agree), the help button (40000108 only),
-// another account sees the shots and a scene change with its formation, settlement, and leaving back to the desk list.
+// server's catch pays the fish's multiple (labels and the account file agree), the special second fish locked and caught
+// and the help button (40000108 only), another account sees the shots and a scene change with its formation,
+// settlement, and leaving back to the desk list.
 extern alias server;
 using System;
 using System.Collections.Generic;
@@ -21,17 +22,19 @@ public class FishTests
             + "click UIBtn_EnterRoom\nwait 6\n";
     }
 
-    static string Alice(string game)
+    static string Alice(string game, byte special)
     {
         return HallSteps.Login("alice", "secret1") + Enter(game, 2)
-            + "key Period\nclick Fish_1_1\nclick UIBtn_CancelAutoShot\nwait 4\nclick UIBtn_AutoShot\nclick UIBtn_Help\nwait 2\ndump\n"   //level, lock, auto-fire, help
+            + "key Period\nclick Fish_1_1\nclick UIBtn_CancelAutoShot\n"                                               //level, lock, auto-fire
+            + (special == 0 ? "wait 4\n" : "wait 1\nclick Fish_" + special + "_2\nclick UIBtn_CancelSpeed\nwait 7\n")      //the special fish, faster
+            + "click UIBtn_AutoShot\nclick UIBtn_Help\nwait 2\ndump\n"                                                  //help
             + "key Escape\nwait 2\ndump\n"                                                                         //settlement
             + "click UIBtn_Exit\nwait 3\ndump\nquit\n";                                                          //leave
     }
 
     static string Bob(string game)
     {
-        return HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\nwait 9\ndump\nquit\n";    //while alice fires; the scene change
+        return HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\nwait 13\ndump\nquit\n";    //while alice fires; the scene change
     }
 
     static string SeatLabel(string dump, int seat, string label)
@@ -39,12 +42,12 @@ public class FishTests
         return Regex.Match(dump, "\n    Player_" + seat + "\n(      .*\n)*?      " + label + " \\| text=\"([^\"]*)\"").Groups[2].Value;
     }
 
-    static void PlayFishGame(string game)
+    static void PlayFishGame(string game, byte special = 0)
     {
         using var shot = new FreeShot(game);
-        using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney, "--fish-scene-seconds", "10");
+        using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney, "--fish-scene-seconds", "14");
         Client bob = s.Start("bob", Bob(game));
-        string output = s.Run("alice", Alice(game));
+        string output = s.Run("alice", Alice(game, special));
         string bobOutput = bob.WaitForExit(60);
         string[] d = HallSteps.Dumps(output);
         Assert.Equal(3, d.Length);
@@ -65,6 +68,11 @@ public class FishTests
         Assert.NotEmpty(catches);
         Assert.Equal("fish " + game + " desk 0: seat 0 hits fish 1 kind 1 score " + (2 * cannon), catches[0].Value);
         int won = catches.Sum(m => int.Parse(m.Groups[3].Value));
+
+        //the special second fish locked next pays at least its multiple (and the fish of its part kind it takes along)
+        int multiple = server::GameServer.FishGames.Table[uint.Parse(game)].MultipleOf(special);
+        Assert.True(special == 0 || catches.Any(m => m.Groups[1].Value == "2" && m.Groups[2].Value == special.ToString()
+            && int.Parse(m.Groups[3].Value) is int score && score >= multiple * cannon && score % cannon == 0), s.ServerLog);
 
         //auto-fire: every shot took the cannon value from the account; the hall shows the account after leaving
         int money = HallSteps.Accounts(s).First(a => a.GetProperty("Name").GetString() == "alice").GetProperty("Money").GetInt32();
@@ -90,7 +98,7 @@ public class FishTests
         Assert.Equal("alice", SeatLabel(bobDumps[0], 0, "UILbl_NickName"));
         Assert.True(int.Parse(SeatLabel(bobDumps[0], 0, "UILbl_LeftBullet")) < StartMoney);
 
-        //10 s after the first sit the scene changes: bob's game builds the formation the server sent with it
+        //14 s after the first sit the scene changes: bob's game builds the formation the server sent with it
         Match scene = Regex.Match(s.ServerLog, "fish " + game + " desk 0: scene 1, formation of kind (\\d+), fish (\\d+)-(\\d+)");
         Assert.True(scene.Success, s.ServerLog);
         int first = int.Parse(scene.Groups[2].Value), last = int.Parse(scene.Groups[3].Value);
@@ -101,7 +109,7 @@ public class FishTests
     [Fact]
     public void Game40000108SeatFireCatchLockSettleLeave()
     {
-        PlayFishGame("40000108");
+        PlayFishGame("40000108", 23);       //the 定海神针
     }
 
     [Fact]

@@ -67,14 +67,15 @@ namespace GameServer
         public static readonly Dictionary<uint, FishGameDef> Table = new Dictionary<uint, FishGameDef>
         {
             // 21 red fish / 22 百发百中 collect the fish near them, 23 定海神针 kills all of its part kind,
-            // 24-26 全金屏 group fish (26 has no prefab), 27 大四喜.
+            // 24-26 全金屏 group fish (26 has no prefab), 27 大四喜. The first fish include 23.
             { 40000108, new FishGameDef {
                 GameID = 40000108, Seats = 6,
                 Multiples = Multiples(60, 80, 40, 60, 80, 100, 120),
                 SwimKinds = new byte[] { 1, 1, 1, 2, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25, 27 },
                 BombKinds = new byte[] { 21, 22 }, KillKindKind = 23,
                 Group1Kinds = new byte[] { 23, 24, 25, 27 }, Group2Kinds = new byte[] { 24, 25 },
-                LineKinds = new byte[] { 1, 2, 3, 4, 5 }, ZhenKinds = new byte[] { 1, 2, 3, 6, 8 } } },
+                LineKinds = new byte[] { 1, 2, 3, 4, 5 }, ZhenKinds = new byte[] { 1, 2, 3, 6, 8 },
+                FirstKinds = new byte[] { 1, 23, 3, 4, 5, 6 } } },
             // 20 李逵 eats the small fish, 22/23 group fish, 24 kills all of its part kind, 25/27 collect the
             // fish near them, 26 freezes, 28 大四喜.
             { 40000112, new FishGameDef {
