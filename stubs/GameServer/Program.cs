@@ -58,6 +58,7 @@ namespace GameServer
                     case "--drop-w-after": o.DropWAfter = int.Parse(next); i++; break;
                     case "--gm-reply": o.GmReply = int.Parse(next); i++; break;
                     case "--fish-scene-seconds": FishTable.SceneSeconds = int.Parse(next); i++; break;
+                    case "--competition-first-seconds": FishTable.CompetitionFirstSeconds = int.Parse(next); i++; break;
                     case "--manifest": o.ManifestPath = next; i++; break;
                     case "--rooms": o.RoomsPath = next; i++; break;
                     case "--config-key": o.ConfigKey = next; i++; break;
@@ -99,7 +100,7 @@ namespace GameServer
             catch (Exception ex)
             {
                 Console.Error.WriteLine(ex.Message);
-                Console.Error.WriteLine("usage: GameServer --data DIR --http-port N --b-port N --z-port N --w-port N [--apk-version N] [--apk-must-update] [--hall-version N] [--game-version N] [--start-money N] [--heartbeat S] [--drop-z-after S] [--drop-w-after S] [--gm-reply CODE] [--fish-scene-seconds S] [--manifest FILE] [--rooms FILE] [--config-key KEY] [--seed name:password[:money[:bank]]]");
+                Console.Error.WriteLine("usage: GameServer --data DIR --http-port N --b-port N --z-port N --w-port N [--apk-version N] [--apk-must-update] [--hall-version N] [--game-version N] [--start-money N] [--heartbeat S] [--drop-z-after S] [--drop-w-after S] [--gm-reply CODE] [--fish-scene-seconds S] [--competition-first-seconds S] [--manifest FILE] [--rooms FILE] [--config-key KEY] [--seed name:password[:money[:bank]]]");
                 return 2;
             }
 

@@ -1,12 +1,12 @@
 // G6: fish game 42000106 through the program's own start. Bob sits first at the table and plays: a higher cannon
 // level, lock a fish and auto-fire at it (each shot takes the cannon value), the server's catch pays the fish's
-// multiple (labels and the account file agree), settlement, leaving back to the desk list. Alice comes to the same
-// table in time for the competition that the table opens a while after its first sit: she sees bob's seat and shots,
-// reads the rule, the countdown runs, in the round she locks a fish of the formation and auto-fires (free shots,
-// the catch scores competition points), and at the end her seat shows her rank and award, paid into her account.
+// multiple (labels and the account file agree), then a special fish locked and caught, settlement, leaving back to
+// the desk list. Alice comes to the same table in time for the competition that the table opens a while after its
+// first sit: she sees bob's seat and shots, reads the rule, the countdown runs, in the round she locks a fish of the
+// formation and auto-fires (free shots, the catch scores competition points), and at the end her seat shows her rank
+// and award, paid into her account.
 // Both programs read their commands from their standard input: the test sends them as the server log and the
 // programs' dumps show each step (the competition's timing is the server's).
-extern alias server;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -14,12 +14,12 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
-using SFishTable = server::GameServer.FishTable;
 
 public class Fish42000106Tests
 {
     const string Game = "42000106";
     const int StartMoney = 50000;
+    const int CompetitionFirstSeconds = 16;     //the table's first competition this long after its first sit (bob's)
 
     static string LoginAndEnter(string name, string password)
     {
@@ -87,7 +87,8 @@ public class Fish42000106Tests
     public void Game42000106SeatFireCatchLockSettleLeaveAndCompetition()
     {
         using var shot = new FreeShot(Game);
-        using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney);
+        using var s = new Session("--seed", "alice:secret1:" + StartMoney, "--seed", "bob:secret2:" + StartMoney,
+            "--competition-first-seconds", CompetitionFirstSeconds.ToString());
         Client alice = StartLive(s, "alice");
         Client bob = StartLive(s, "bob");
         try
@@ -97,7 +98,7 @@ public class Fish42000106Tests
             WaitFor(() => s.ServerLog.Contains("Z logon bob ok"), 60, () => s.ServerLog);
             //alice logs in so that she sits a few seconds before the competition's countdown (the table's first sit,
             //bob's, plus CompetitionFirstSeconds) and sees its end within the 30 s the version check leaves her
-            Thread.Sleep(TimeSpan.FromSeconds(Math.Max(0, SFishTable.CompetitionFirstSeconds - 6)));
+            Thread.Sleep(TimeSpan.FromSeconds(CompetitionFirstSeconds - 6));
             Send(alice, LoginAndEnter("alice", "secret1"));
             WaitFor(() => s.ServerLog.Contains("W bob sits"), 40, () => s.ServerLog + bob.Text);
             string room = Regex.Match(s.ServerLog, "W bob sits at desk 0 seat 0 of room (\\d+)").Groups[1].Value;
@@ -114,6 +115,9 @@ public class Fish42000106Tests
             //until the server's catch
             Send(bob, "key Period\nclick Fish_1_1\npress\nwait 2\nrelease\n");
             WaitFor(() => s.ServerLog.Contains("seat 0 hits fish 1 "), 20, () => s.ServerLog + bob.Text);
+            //then the special second fish (the 海纳百川, kind 21), auto-fired at with the faster cannon
+            Send(bob, "click Fish_21_2\nclick UIBtn_CancelSpeed\nclick UIBtn_CancelAutoShot\n");
+            WaitFor(() => s.ServerLog.Contains("seat 0 hits fish 2 "), 20, () => s.ServerLog + bob.Text);
             Send(bob, "click UIBtn_AutoShot\n");
 
             WaitFor(() => s.ServerLog.Contains("W alice sits"), 30, () => s.ServerLog + alice.Text);
@@ -184,6 +188,9 @@ public class Fish42000106Tests
             MatchCollection catches = Regex.Matches(s.ServerLog, "fish " + Game + " desk \\d+: seat 0 hits fish (\\d+) kind (\\d+) score (\\d+)");
             Assert.Equal("fish " + Game + " desk 0: seat 0 hits fish 1 kind 1 score " + (2 * cannon), catches[0].Value);
             int won = catches.Sum(m => int.Parse(m.Groups[3].Value));
+            //the special pays at least its multiple (40) x the cannon value, with the fish of its part kind it takes along
+            Assert.Contains(catches, m => m.Groups[1].Value == "2" && m.Groups[2].Value == "21" && int.Parse(m.Groups[3].Value) is int score
+                && score >= 40 * cannon && score % cannon == 0);
             int bobMoney = HallSteps.Accounts(s).First(a => a.GetProperty("Name").GetString() == "bob").GetProperty("Money").GetInt32();
             int spent = StartMoney + won - bobMoney;
             Assert.True(spent >= 2 * cannon && spent % cannon == 0, "spent " + spent);

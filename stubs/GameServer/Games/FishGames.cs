@@ -170,14 +170,15 @@ namespace GameServer
                 FirstKinds = new byte[] { 1, 29, 3, 4, 5, 6 } } },
             // 42000106 (GameUIManager_42000106): prefabs for kinds 1-22; 19 the bomb that clears the screen, 21 海纳百川
             // kills all of its part kind, 22 大四喜 shows its part kind; 18/20 the bosses (big reward), 14-20 locked with W;
-            // the competition (FishCompetition.cs).
+            // the competition (FishCompetition.cs). The first fish include 21.
             { 42000106, new FishGameDef {
                 GameID = 42000106, Seats = 6,
                 Multiples = Multiples(40, 60),
                 SwimKinds = new byte[] { 1, 1, 1, 2, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22 },
                 KillKindKind = 21, KillAllKinds = new byte[] { 19 }, Competition = true,
                 Group1Kinds = new byte[] { 21, 22 },
-                LineKinds = new byte[] { 1, 2, 3, 4, 5 }, ZhenKinds = new byte[] { 1, 2, 3, 6, 8 } } },
+                LineKinds = new byte[] { 1, 2, 3, 4, 5 }, ZhenKinds = new byte[] { 1, 2, 3, 6, 8 },
+                FirstKinds = new byte[] { 1, 21, 3, 4, 5, 6 } } },
         };
     }
 }
