@@ -93,8 +93,16 @@ public class Fish42000106Tests
         Client bob = StartLive(s, "bob");
         try
         {
-            //bob sits first: seated with fish swimming once the configuration is there
-            Send(bob, HallSteps.Boot + LoginAndEnter("bob", "secret2"));
+            //both programs at their login screen first (a start under load is slow); then bob sits first: seated with
+            //fish swimming once the configuration is there
+            foreach (Client c in new[] { bob, alice })
+            {
+                for (int i = 0; i < 60 && !Dump(c).Contains("\n      UIBtn_Welcome_Login\n"); i++)
+                {
+                    Send(c, "wait 0.5\n");
+                }
+            }
+            Send(bob, LoginAndEnter("bob", "secret2"));
             WaitFor(() => s.ServerLog.Contains("Z logon bob ok"), 60, () => s.ServerLog);
             //alice logs in so that she sits a few seconds before the competition's countdown (the table's first sit,
             //bob's, plus CompetitionFirstSeconds) and sees its end within the 30 s the version check leaves her

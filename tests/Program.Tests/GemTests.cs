@@ -181,7 +181,8 @@ public class GemTests
     public void RulesShowTheRoomsPointRange()
     {
         using var s = TableRun.Start(null, "--seed", Alice);
-        var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12000100) + "click UIBtn_GameRule\nwait 1.5\ndump\nquit\n"));
+        //(the rule button answers once the room's base point has come)
+        var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12000100) + "wait 2\nclick UIBtn_GameRule\nwait 1.5\ndump\nquit\n"));
         string game = TableRun.Part(d[0], Root);
         Assert.True(TableRun.Shows(game, "UIGameRule(Clone)"));
         Assert.Equal("1", TableRun.Label(game, "Label_BetMin"));
