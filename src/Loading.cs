@@ -207,7 +207,8 @@ public class Loading : MonoBehaviour
 
         if (DownLoadDoneList.Count > 0)
         {
-            List<uint> keyList = new List<uint>(DownLoadDoneList);
+            List<uint> keyList;
+            lock (DownLoadDoneList) keyList = new List<uint>(DownLoadDoneList);      //the install threads add to it
             for (int i = 0; i < keyList.Count; i++)
             {
                 if (keyList[i] == 0)
@@ -249,7 +250,7 @@ public class Loading : MonoBehaviour
                     Debug.Log("   LocalVerFilePath:" + w.LocalVerFilePath + "   ServerVerStr:" + w.ServerVerStr);
                 }
 
-                DownLoadDoneList.Remove(keyList[i]);
+                lock (DownLoadDoneList) DownLoadDoneList.Remove(keyList[i]);
             }
             if (DicDownLoader.Count <= 0)
             {
@@ -1537,7 +1538,7 @@ public class Loading : MonoBehaviour
             }
             if (!IsDecompressLocalHallResource)
             {
-                LoadingManager.DownLoadDoneList.Add(GameID);
+                lock (LoadingManager.DownLoadDoneList) LoadingManager.DownLoadDoneList.Add(GameID);
             }
             else
             {
