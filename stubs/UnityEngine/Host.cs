@@ -112,7 +112,7 @@ namespace UnityEngine
         {
             Vector3 m = Input.s_MousePosition;
             Ray ray = new Ray(new Vector3((m.x - Screen.width / 2f) * 2f / Screen.height, (m.y - Screen.height / 2f) * 2f / Screen.height, -1e5f), Vector3.forward);
-            Collider c = Physics.Nearest(ray, o => o.m_Components.Exists(x => x is MonoBehaviour mb && Engine.FindMethod(mb.GetType(), "OnPress", 1) != null));
+            Collider c = Physics.Nearest(ray, o => o.m_Components.Exists(x => x is MonoBehaviour mb && Engine.FindMethod(mb.GetType(), "OnPress", 1) != null), out float _);
             return c != null ? c.gameObject : null;
         }
 

@@ -161,14 +161,14 @@ namespace UnityEngine
             return true;
         }
 
-        // The nearest live collider the ray meets whose object passes the test.
-        internal static Collider Nearest(Ray ray, Predicate<GameObject> accept)
+        // The nearest live collider the ray meets whose object passes the test, and how far along the ray.
+        internal static Collider Nearest(Ray ray, Predicate<GameObject> accept, out float distance)
         {
             Collider best = null;
-            float bestDistance = float.PositiveInfinity;
+            distance = float.PositiveInfinity;
             s_Colliders.RemoveAll(c => c.m_Destroyed);
             foreach (Collider c in s_Colliders)
-                if (c.Live && Intersect(ray, c, out float t) && t < bestDistance && accept(c.gameObject)) { best = c; bestDistance = t; }
+                if (c.Live && Intersect(ray, c, out float t) && t < distance && accept(c.gameObject)) { best = c; distance = t; }
             return best;
         }
 
@@ -176,8 +176,8 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
             hitInfo = default(RaycastHit);
-            Collider c = Nearest(ray, g => g.layer != IgnoreRaycastLayer);
-            if (c == null || !Intersect(ray, c, out float t) || t > distance) return false;
+            Collider c = Nearest(ray, g => g.layer != IgnoreRaycastLayer, out float t);
+            if (c == null || t > distance) return false;
             hitInfo = new RaycastHit { m_Collider = c, m_Distance = t };
             return true;
         }
