@@ -138,11 +138,24 @@ public class Fish42000106Tests
             }
 
             //bob fires a while (no lock: his shots fly on) and sees alice at the table, who sees his shots; settlement; leave
-            Send(bob, "click UIBtn_CancelAutoShot\nwait 1\nclick UIBtn_AutoShot\nwait 0.5\n");
+            //(until a shot has taken his money: the shots still flying after his special's catch may fill the screen's
+            //bullet limit for a while)
+            Send(bob, "click UIBtn_CancelAutoShot\nwait 1\n");
             string bobPlayed = Dump(bob);
+            for (int i = 0; i < 10 && SeatLabel(bobPlayed, 0, "UILbl_LeftBullet") == SeatLabel(seated, 0, "UILbl_LeftBullet"); i++)
+            {
+                Send(bob, "wait 0.5\n");
+                bobPlayed = Dump(bob);
+            }
+            Send(bob, "click UIBtn_AutoShot\nwait 0.5\n");
             Send(bob, "key Escape\nwait 2\n");
             string bobSettled = Dump(bob);
-            string watching = Dump(alice);     //(settled, bob's shots that fly on no longer hit)
+            string watching = Dump(alice);     //(settled, bob's shots that fly on no longer hit; his last catch may still be on its way)
+            for (int i = 0; i < 10 && SeatLabel(watching, 0, "UILbl_LeftBullet") != SeatLabel(bobSettled, 0, "UILbl_LeftBullet"); i++)
+            {
+                Send(alice, "wait 0.2\n");
+                watching = Dump(alice);
+            }
             Send(bob, "click UIBtn_Exit\nwait 2\n");
             string bobLeft = Dump(bob);
             Send(bob, "quit\n");
@@ -234,7 +247,10 @@ public class Fish42000106Tests
             Assert.Matches("UILbl_CompetitionCountDown \\| text=\"\\d+\"", round);
             Assert.Equal("alice", HallSteps.Accounts(s).First(a => a.GetProperty("UserID").GetInt32() == int.Parse(result.Groups[1].Value)).GetProperty("Name").GetString());
             Assert.True(int.Parse(result.Groups[2].Value) > 0);
-            Assert.Equal("X" + Regex.Match(s.ServerLog, "seat " + seat + " hits fish \\d+ kind \\d+ score (\\d+)").Groups[1].Value, SeatChildLabel(scored, seat, "Sprite_Coin"));
+            //(her seat shows her points so far: the sum of her catches until then)
+            int points = 0;
+            Assert.Contains(SeatChildLabel(scored, seat, "Sprite_Coin"), Regex.Matches(s.ServerLog, "seat " + seat + " hits fish \\d+ kind \\d+ score (\\d+)")
+                .Select(m => "X" + (points += int.Parse(m.Groups[1].Value))).ToList());
 
             //the end: alice's rank frame shows her award; the award is in her account (her shots in the round were free)
             int award = int.Parse(result.Groups[3].Value) + int.Parse(result.Groups[4].Value);
