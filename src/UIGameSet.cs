@@ -62,7 +62,8 @@ public class UIGameSet : MonoBehaviour {
 
         Debug.LogError("   GameMusicVolume:" + GameSet.GameMusicVolume + "  BGMusicVolume:" + GameSet.BGMusicVolume);
 
-        NetWServer.Instance.GameManager.Action_ResetBGVolume();
+        if (NetWServer.Instance.GameManager != null) NetWServer.Instance.GameManager.Action_ResetBGVolume();
+        else Loading.Instance.StartCoroutine(Loading.Instance.PlayBGMusic(GameSet.BGMusicVolume));
     }
     
     /// <summary>

@@ -130,6 +130,12 @@ namespace Game_40000100
                 else if (headStruct.dwAssistantID == (int)AssistantID_t.ASS_PAODIAN_USERDATA)
                 {
                     PaoDian_UserData = DataParse.BytesToStruct<MSG_PaoDian_UserData>(mainData);
+                    //发了奖励：NetWServer 已加到大厅的金币上，座位只加一次
+                    if (headStruct.dwHandleCode == 1 && m_GameUIManager != null && m_GameUIManager.MyPlayerGroup != null)
+                    {
+                        m_GameUIManager.MyPlayerGroup.ChangeMoney(PaoDian_Config.iEverySendMoney);
+                        CommonBase._MyUserInfo.iMoney -= PaoDian_Config.iEverySendMoney;
+                    }
                 }
                 return;
             }
@@ -567,6 +573,7 @@ namespace Game_40000100
                         if (fishObj != null)
                         {
                             fishObj.transform.parent = roundObj.transform;
+                            fishObj.collider.enabled = true;   //hit while the rings turn (InitMoveData, which turns the collider on, comes after)
                             roundControl.MyFishList.Add(fishObj.GetComponent<Fish_40000100>());
                         }
                     }

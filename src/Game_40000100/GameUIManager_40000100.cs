@@ -54,6 +54,7 @@ namespace Game_40000100
         public UIButton UIBtn_BeiLV;
         public UIButton UIBtn_JieSuan;
         public UIButton UIBtn_Shop;
+        public UIButton UIBtn_PaoDian;
         public UIPaoDian UI_PaoDian;
         public AudioSource Audio_GameBG;
         public AudioSource Audio_HitAudio;
@@ -545,6 +546,7 @@ namespace Game_40000100
             EventDelegate.Set(UIBtn_JieSuan.onClick, OnBtnJieSuan);
             EventDelegate.Set(UIBtn_GameExit.onClick, OnBtnGameExit);
             EventDelegate.Set(UIBtn_Shop.onClick, OnBtnGameShop);
+            EventDelegate.Set(UIBtn_PaoDian.onClick, OnBtnPaoDianPress);
             EventDelegate.Set(button_right.onClick, ClickRightRetractBtn);
         }
 

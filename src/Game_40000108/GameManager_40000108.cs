@@ -545,6 +545,7 @@ namespace Game_40000108
                         if (fishObj != null)
                         {
                             fishObj.transform.parent = roundObj.transform;
+                            fishObj.collider.enabled = true;   //hit while the rings turn (InitMoveData, which turns the collider on, comes after)
                             roundControl.MyFishList.Add(fishObj.GetComponent<Fish_40000108>());
                         }
                     }

@@ -630,6 +630,7 @@ namespace Game_40000112
                 {
                     Fish_40000112 fish = fishObj.GetComponent<Fish_40000112>();
                     fish.YuZhenUnReady();
+                    fish.collider.enabled = true;   //hit while the rings turn (InitMoveData, which turns the collider on, comes after)
                     fishObj.transform.parent = FishZhenRound.transform;
                     FishZhenRound.MyFishList.Add(fish);
                 }

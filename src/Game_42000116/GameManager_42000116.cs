@@ -680,6 +680,7 @@ namespace Game_42000116
                 if (fish != null)
                 {
                     fish.YuZhenUnReady();
+                    fish.collider.enabled = true;   //hit while the rings turn (InitMoveData, which turns the collider on, comes after)
                     fish.transform.parent = FishZhenRound.transform;
                     FishZhenRound.MyFishList.Add(fish);
                 }

@@ -1,8 +1,8 @@
 // G6: fish game 40000100 through the program's own start: enter and take a seat, fish arrive and swim, a higher
 // cannon level, speed and auto-fire at a locked 红色炸弹 (kind 31, one of the first fish), whose catch pays its
 // multiple (and the fish of its part kind) and starts rings of fish from where it died, a plain fish that pays its
-// multiple, the online reward (跑点) every 10 s seated, labels and the account file agree with the server, another
-// account sees the shots and leaves through the exit button, settlement, leaving.
+// multiple, the online reward (跑点) every 10 s seated (its panel, and the seat's money), labels and the account file
+// agree with the server, another account sees the shots and leaves through the exit button, settlement, leaving.
 using System;
 using System.IO;
 using System.Linq;
@@ -46,6 +46,8 @@ static class FishRingsPlay
             + "key Escape\nwait 1.5\ndump\n"                                                          //settlement
             + "click UIBtn_Exit\nwait 2\ndump\nquit\n";                                               //leave
         string bob = HallSteps.Login("bob", "secret2") + Enter(game, 3) + "wait 3\ndump\n"
+            + (onlineReward > 0 ? "click UIBtn_PaoDian\nwait 1\ndump\nclick UI_PaoDian/UIBtn_Close\n" : "wait 1\ndump\n")   //the online reward's panel
+            + "wait 6\ndump\n"                                                                                   //after the first reward
             + "click UIBtn_GameExit\nwait 1\nclick NGUIBtn_OK\nwait 2\ndump\nquit\n";                        //the exit button
 
         using var shot = new FreeShot(game);
@@ -108,12 +110,22 @@ static class FishRingsPlay
 
         //bob, at the same table, saw alice's shots take her money
         string[] bobDumps = HallSteps.Dumps(bobOutput);
-        Assert.Equal(2, bobDumps.Length);
+        Assert.Equal(4, bobDumps.Length);
         Assert.Equal("alice", SeatLabel(bobDumps[0], 0, "UILbl_NickName"));
         Assert.True(int.Parse(SeatLabel(bobDumps[0], 0, "UILbl_LeftBullet")) < StartMoney);
 
-        //the exit button of 40000100 asks and, confirmed, takes bob back to the desks (40000102's does nothing)
-        Assert.Equal(game == "40000100", !bobDumps[1].Contains("GameManager_" + game + "(Clone)") && bobDumps[1].Contains("UIDeskManager"));
+        //bob's online reward: the panel shows the configuration and closes; his seat, not yet fired, takes the reward
+        Assert.Equal(onlineReward > 0, Regex.IsMatch(bobDumps[1], "\n *UI_PaoDian\n *UILbl_EverySendMoney \\| text=\"" + onlineReward
+            + "\"\n *UILbl_SendSecond \\| text=\"10\"\n *UILbl_LeftTime \\| text=\"[0-9]\"\n"));
+        Assert.DoesNotContain("UI_PaoDian\n", bobDumps[2]);
+        string bobSeat = Regex.Match(log, "W bob sits at desk 0 seat (\\d+)").Groups[1].Value;
+        Assert.Equal((StartMoney + onlineReward).ToString(), SeatLabel(bobDumps[2], int.Parse(bobSeat), "UILbl_LeftBullet"));
+
+        //the exit button of 40000100 asks and, confirmed, takes bob back to the desks, where the hall shows his account
+        //(the reward counted once); 40000102's does nothing
+        int bobMoney = HallSteps.Accounts(s).First(a => a.GetProperty("Name").GetString() == "bob").GetProperty("Money").GetInt32();
+        Assert.Equal(game == "40000100", !bobDumps[3].Contains("GameManager_" + game + "(Clone)") && bobDumps[3].Contains("UIDeskManager")
+            && bobDumps[3].Contains(HallSteps.Label("UILbl_Money", bobMoney.ToString())));
         shot.Check();
     }
 }

@@ -129,12 +129,14 @@ public class FishTests
 /// Fish swim at their speed and a free shot (no lock) flies where the cannon aims and catches: carol, alone at a desk
 /// of a server of her own (her catches leave the other players' fish alone), dumps twice a second apart, then holds
 /// the press over the sea with the pointer at the aim point (a long touch in the games that read the touch themselves,
-/// FishInputManager). Start it with the game's test, Check at its end.
+/// FishInputManager), on through a scene change whose formation is the rotating rings. Start it with the game's test,
+/// Check at its end.
 /// </summary>
 public sealed class FreeShot : IDisposable
 {
     const float AimX = 640, AimY = 400;
-    readonly Session s = new Session("--seed", "carol:secret3:50000");
+    const int FormationSeed = 2;        //GAMESERVER_SEED: the first scene change brings the rotating rings (btZhenType 1)
+    readonly Session s = TableRun.Start(FormationSeed, "--seed", "carol:secret3:50000", "--fish-scene-seconds", "9", "--competition-first-seconds", "60");
     readonly string game;
     readonly Client carol;
 
@@ -143,7 +145,7 @@ public sealed class FreeShot : IDisposable
         this.game = game;
         carol = s.Start("carol", HallSteps.Login("carol", "secret3") + "click GameItem_" + game + "/GameItemHover\nwait 2\nclick GameItem_" + game
             + "/GameItemHover\nwait 3\nclick UIBtn_EnterRoom\nwait 6\ndump\nwait 1\ndump\n"
-            + "mouse " + AimX + " " + AimY + "\npress\nwait 0.3\ndump\nwait 2\ndump\nwait 0.1\ndump\nwait 0.1\ndump\nwait 10\nrelease\nwait 1\nquit\n");
+            + "mouse " + AimX + " " + AimY + "\npress\nwait 0.3\ndump\nwait 2\ndump\nwait 0.1\ndump\nwait 0.1\ndump\nwait 12\nrelease\nwait 1\nquit\n");
     }
 
     static Dictionary<string, (float x, float y)> Places(string dump, string pattern)
@@ -175,6 +177,12 @@ public sealed class FreeShot : IDisposable
         server::GameServer.FishGameDef def = server::GameServer.FishGames.Table[uint.Parse(game)];
         Assert.Contains(Regex.Matches(s.ServerLog, "hits fish \\d+ kind (\\d+) score (\\d+)\n"),
             m => def.MultipleOf(byte.Parse(m.Groups[1].Value)) is int k && k > 0 && int.Parse(m.Groups[2].Value) == k * cannon);
+
+        //the shots go on into the rotating rings the scene change brought: their fish are hit and pay
+        Match scene = Regex.Match(s.ServerLog, ": scene 1, formation of kind (\\d+), fish (\\d+)-(\\d+)");
+        Assert.True(scene.Success, s.ServerLog);
+        Assert.Contains(Regex.Matches(s.ServerLog, "hits fish (\\d+) kind " + scene.Groups[1].Value + " score [1-9]"),
+            m => int.Parse(m.Groups[1].Value) is int id && id >= int.Parse(scene.Groups[2].Value) && id <= int.Parse(scene.Groups[3].Value));
     }
 
     public void Dispose() { s.Dispose(); }

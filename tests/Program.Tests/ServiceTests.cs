@@ -243,8 +243,9 @@ public class ServiceTests
     {
         using var s = new Session("--seed", "bob:secret2:1000");
         Client c = s.Start("bob", Login("bob", "secret2") + "click UIBtn_GameSet\nwait 1\ndump\n" +
-            "type Slider_BGMusic 0.8\ntype Slider_GameMusic 0.5\nwait 0.5\nquit\n");
+            "type Slider_BGMusic 0.8\ntype Slider_GameMusic 0.5\nclick UIBtn_Ok\nwait 0.5\nquit\n");
         string output = c.WaitForExit(60);
+        Assert.DoesNotContain("Exception", output);
         Assert.Contains("Slider_BGMusic | value=0.3", Dumps(output)[0]);
         Assert.Contains("float\tkey_bgmusicvolume\t0.8", c.PlayerPrefs);
         Assert.Contains("float\tkey_gamemusicvolume\t0.5", c.PlayerPrefs);

@@ -86,6 +86,7 @@ namespace GameServer
         Seat[] seats;
         readonly Dictionary<uint, LiveFish> fish = new Dictionary<uint, LiveFish>();
         readonly Random rnd = new Random();
+        readonly Random formationRnd = TableRandom.New();    //the scene changes' formations (GAMESERVER_SEED fixes them)
         int[] cannonValues;
         Timer timer;
         uint nextFishID = 1;
@@ -723,10 +724,10 @@ namespace GameServer
             SendAllReady(FishMsgID.S_ChangeScene, DataParse.StructToBytes(change));
 
             CMD_S_FishZhen zhen = new CMD_S_FishZhen();
-            zhen.btZhenType = (byte)(zhenType >= 0 ? zhenType : rnd.Next(0, 2));
+            zhen.btZhenType = (byte)(zhenType >= 0 ? zhenType : formationRnd.Next(0, 2));
             zhen.nCenterPX = (short)(ScreenWidth / 2);
             zhen.nCenterPY = (short)(ScreenHeight / 2);
-            zhen.btFishKind = zhenKind != 0 ? zhenKind : Game.ZhenKinds[rnd.Next(Game.ZhenKinds.Length)];
+            zhen.btFishKind = zhenKind != 0 ? zhenKind : Game.ZhenKinds[formationRnd.Next(Game.ZhenKinds.Length)];
             zhen.nSpead = SpeedOf(80f);
             zhen.btTotalCircleCount = 3;
             zhen.nFishCountEveryCircle = 12;
