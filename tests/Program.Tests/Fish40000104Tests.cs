@@ -18,6 +18,7 @@ using Xunit;
 public static class FishSpecialSteps
 {
     const int StartMoney = 50000;
+    const int PathSeed = 100;       //GAMESERVER_SEED: fish 2 and 3 take paths of over 17 s across the middle of the screen
 
     static string SeatLabel(string dump, int seat, string label)
     {
@@ -27,12 +28,12 @@ public static class FishSpecialSteps
     public static void Play(string game, string special, Action<Match[], int, string, string[]> specialChecks, string rings = null)
     {
         using var shot = new FreeShot(game);
-        using var s = new Session("--seed", "alice:secret1:" + StartMoney);
+        using var s = TableRun.Start(PathSeed, "--seed", "alice:secret1:" + StartMoney);
         string output = s.Run("alice", HallSteps.Login("alice", "secret1")
             + "click GameItem_" + game + "/GameItemHover\nwait 1\nclick GameItem_" + game + "/GameItemHover\nwait 2\n"
             + "click UIBtn_EnterRoom\nwait 6\n"
             + "key Period\nclick Fish_1_1\nclick UIBtn_CancelAutoShot\nwait 1\n"      //level, lock, auto-fire
-            + (rings == null ? "" : "click " + rings + "\nclick UIBtn_CancelSpeed\nwait 4\ndump\n")   //the rings, faster
+            + (rings == null ? "" : "click " + rings + "\nclick UIBtn_CancelSpeed\nwait 6\ndump\n")   //the rings, faster
             + "click " + special + "\nclick UIBtn_CancelSpeed\nwait 5\n"                 //the special fish, faster
             + "click UIBtn_Help\nwait 1\ndump\n"                                         //help (stops auto-fire)
             + "click UIBtn_AutoShot\nwait 4\nkey Escape\nwait 2\ndump\n"                //shots land; settlement

@@ -85,7 +85,7 @@ namespace GameServer
         object sync = new object();
         Seat[] seats;
         readonly Dictionary<uint, LiveFish> fish = new Dictionary<uint, LiveFish>();
-        readonly Random rnd = new Random();
+        readonly Random rnd = TableRandom.New();             //paths and kinds (GAMESERVER_SEED fixes the first fish's paths)
         readonly Random formationRnd = TableRandom.New();    //the scene changes' formations (GAMESERVER_SEED fixes them)
         int[] cannonValues;
         Timer timer;
