@@ -17,7 +17,7 @@ namespace Britetro.Common.Expand
             string[] stringArray = { "水瓶座", "双鱼座", "白羊座", "金牛座", "双子座", "巨蟹座", "狮子座", "处女座", "天秤座", "天蝎座", "射手座", "摩羯座" };
             // intArray[m-1] is the day month m's sign begins; earlier days belong to the previous
             // sign. March 20: 20 < 21, so 双鱼座. January 5 wraps to index 11, 摩羯座.
-            int[] intArray = { 21, 20, 21, 21, 22, 22, 23, 24, 24, 24, 23, 22 };
+            int[] intArray = { 20, 19, 21, 20, 21, 22, 23, 23, 23, 24, 23, 22 };
             if (dt.Day >= intArray[dt.Month - 1])
             {
                 return stringArray[dt.Month - 1];
