@@ -1,7 +1,7 @@
 /*
  * Fills a slider from 0 to 1 in equal steps. PlayLoading resets the progress and works out the
  * step size, Update adds one step every third frame, and the finish callback runs once when the
- * slider reaches 1.
+ * progress reaches 1.
  */
 using System;
 using UnityEngine;
@@ -78,16 +78,16 @@ public class GameUILoading_12300100 : MonoBehaviour
                 if(Progress != null)
                 {
                     Progress.value = _currV;
-                    // Completion is read from the slider, so the callback fires only when Progress
-                    // is assigned and its value reaches 1.
-                    if(Progress.value >= 1.0)
-                    {
-                        // The flag is cleared before the callback runs, so the callback runs once
-                        // per PlayLoading call.
-                        _isUpdateProgress = false;
-                        if(_onFinish != null)
-                            _onFinish();
-                    }
+                }
+                // Completion is read from the current value, so the callback fires whether or not
+                // Progress is assigned, once the value reaches 1.
+                if(_currV >= 1.0)
+                {
+                    // The flag is cleared before the callback runs, so the callback runs once
+                    // per PlayLoading call.
+                    _isUpdateProgress = false;
+                    if(_onFinish != null)
+                        _onFinish();
                 }
             }
         }
