@@ -59,8 +59,8 @@ public class GameUIManager_11000100 : MonoBehaviour
         InitEvent();
         SetOverTime(0);
         SetMoney(0);
-        // This replaces whatever Init read from the toggles. RefreshUI sets it to cai_bu again
-        // when desk info arrives.
+        // This replaces whatever Init read from the toggles. RefreshUI reads the toggles again
+        // when desk info arrives, falling back to cai_bu if none is checked.
         handType = 3;
         Debug.Log("11000100 LoadAudioSource begine");
         // Runs only after every audio bundle has loaded. The room UI is hidden and the loading
@@ -168,6 +168,7 @@ public class GameUIManager_11000100 : MonoBehaviour
         tMoney.gameObject.SetActive(true);
         sBody1 = body;
         handType = (int)Pathe_Hand.cai_bu;
+        Init();
         tOwnerName.text = CommonManager.ByteArrayToString(body.szChampionName);
         tMoney.text = body.nChampionSetMoney.ToString();
         // Counted down in seconds by tick. A limit of 0 means no countdown, and the label stays
@@ -232,7 +233,6 @@ public class GameUIManager_11000100 : MonoBehaviour
     void SetMoney(int num)
     {
         tMoney.text = string.Empty + num;
-        tMoney.text = System.DateTime.Now.ToString("yyyymmdd");
     }
     void SetOverTime(int time)
     {
