@@ -752,7 +752,7 @@ public class GameUIManager_12000100 : MonoBehaviour {
         myInstance = null;
         boomPrefab = null;
         GameStation_Instance.ResumeMusic();
-        www_Boom.assetBundle.Unload(true);
+        www_Boom.Dispose();
         www_ScoreItem.assetBundle.Unload(true);
         www_Sysitem.assetBundle.Unload(true);
         foreach(var item in dicAudioSrc)
@@ -770,13 +770,14 @@ public class GameUIManager_12000100 : MonoBehaviour {
         string path = CommonManager.GetAssetBundleFilePath(12000100, true, "/Prefab/Game/Boom.u3d");
         www_Boom = new WWW(path);
         yield return www_Boom;
-        boomPrefab = www_Boom.assetBundle.mainAsset as GameObject;
-        // Unload(false) frees the bundle data while the loaded prefab stays usable.
-        www_Boom.assetBundle.Unload(false);
         if (www_Boom.error != null)
         {
             Debug.LogError("load error url:" + path);
+            yield break;
         }
+        boomPrefab = www_Boom.assetBundle.mainAsset as GameObject;
+        // Unload(false) frees the bundle data while the loaded prefab stays usable.
+        www_Boom.assetBundle.Unload(false);
     }
 
     public GameObject GetBoomObj(Vector3 vPos)
