@@ -164,7 +164,7 @@ namespace Game_12300100
         {
             string msg = string.Empty;
             // A GameStatus of zero or below is treated as idle and quits after confirmation only.
-            // Otherwise the exit command is sent along with the prompt.
+            // Otherwise the exit command is sent once the prompt is confirmed.
             if (_gameUi.GameStatus <= 0)//等待状态的 直接退出
             {
                 msg = "您确定要直接退出游戏吗？";
@@ -175,8 +175,11 @@ namespace Game_12300100
 
                 msg = "正在游戏中，您确定要退出游戏吗？";
                 var cmdExitGame = new CMD_C_Exit_Game { nUSerID = MyUserInfo.uiUserID };//构造退出游戏结构体
-                SendGameData(cmdExitGame, 180, 158);//参数说明参考GameBase.SendGameData(object objData, int assID, int handleID)
-                Loading.Instance.ShowBoxMsg(msg, GameBase_QuitGame);
+                Loading.Instance.ShowBoxMsg(msg, () =>
+                {
+                    SendGameData(cmdExitGame, 180, 158);//参数说明参考GameBase.SendGameData(object objData, int assID, int handleID)
+                    GameBase_QuitGame();
+                });
             }
         }
         private void OnMoneyRefreshCallback(object sender, EventArgs e)
@@ -203,10 +206,10 @@ namespace Game_12300100
                 _dataBetMax = _dataBetServerMax;
             }
 
-            _dataPlayerBet = _dataBetMax;
+            _dataPlayerBet = Mathf.Max(_dataBetMax, _dataBetMin);
 
             _gameUi.GameUISetLblBetScroe(_dataPlayerBet);
-            _gameUi.GameUISetLblBetAll(_dataLineMax * _dataPlayerBet);
+            _gameUi.GameUISetLblBetAll(_dataLineCount * _dataPlayerBet);
 
             UpdateGameStatusByMoney(_dataPlayerMoney >= _dataLineCount * _dataPlayerBet);
         }
