@@ -53,7 +53,7 @@ namespace Game_12300100
             if(mCurHelpPage == 1)
             {
                 UIBtn_PrePage.isEnabled = false;
-                UIBtn_NextPage.isEnabled = true;
+                UIBtn_NextPage.isEnabled = PageCount > 1;
             }
             else
             {
