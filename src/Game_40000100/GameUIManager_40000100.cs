@@ -246,6 +246,15 @@ namespace Game_40000100
         /// are dropped.
         /// </summary>
         private bool is_loading_show_box;
+        /// <summary>
+        /// Guards CreateJieSuan so only one settlement panel download runs at a time.
+        /// </summary>
+        private bool is_loading_jiesuan;
+        /// <summary>
+        /// Raised by the screen-clearing bomb; running CreateCircleFish rounds started earlier stop
+        /// spawning rings.
+        /// </summary>
+        private int circleFishRound;
 
         /// <summary>
         /// Cached by Instance and cleared in OnDestroy so a later scene finds the new object.
@@ -1062,6 +1071,7 @@ namespace Game_40000100
                             // The string form of StopCoroutine only stops coroutines started with
                             // the same method name string.
                             StopCoroutine("CreateCircleFish");
+                            circleFishRound++;
                             // Other fish die 0.2 s before the bomb fish, at 2.8 s.
                             DestroyBombFishs(hitFishMsg, hitFishItemList, targetPos, fishItem.GetFishLocalPosition(), moneyPointList, effctType, fishDeadTime - 0.2f);
 
@@ -1824,6 +1834,7 @@ namespace Game_40000100
         {
             //查询红杀鱼是否已经死亡
 
+            int round = circleFishRound;
             Fish_40000100 redFish = DeadRedFishList.Find(item => item.FishData.dwFishID == msg.dwFishID);
 
             int tempCount = 0;
@@ -1871,6 +1882,10 @@ namespace Game_40000100
 
             for (int i = 0; i < msg.btTotalCircleCount; i++)
             {
+                if (round != circleFishRound)
+                {
+                    yield break;
+                }
                 // A zero count is skipped so 360 is never divided by zero.
                 if (msg.nFishCountEveryCircle == 0)
                 {
@@ -2314,8 +2329,14 @@ namespace Game_40000100
         /// </summary>
         IEnumerator CreateJieSuan()
         {
+            if (is_loading_jiesuan)
+            {
+                yield break;
+            }
+            is_loading_jiesuan = true;
             WWW assets = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/Game_JS.u3d"));
             yield return assets;
+            is_loading_jiesuan = false;
 
             CurrentBoxObj = Instantiate(assets.assetBundle.mainAsset) as GameObject;
             CurrentBoxObj.transform.parent = Parent_SecondUI;
