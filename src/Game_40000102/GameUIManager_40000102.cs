@@ -93,6 +93,10 @@ namespace Game_40000102
         /// </summary>
         List<Fish_40000102> DeadRedFishList = new List<Fish_40000102>();
         /// <summary>
+        /// Counts full-screen bomb clears. A running ring formation ends when this changes.
+        /// </summary>
+        private int CircleFishRound = 0;
+        /// <summary>
         /// Depth counter behind GetFishLayer. It moves in steps of 2, so consecutive fish never
         /// share a depth.
         /// </summary>
@@ -1055,6 +1059,7 @@ namespace Game_40000102
                             destroyTime = 3f;
                             PlayDeadAnimation(destroyFish, targetPos, tempBeiLv1, tempBaseBeiLv, moneyPointList, ref destroyTime);
                             StopCoroutine("CreateCircleFish");
+                            CircleFishRound++;
                             // The chained deaths end 0.2 s before the bomb fish's own 3 s death.
                             DestroyBombFishs(hitFishMsg, hitFishItemList, targetPos, destroyFish.GetFishLocalPosition(), moneyPointList, randTemp, destroyTime - 0.2f);
                             if (GameSet.IsOpenEffect)
@@ -1292,8 +1297,9 @@ namespace Game_40000102
         #region 鱼的死亡叫声
         /// <summary>
         /// Chooses the death-sound bundle by kind. Kinds 8–20 and 26 use one of nine random clips,
-        /// Fish0 to Fish8; kinds 28 and 29 use RedFish; kinds 21 and above use BigFish. Kinds below
-        /// 8 get an empty path, and PlayFishDeathAudioClip then plays nothing.
+        /// Fish0 to Fish8; kinds 28 and 29 use RedFish; code 99 uses Bomb; other kinds 21 and above
+        /// use BigFish. Kinds below 8 get an empty path, and PlayFishDeathAudioClip then plays
+        /// nothing.
         /// </summary>
         public void GetFishAudioPathByFishKind(byte fishKind)
         {
@@ -1306,7 +1312,7 @@ namespace Game_40000102
             {
                 tempString = "/Audio/Dead/RedFish.u3d";
             }
-            else if (fishKind >= 21)
+            else if (fishKind >= 21 && fishKind != 99)
             {
                 tempString = "/Audio/Dead/BigFish.u3d";
             }
@@ -1900,6 +1906,7 @@ namespace Game_40000102
         {
             // If this formation's kind 29 fish is still dying, the formation waits 21 steps of 0.1
             // s, about 2.1 s, before starting.
+            int circleRound = CircleFishRound;
             Fish_40000102 redFish = DeadRedFishList.Find(item => item.FishData.dwFishID == msg.dwFishID);
             int tempCount = 0;
             while (redFish != null)
@@ -1946,6 +1953,10 @@ namespace Game_40000102
             fishPoint0.MoveSpeed = (float)(msg.nSpead * 0.01);
             for (int i = 0; i < msg.btTotalCircleCount; i++)
             {
+                if (circleRound != CircleFishRound)
+                {
+                    yield break;
+                }
                 if (msg.nFishCountEveryCircle == 0)
                 {
                     continue;
