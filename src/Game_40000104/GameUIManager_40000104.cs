@@ -1447,13 +1447,13 @@ namespace Game_40000104
 
                             if (hitFishMsg.btFishKind == 30)
                             {
-                                tempParticelPath = "Prefabs/Particles/Particle_Muchuan_DSY";
+                                tempParticelPath = "Particle_Muchuan_DSY";
                                 StartCoroutine(CreateXiao(A.gameObject.transform.position, tempParticelPath, 1.5f));
                                 shandian = false;
                             }
                             else
                             {
-                                tempParticelPath = "Prefabs/Particles/Particle_Yuanpan_DSY";
+                                tempParticelPath = "Particle_Yuanpan_DSY";
                                 StartCoroutine(CreateXiao(A.gameObject.transform.position, tempParticelPath, 1.5f));
                                 shandian = true;
                             }
@@ -1473,7 +1473,7 @@ namespace Game_40000104
                             PlayDeadAnimation(A, PlayerGroups[direction], tempMoney, tempBeiLv, tempMoneyPointList, ref tempDestroyTime);
                             if (GameManager_40000104.Instance.CurrentGameState == Game_Fish.GameState.GameState_BaiFaBaiZhong)
                             {
-                                string tempParticelPath = "Prefabs/Particles/Particle_Muchuan_DSY";
+                                string tempParticelPath = "Particle_Muchuan_DSY";
                                 StartCoroutine(CreateXiao(A.gameObject.transform.position, tempParticelPath, 0f));
                             }
 
@@ -1618,8 +1618,12 @@ namespace Game_40000104
                                         PlayThunder(tempFishPoint, fish_List[i].GetFishLocalPosition(), tempRandomEffectType, tempDestroyTime - 0.2f, true);
                                         if (fish_List[i].FishData.btFishKind == 28)
                                         {
-                                            this.RemoveFishInFishList(fish_List[i]);
-                                            Destroy(fish_List[i].gameObject);
+                                            Fish_40000104 tempFish28 = fish_List[i];
+                                            if (this.RemoveFishInFishList(tempFish28))
+                                            {
+                                                i--;
+                                            }
+                                            Destroy(tempFish28.gameObject);
                                         }
                                         else
                                         {
@@ -1820,7 +1824,7 @@ namespace Game_40000104
             }
             foreach (UIPlayerGroup_40000104 aaa in PlayerGroups)
             {
-                targetPos.SetLockFish(null);
+                aaa.SetLockFish(null);
             }
             yield return new WaitForSeconds(0.5f);
             targetPos.JDSH_Object.SetActive(true);
@@ -2159,14 +2163,19 @@ namespace Game_40000104
                 {
                     if (!Audio_DeadFishs[i].isPlaying)
                     {
-                        AudioAssets = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, fishPath));
-                        yield return AudioAssets;
-                        AudioClip audioClip = AudioAssets.assetBundle.mainAsset as AudioClip;
-                        // The clip is taken out before the bundle is unloaded with false, which
-                        // leaves the clip usable for PlayOneShot.
-                        AudioAssets.assetBundle.Unload(false);
-                        Audio_DeadFishs[i].volume = GameSet.GameMusicVolume;
-                        Audio_DeadFishs[i].PlayOneShot(audioClip);
+                        WWW tempAssets = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, fishPath));
+                        AudioAssets = tempAssets;
+                        yield return tempAssets;
+                        if (string.IsNullOrEmpty(tempAssets.error) && tempAssets.assetBundle != null)
+                        {
+                            AudioClip audioClip = tempAssets.assetBundle.mainAsset as AudioClip;
+                            // The clip is taken out before the bundle is unloaded with false, which
+                            // leaves the clip usable for PlayOneShot.
+                            tempAssets.assetBundle.Unload(false);
+                            Audio_DeadFishs[i].volume = GameSet.GameMusicVolume;
+                            Audio_DeadFishs[i].PlayOneShot(audioClip);
+                        }
+                        tempAssets.Dispose();
                         AudioAssets = null;
                         break;
                     }
@@ -3021,7 +3030,7 @@ namespace Game_40000104
                 // Outside GameState_BaiFaBaiZhong the loop makes no fish.
                 if (m_GameManager.CurrentGameState == Game_Fish.GameState.GameState_BaiFaBaiZhong)
                 {
-                    float angle = 360 / msg.nFishCountEveryCircle;
+                    float angle = 360f / msg.nFishCountEveryCircle;
                     for (int j = 0; j < msg.nFishCountEveryCircle; j++)
                     {
                         List<Game_Fish.FishPoint> fishPointList = new List<Game_Fish.FishPoint>();
@@ -3489,7 +3498,7 @@ namespace Game_40000104
             CurrentBoxObj.transform.parent = this.Parent_SecondUI;
             CurrentBoxObj.transform.localPosition = Vector3.zero;
             CurrentBoxObj.transform.localScale = Vector3.one;
-            UI_Help = CurrentBoxObj.GetComponent<Game_Fish.UIHelp>();
+            UI_Beilv = CurrentBoxObj.GetComponent<Game_Fish.UIHelp>();
             assets.assetBundle.Unload(false);
             SetIsAutoShot(false);
         }
