@@ -250,6 +250,7 @@ namespace Game_40000108
                     if ((GameUIManager_40000108.Instance.MyPlayerGroup.Direction == GameManager_40000108.Instance.GetFishPlayerDirection(PlayerGroup.HelJiQiRen_ID)) && IsJiQiRen)
                     {
                         //机器人命中鱼的消息发送
+                        GameManager_40000108.Instance.RealPointToScreenPoint(ref hitx, ref hity);
                         CMD_C_RobotHitFishFromUser RobotHitFish = new CMD_C_RobotHitFishFromUser();
                         RobotHitFish.btRobotChairID = btProcUserChairID;
                         RobotHitFish.dwBulletID = BulletID;
