@@ -275,6 +275,8 @@ namespace Game_40000110
 
         //是否正在加载弹出框
         private bool is_loading_show_box;
+        //是否正在加载结算界面
+        private bool is_loading_jiesuan;
         #region 生命周期
         private void Awake()
         {
@@ -1191,7 +1193,7 @@ namespace Game_40000110
             // Disabling the fish component stops its own per-frame logic for the rest of its short
             // life.
             fishItem.enabled = false;
-            Destroy(fishItem.gameObject, waitimer);
+            DestroyFish(fishItem, waitimer);
             yield return new WaitForSeconds(waitimer);
             waitimer = 2.5f;
             List<FishPoint> Fish_Poin = new List<FishPoint>();
@@ -1199,6 +1201,10 @@ namespace Game_40000110
             poin.MovePoint = Vect;
             Fish_Poin.Add(poin);
             GameObject FishGone = CreateFish(newFishData, Fish_Poin, 215,false,false);//最后一个false 不进入鱼列表
+            if (FishGone == null)
+            {
+                yield break;
+            }
             Fish_40000110 FishGone_fish = FishGone.GetComponent<Fish_40000110>();
             if (FishGone_fish)//假如能获取鱼判断  设置死亡动画，这样设置就会在生成大四海胆的时候产生死亡动画了
             {
@@ -1343,6 +1349,7 @@ namespace Game_40000110
                 if (temp.tempMsg.btFishKind == hitFishMsg.FishKindGroup1)
                 {
                     GameManager_40000110.Instance.FishByteDataList.Remove(GameManager_40000110.Instance.FishByteDataList[i]);
+                    i--;
                 }
             }
 
@@ -1894,8 +1901,8 @@ namespace Game_40000110
                 Vector3 beginDirect = Vector3.left;
                 if (m_GameManager.CurrentGameState == GameState.GameState_FishZhen)
                 {
-                    // Integer division: 360 / 8 gives 45, but 360 / 7 gives 51.
-                    float angle = 360 / msg.nFishCountEveryCircle;
+                    // Float step: 360 / 8 gives 45, and 360 / 7 gives about 51.43.
+                    float angle = 360f / msg.nFishCountEveryCircle;
                     for (int j = 0; j < msg.nFishCountEveryCircle; j++)
                     {
                         List<FishPoint> resultList = new List<FishPoint>();
@@ -2246,6 +2253,10 @@ namespace Game_40000110
             Debug.Log("请求结算信息 time:" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 
 
+            if (is_loading_jiesuan)
+            {
+                return;
+            }
             StartCoroutine(JieSuanLoad());
         }
 
@@ -2255,8 +2266,10 @@ namespace Game_40000110
         /// </summary>
         private IEnumerator JieSuanLoad()
         {
+            is_loading_jiesuan = true;
             WWW assets = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/Game_JS.u3d"));  //————> 获取结算 界面
             yield return assets;
+            is_loading_jiesuan = false;
             CurrentBoxObj = Instantiate(assets.assetBundle.mainAsset) as GameObject;
             CurrentBoxObj.transform.parent = Parent_SecondUI;
             CurrentBoxObj.transform.localPosition = Vector3.zero;
