@@ -106,6 +106,8 @@ namespace Game_40000110
             PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, Slider_BGMusic.value);
             GameSet.BGMusicVolume = Slider_BGMusic.value;
             GameSet.GameMusicVolume = Slider_GameMusic.value;
+            RefreshUI(true);
+            RefreshUI(false);
             Debug.LogError("   GameMusicVolume:" + GameSet.GameMusicVolume + "  BGMusicVolume:" + GameSet.BGMusicVolume);
             NetWServer.Instance.GameManager.Action_ResetBGVolume();
         }
@@ -183,12 +185,14 @@ namespace Game_40000110
             if (_is_music)
             {
                 PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, GameSet.BGMusicVolume);
+                if (Slider_BGMusic != null) Slider_BGMusic.value = GameSet.BGMusicVolume;
                 NetWServer.Instance.GameManager.Action_ResetBGVolume();
             }
             else
             {
                 // Game sound is only saved here; no volume reset is issued for it.
                 PlayerPrefs.SetFloat(GameSet.Key_GameMusicVolume, GameSet.GameMusicVolume);
+                if (Slider_GameMusic != null) Slider_GameMusic.value = GameSet.GameMusicVolume;
             }
         }
 
