@@ -665,15 +665,6 @@ namespace Game_40000112
                 Destroy(FollowTargetCloneFishObj);
             }
 
-            // A non-hittable fish is only remembered; Update builds its preview once it becomes
-            // hittable.
-            if (targetFish != null && !targetFish.IsCanHit)   //判断可打状况
-            {
-                //锁定鱼的状态会引起sc20的乱箭状况
-                FollowTargetFish = targetFish;
-                return;
-            }
-
             // Before switching targets, the local seat restores the aim markers of other seats
             // that were locked on its previous fish.
             if (IsMyGroup)
@@ -691,6 +682,17 @@ namespace Game_40000112
                         }
                     }
                 }
+            }
+
+            // A non-hittable fish is only remembered; Update builds its preview once it becomes
+            // hittable.
+            if (targetFish != null && !targetFish.IsCanHit)   //判断可打状况
+            {
+                //锁定鱼的状态会引起sc20的乱箭状况
+                Trans_Aim.gameObject.SetActive(false);
+                Obj_ShotTarget.SetActive(false);
+                FollowTargetFish = targetFish;
+                return;
             }
 
             if (targetFish != null)
