@@ -193,6 +193,7 @@ namespace  Game_40000114
                 else if (GameUIManager_40000114.Instance.MyPlayerGroup.Direction == GameManager_40000114.Instance.GetFishPlayerDirection(PlayerGroup.HelJiQiRen_ID) && IsJiQiRen) //远端发的机器人子弹
                 {
                     //发送给服务器机器人打到鱼
+                    GameManager_40000114.Instance.RealPointToScreenPoint(ref fx, ref fy);
                     CMD_C_RobotHitFishFromUser HitSomeFish;
                     // Robot bullets are reported only when the local group's direction matches the
                     // direction of the robot's helper id. The chair id names the robot that fired.
