@@ -162,7 +162,7 @@ namespace Game_40000114
             PrefabPool enemy = new PrefabPool(bullet);
             enemy.preloadAmount = preloadAmout;  // if you want some instances preloaded in the pool, set that here.
             enemy._logMessages = logMessages;   // set this to true to see log messages about what the script does in the Console.
-            NetSpawnPool.CreatePrefabPool(enemy);
+            BulletSpawnPool.CreatePrefabPool(enemy);
         }
 
         //根据索引与级别得到子弹类型
