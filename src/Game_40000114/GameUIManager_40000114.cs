@@ -1225,6 +1225,7 @@ namespace Game_40000114
                 if (tmpFishByteData.tempMsg.btFishKind == hitFishMsg.FishKindGroup1)
                 {
                     GameManager_40000114.Instance.FishByteDataList.Remove(GameManager_40000114.Instance.FishByteDataList[i]);
+                    i--;
                 }
             }
         }
@@ -1478,7 +1479,7 @@ namespace Game_40000114
                 var moneyNum = moneyPoint.FishBeilv;
                 if (moneyNum >= 10)
                 {
-                    moneyNum = (int)Mathf.Ceil(moneyNum / 5);
+                    moneyNum = (int)Mathf.Ceil(moneyNum / 5f);
                     moneyNum = (moneyNum > 12) ? 12 : moneyNum;
                 }
                 var newDirect = new Vector3(1f, 0.3f, 1f);
@@ -1728,9 +1729,9 @@ namespace Game_40000114
                 // without a wait.
                 if (m_GameManager.CurrentGameState == GameState.GameState_None)
                 {
-                    // Integer division: with 7 fish the step is 51 degrees, leaving a 54 degree
-                    // gap before the first fish.
-                    var angle = 360 / msg.nFishCountEveryCircle; //角度
+                    // Fish are spread evenly around the ring: with 7 fish the step is about 51.4
+                    // degrees.
+                    var angle = 360f / msg.nFishCountEveryCircle; //角度
                     for (var j = 0; j < msg.nFishCountEveryCircle; j++)
                     {
                         var fishPointList = new List<FishPoint>(); //创建移动路径
