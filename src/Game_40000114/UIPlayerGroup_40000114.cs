@@ -231,6 +231,7 @@ namespace Game_40000114
 				this.ShowLevelGunByLevel(GameManager_40000114.Instance.ConfigData.nCannonShowNumList[0]);
 				this.ShowExpInfo();
 			}
+			this.IsMyGroup = isMy;
 			this.UpDateUserInfo();
 			this.UILbl_NickName.text = userInfo.szNickName;
 			this.PowerFlag = 0;
@@ -572,14 +573,6 @@ namespace Game_40000114
 			{
 				UnityEngine.Object.Destroy (FollowTargetCloneFishObj);
 			}
-			// An unhittable fish is stored without a clone. Update only tracks hittable fish and
-			// builds the clone once this one becomes hittable.
-			if (targetFish != null && !targetFish.IsCanHit) 
-			{
-				this.FollowTargetFish = targetFish;
-				return;
-			}
-
             //恢复其他玩家的瞄准镜
 			if (this.IsMyGroup && this.FollowTargetFish != null)
 			{
@@ -590,6 +583,15 @@ namespace Game_40000114
 						GameUIManager_40000114.Instance.PlayerGroups[i].Trans_Aim.gameObject.SetActive(true);
 					}
 				}
+			}
+			// An unhittable fish is stored without a clone. Update only tracks hittable fish and
+			// builds the clone once this one becomes hittable.
+			if (targetFish != null && !targetFish.IsCanHit) 
+			{
+				this.Trans_Aim.gameObject.SetActive(false);
+				this.Obj_ShotTarget.SetActive(false);
+				this.FollowTargetFish = targetFish;
+				return;
 			}
 
 
@@ -857,8 +859,8 @@ namespace Game_40000114
 			Animation _animation=trans_dounble_hit.GetComponent<Animation>();
 			_animation.Play("LJ_Animations");
 			label_double_hit_count.text=_count.ToString();
-			StopCoroutine(DoubleHitAnimationPlayOver());
-			StartCoroutine(DoubleHitAnimationPlayOver());
+			StopCoroutine("DoubleHitAnimationPlayOver");
+			StartCoroutine("DoubleHitAnimationPlayOver");
 			#endregion
 		}
 
