@@ -566,7 +566,10 @@ namespace Game_40000118
       UnityEngine.Object @object = bunde.Load("Backgroud_" + (object) imgIndex);
       // If the asset is missing, the foreground keeps its texture.
       if (@object == (UnityEngine.Object) null)
+      {
+        bunde.Unload(false);
         yield break;
+      }
       this.BackgroundSlider.foregroundWidget.mainTexture = @object as Texture;
       bunde.Unload(false);
     }
