@@ -87,6 +87,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
             "/Prefab/AudioManager.u3d"));
         yield return assetRequest;
         AssetBundle assetBundle = assetRequest.assetBundle;
+        assetRequest.Dispose();
         GameObject tmpAudioAsset = assetBundle.Load("AudioManager") as GameObject;
         GameObject tmpAudio = Instantiate(tmpAudioAsset) as GameObject;
         tmpAudio.transform.parent = transform;
@@ -101,6 +102,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         yield return assetRequest;
         assetBundle = assetRequest.assetBundle;
         GameObject mygo = Instantiate(assetBundle.Load("GameGroupTrue")) as GameObject;
+        assetRequest.Dispose();
         mygo.transform.parent = transform;
         mygo.transform.localPosition = Vector3.zero;
         mygo.transform.localScale = Vector3.one;
@@ -113,6 +115,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         yield return assetRequest;
         assetBundle = assetRequest.assetBundle;
         FishManager_40000118.Instance.InitFishA(assetBundle);
+        assetRequest.Dispose();
         _assetBundleList.Add(assetBundle);
         _curCount++;
         LoadProgress();
@@ -122,6 +125,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         yield return assetRequest;
         assetBundle = assetRequest.assetBundle;
         FishManager_40000118.Instance.InitFishB(assetBundle);
+        assetRequest.Dispose();
         _assetBundleList.Add(assetBundle);
         _curCount++;
         LoadProgress();
@@ -132,6 +136,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         assetBundle = assetRequest.assetBundle;
 
         FishManager_40000118.Instance.InitFishC(assetBundle);
+        assetRequest.Dispose();
         _assetBundleList.Add(assetBundle);
         _curCount++;
         LoadProgress();
@@ -141,6 +146,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         yield return assetRequest;
         assetBundle = assetRequest.assetBundle;
         FishManager_40000118.Instance.InitFishD(assetBundle);
+        assetRequest.Dispose();
         _assetBundleList.Add(assetBundle);
         _curCount++;
         LoadProgress();
@@ -151,6 +157,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         assetBundle = assetRequest.assetBundle;
 
         FishManager_40000118.Instance.InitFishE(assetBundle);
+        assetRequest.Dispose();
         _assetBundleList.Add(assetBundle);
         _curCount++;
         LoadProgress();
@@ -161,6 +168,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         assetBundle = assetRequest.assetBundle;
 
         FishManager_40000118.Instance.InitFishF(assetBundle);
+        assetRequest.Dispose();
         _assetBundleList.Add(assetBundle);
         _curCount++;
         LoadProgress();
@@ -170,6 +178,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         yield return assetRequest;
         assetBundle = assetRequest.assetBundle;
         FishManager_40000118.Instance.InitFishG(assetBundle);
+        assetRequest.Dispose();
         _assetBundleList.Add(assetBundle);
         _curCount++;
         LoadProgress();
@@ -179,6 +188,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         yield return assetRequest;
         assetBundle = assetRequest.assetBundle;
         FishManager_40000118.Instance.InitFishH(assetBundle);
+        assetRequest.Dispose();
         _assetBundleList.Add(assetBundle);
         _curCount++;
 
@@ -193,6 +203,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
             yield return assetRequest;
             assetBundle = assetRequest.assetBundle;
             FishManager_40000118.Instance.particleAB = assetBundle;
+            assetRequest.Dispose();
             Object[] objTextures = assetBundle.LoadAll();
             _assetBundleList.Add(assetBundle);
             _curCount++;
@@ -203,6 +214,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
         yield return assetRequest;
         assetBundle = assetRequest.assetBundle;
         GameUIManager_40000118.Instance.InitCompetitionParticle(assetBundle);
+        assetRequest.Dispose();
         Debug.Log("加载资源完成..");
         //加载资源完成后开始解析捕鱼数据
         GameManager_40000118.Instance.StartParseFishData();
@@ -275,7 +287,7 @@ public class HJLPLoading_40000118 : MonoBehaviour
     {
         if (UIGameJoin.Instance != null)
         {
-            UIGameJoin.Instance.UpdateLoadProgress((int)_curCount, 10f);
+            UIGameJoin.Instance.UpdateLoadProgress((int)_curCount, _totalCount);
         }
     }
     #endregion
