@@ -250,14 +250,15 @@ public class RoundFishControl_40000118 : MonoBehaviour
                         Vector3 tmpDirection = RotateDirection*Time.deltaTime*RotateSpeed;
                         // The last step is clipped to the remaining angle so each release lands on
                         // an exact multiple of the interval.
-                        if (tmpDirection.z > _angleIntervalRest)
+                        float tmpStep = Mathf.Abs(tmpDirection.z);
+                        if (tmpStep > _angleIntervalRest)
                         {
-                            tmpDirection.z = _angleIntervalRest;
+                            tmpDirection.z = Mathf.Sign(tmpDirection.z) * _angleIntervalRest;
                             _angleIntervalRest = 0;
                         }
                         else
                         {
-                            _angleIntervalRest -= tmpDirection.z;
+                            _angleIntervalRest -= tmpStep;
                         }
                         MyTransform.Rotate(tmpDirection);
                     }
@@ -270,6 +271,7 @@ public class RoundFishControl_40000118 : MonoBehaviour
                 }
                 else
                 {
+                    _canStartMove = false;
                     StartCoroutine(ChangeFishParent());
                 }
             }
