@@ -180,6 +180,9 @@ namespace Game_40000118
         /// </summary>
         private bool IsMoneyRed;
 
+        private bool moneyTeamPosSaved;
+        private Vector3 moneyTeamBasePos;
+
         /// <summary>
         /// 发射子弹间隔时间
         /// </summary>
@@ -430,6 +433,7 @@ namespace Game_40000118
                 ChangeGunStatus((int)GunStatusEnum.Normal);
                 ShowExpInfo();
             }
+            IsMyGroup = isMy;
             UpDateUserInfo();//更新用户信息呀  主要是财富
 
             UILbl_NickName.text = userInfo.szNickName;//谁的昵称
@@ -440,12 +444,17 @@ namespace Game_40000118
                 IsMyGroup = true;
                 MyFlashEffectTime = 10f;
                 Effect_Flash.SetActive(true);
-                // The money group is moved 20 units left of its current position for the local
+                // The money group is moved 20 units left of its original position for the local
                 // player's seat.
                 Transform moneyTeam = transform.FindChild("MoneyTeam");
                 if (moneyTeam)
                 {
-                    moneyTeam.localPosition = new Vector3(moneyTeam.localPosition.x - 20, moneyTeam.localPosition.y, moneyTeam.localPosition.z);
+                    if (!moneyTeamPosSaved)
+                    {
+                        moneyTeamBasePos = moneyTeam.localPosition;
+                        moneyTeamPosSaved = true;
+                    }
+                    moneyTeam.localPosition = new Vector3(moneyTeamBasePos.x - 20, moneyTeamBasePos.y, moneyTeamBasePos.z);
                 }
 
             }
@@ -696,16 +705,6 @@ namespace Game_40000118
                 Destroy(FollowTargetCloneFishObj);
             }
 
-            if (targetFish != null)
-            {
-                // An unlockable fish is stored as the target without a clone, and the aim ring and
-                // target box are left as they were.
-                if (!targetFish.IsCanLock)
-                {
-                    FollowTargetFish = targetFish;
-                    return;
-                }
-            }
             // FollowTargetFish still holds the previous target here, so the other seats' aim rings
             // on that old fish are restored before switching.
             if (IsMyGroup && FollowTargetFish != null)
@@ -717,6 +716,18 @@ namespace Game_40000118
                     {
                         GameUIManager_40000118.Instance.PlayerGroups[i].Trans_Aim.gameObject.SetActive(true);
                     }
+                }
+            }
+            if (targetFish != null)
+            {
+                // An unlockable fish is stored as the target without a clone, and the aim ring and
+                // target box are hidden.
+                if (!targetFish.IsCanLock)
+                {
+                    Trans_Aim.gameObject.SetActive(false);
+                    Obj_ShotTarget.SetActive(false);
+                    FollowTargetFish = targetFish;
+                    return;
                 }
             }
             if (targetFish!=null)
