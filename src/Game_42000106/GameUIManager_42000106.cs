@@ -2135,7 +2135,7 @@ namespace Game_42000106
 			CurrentBoxObj.transform.parent = Parent_SecondUI;
 			CurrentBoxObj.transform.localPosition = Vector3.zero;
 			CurrentBoxObj.transform.localScale = Vector3.one;
-			UI_Help = CurrentBoxObj.GetComponent<UIHelp_42000106>();
+			UI_Beilv = CurrentBoxObj.GetComponent<UIHelp_42000106>();
 			assets.assetBundle.Unload(false);
 			SetIsAutoShot(false);
 		}
