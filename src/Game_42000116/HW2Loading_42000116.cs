@@ -347,7 +347,7 @@ namespace Game_42000116
             Debug.LogWarning("进度加载。。。。。");
             if (UIGameJoin.Instance != null)
             {
-                UIGameJoin.Instance.UpdateLoadProgress((int)_curCount, 10f);
+                UIGameJoin.Instance.UpdateLoadProgress((int)_curCount, _totalCount);
             }
         }
 
