@@ -230,14 +230,14 @@ namespace Game_42000116
                             // next release angle. With a 30-degree interval and 4 degrees per
                             // frame, the remainder goes 30, 26 … 2, then the step is clamped to 2
                             // and the remainder reaches 0.
-                            if (tmpEuler.z > _angleIntervalRest)
+                            if (Mathf.Abs(tmpEuler.z) > _angleIntervalRest)
                             {
-                                tmpEuler.z = _angleIntervalRest;
+                                tmpEuler.z = Mathf.Sign(tmpEuler.z) * _angleIntervalRest;
                                 _angleIntervalRest = 0;
                             }
                             else
                             {
-                                _angleIntervalRest -= tmpEuler.z;
+                                _angleIntervalRest -= Mathf.Abs(tmpEuler.z);
                             }
 
                             MyTransform.Rotate(tmpEuler,Space.World);
@@ -252,6 +252,7 @@ namespace Game_42000116
                     {
                         // Releases all remaining fish at once, then removes the formation after a
                         // short delay.
+                        _canStartMove = false;
                         StartCoroutine(ChangeFishParent());
                     }
                 }
