@@ -164,7 +164,7 @@ namespace Game_42000116
         {
             GameSet.BGMusicVolume = 0.0f;
             RefreshUI(true);
-            // SaveData(true) also reapplies the background volume through the game manager.
+            // SaveData(true) also reapplies the background volume.
             SaveData(true);
         }
 
@@ -209,7 +209,14 @@ namespace Game_42000116
                 PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, GameSet.BGMusicVolume);
                 // Only music changes are reapplied at once; the game-sound value is just saved and
                 // set in GameSet.
-                NetWServer.Instance.GameManager.Action_ResetBGVolume();
+                if (NetWServer.Instance.GameManager != null)
+                {
+                    NetWServer.Instance.GameManager.Action_ResetBGVolume();
+                }
+                else
+                {
+                    StartCoroutine(Loading.Instance.PlayBGMusic(GameSet.BGMusicVolume));
+                }
             }
             else
             {
