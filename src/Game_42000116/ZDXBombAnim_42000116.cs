@@ -191,7 +191,20 @@ namespace Game_42000116
             //隐藏光圈
             ZDXQuanTS.gameObject.SetActive(false);
 
-            Jump();
+            if (_curIndex < this._zhenList.Count)
+            {
+                Jump();
+            }
+            else
+            {
+                //播放完成回调函数
+                if (_callBack != null)
+                {
+                    _callBack();
+                }
+                _callBack = null;
+                Destroy(this.gameObject);
+            }
         }
 
         /// <summary>
