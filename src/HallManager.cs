@@ -171,7 +171,7 @@ public class HallManager : CommonBase
     {
         string logoUrl = string.Empty;
 
-        if (ConfigInfo.LogoUrl.Contains("http:"))
+        if (ConfigInfo.LogoUrl.Contains("http:") || ConfigInfo.LogoUrl.Contains("https:"))
         {
             logoUrl = ConfigInfo.LogoUrl;
         }
@@ -302,6 +302,12 @@ public class HallManager : CommonBase
             
             yield return assets;
 
+            if (assets.error != null || assets.assetBundle == null)
+            {
+                Debug.LogError("CreateHallUIManager load error:" + assets.error);
+                Loading.Instance.HideLoadingMsg();
+                yield break;
+            }
             GameObject go = Instantiate(assets.assetBundle.mainAsset) as GameObject;
             go.transform.parent = Parent_HallUI;
             go.transform.localPosition = Vector3.zero;
@@ -537,9 +543,9 @@ public class HallManager : CommonBase
 
                         StartCoroutine(CreateHall_Cut(prefabPath, msg));
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        Debug.LogError("  MSG_S_GAME_NET_CUT_FINISH_INFO handle error:" + ex);
                     }
                 }
                 break;
@@ -596,6 +602,11 @@ public class HallManager : CommonBase
 
         yield return assets;
 
+        if (assets.error != null || assets.assetBundle == null)
+        {
+            Debug.LogError("CreateHall_Cut load error:" + assets.error);
+            yield break;
+        }
         GameObject go = Instantiate(assets.assetBundle.mainAsset) as GameObject;
         go.transform.parent = HallManager.Instance.Parent_SecondUI;
         go.transform.localPosition = Vector3.zero;
