@@ -340,7 +340,7 @@ public class JJGameSDKCallBack : MonoBehaviour
             {
                 Debug.Log("网站数据获取成功!");
 
-                JavaManager.Instance.SendDataToSDK(jd["data"].ToString());
+                JavaManager.Instance.SendDataToSDK(jd["data"].IsString ? jd["data"].ToString() : jd["data"].ToJson());
 
             }
             else if (code.Equals("-1011"))
