@@ -93,11 +93,11 @@ public class NGUIButtonEvent : MonoBehaviour
 
 
     /// <summary>
-    /// Invokes OnActived with no quick-click check.
+    /// Invokes OnActived with no quick-click check, only when quick clicking is allowed.
     /// </summary>
     private void OnMouseDown()
     {
-        if (OnActived != null)
+        if (CanQuickClick && OnActived != null)
         {
             OnActived.Invoke();
         }
