@@ -428,7 +428,7 @@ public class UIBank : MonoBehaviour {
     {
         if (!string.IsNullOrEmpty(UIInput_ResetBankPassNew.value))
         {
-            if (RegexName(UIInput_ResetBankPassNew.value) && UIInput_ResetBankPassNew.value.Length < 16)
+            if (RegexName(UIInput_ResetBankPassNew.value) && UIInput_ResetBankPassNew.value.Length <= 16)
             {
                 OldResetBankNewPass = UIInput_ResetBankPassNew.value;
             }
@@ -553,11 +553,15 @@ public class UIBank : MonoBehaviour {
             string showrestmoney = string.Empty;
             if (HallManager.MONEY_TRANS_CONFIG.iTransMin > 10000)
             {
-                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin / 10000 + "万";
+                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin / 10000.0 + "万";
             }
             else if (HallManager.MONEY_TRANS_CONFIG.iTransMin > 1000)
             {
-                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin / 1000 + "千";
+                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin / 1000.0 + "千";
+            }
+            else
+            {
+                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin.ToString();
             }
             Loading.Instance.ShowNoteMsg("赠送的数量不能少于" + showrestmoney);
             return;
