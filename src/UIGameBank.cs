@@ -94,8 +94,8 @@ public class UIGameBank : MonoBehaviour {
             return;
         }
 		// The digit filter leaves only digits here; "0" passes the parse and is rejected below.
-		int count = int.Parse(UIInput_PutOutMoney.value);
-        if (count <= 0)
+		int count;
+        if (!int.TryParse(UIInput_PutOutMoney.value, out count) || count <= 0)
         {
             //提示输入提取的钱！
             Loading.Instance.ShowNoteMsg("请输入要取的钱！");
