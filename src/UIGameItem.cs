@@ -126,6 +126,8 @@ public class UIGameItem : MonoBehaviour
 			assets.assetBundle.Unload(false);
             UITexture_Game.MakePixelPerfect();
         }
+
+        assets.Dispose();
     }
 
     /// <summary>
