@@ -83,7 +83,7 @@ public class UIGameRecord : MonoBehaviour
         // Goes back to the starting view and keeps the clip offset as the negated x, so the newest
         // entry is shown.
         Obj_Pos.transform.position = mViewPos;
-        Obj_Pos.GetComponent<UIPanel>().clipOffset = new Vector2(-Obj_Pos.transform.position.x, 0);
+        Obj_Pos.GetComponent<UIPanel>().clipOffset = new Vector2(-Obj_Pos.transform.localPosition.x, 0);
         UpdateRecord();
     }
 
