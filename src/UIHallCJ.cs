@@ -184,6 +184,10 @@ public class UIHallCJ : MonoBehaviour
     {
         // The start sound plays 0.5 s after opening, and the server request goes out 1 s after
         // opening.
+        if (IsInvoking("OpenReward"))
+        {
+            return;
+        }
         Invoke("PlayStart", 0.5f);
 
         Invoke("OpenReward", 1.0f);
@@ -318,7 +322,7 @@ public class UIHallCJ : MonoBehaviour
             }
             else if (_unRotateZ <= -(PanIndex - 1) * 12 - 11 && _unRotateZ >= -(PanIndex - 1) * 12 - 16)
             {
-                _RotateZ = Linear(end, start, (-(PanIndex - 1) * 12 - 4 - _unRotateZ) / 5);
+                _RotateZ = Linear(end, start, (-(PanIndex - 1) * 12 - 11 - _unRotateZ) / 5);
                 BarCollider.gameObject.transform.localEulerAngles = new Vector3(0, 0, _RotateZ);
             }
         }
@@ -331,7 +335,7 @@ public class UIHallCJ : MonoBehaviour
             }
             else if (_unRotateZ <= -(PanIndex - 1) * 12 - 11 && _unRotateZ >= -(PanIndex - 1) * 12 - 16)
             {
-                _RotateZ = Linear(end, start, (-(PanIndex - 1) * 12 - 4 - _unRotateZ) / 5);
+                _RotateZ = Linear(end, start, (-(PanIndex - 1) * 12 - 11 - _unRotateZ) / 5);
                 BarCollider.gameObject.transform.localEulerAngles = new Vector3(0, 0, _RotateZ);
             }
         }
