@@ -681,7 +681,7 @@ public class UIHallLogin : MonoBehaviour
     {
         SpriteAni_Coin.gameObject.SetActive(true);
         SpriteAni_Coin.ResetToBeginning();
-        float time = SpriteAni_Coin.frames / SpriteAni_Coin.framesPerSecond;
+        float time = (float)SpriteAni_Coin.frames / SpriteAni_Coin.framesPerSecond;
         yield return new WaitForSeconds(time / 2);
         SpriteAni_Coin.gameObject.audio.Play();
         yield return new WaitForSeconds(time / 2);
@@ -704,7 +704,11 @@ public class UIHallLogin : MonoBehaviour
 			if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown("enter")) {
 				UIRegist regist = FindObjectOfType (typeof(UIRegist)) as UIRegist;
 				if (regist == null) {
-					OnBtn_ID_Login ();
+					if (Team_PhoneLogin.activeInHierarchy) {
+						OnBtn_Phone_Login ();
+					} else {
+						OnBtn_ID_Login ();
+					}
 				}
 			}
         }
