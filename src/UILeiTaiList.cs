@@ -319,7 +319,7 @@ public class UILeiTaiList : MonoBehaviour {
 			}
 			else
 			{
-				listSInfo=new List<MSG_GR_DeskStation2>(NetWServer.Instance.DeskStationList.Values);
+				listSInfo=new List<MSG_GR_DeskStation2>();
 				listMaxCount = 0;
 				
 				maxPage = 0;
@@ -358,6 +358,9 @@ public class UILeiTaiList : MonoBehaviour {
 		if (curPage >= maxPage) {
 			curPage = maxPage ;
 			curPage --;
+			if (curPage < 0) {
+				curPage = 0;
+			}
 		}
 
 		if (listMaxCount > 0) {
@@ -431,7 +434,8 @@ public class UILeiTaiList : MonoBehaviour {
 		}
 		// The typed number is one-based like the row labels, so typing 3 matches bDeskNo 2,
 		// compared as strings.
-		tmp_num = (System.Convert.ToInt32(searchInput.value)-1).ToString();
+		int tmp_int;
+		tmp_num = int.TryParse(searchInput.value, out tmp_int) ? (tmp_int-1).ToString() : string.Empty;
 		
 		List<MSG_GR_DeskStation2> newlist = new List<MSG_GR_DeskStation2>();
 		foreach(MSG_GR_DeskStation2 item in listSInfo)
