@@ -107,6 +107,7 @@ public class UINoticeItem : MonoBehaviour
 		yield return www;
 		
 		Loading.Instance.HideLoadingMsg() ;
+		IsLoading = false;
 		
 		if (!string.IsNullOrEmpty (www.error)) 
 		{
@@ -141,8 +142,5 @@ public class UINoticeItem : MonoBehaviour
 				NoticeManager.UILbl_WordNoticeDetail.text = content;
 			}
 		}
-		
-		// Reached after both success and error, so the item can be clicked again.
-		IsLoading = false;
 	}
 }
