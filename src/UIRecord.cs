@@ -93,9 +93,9 @@ public class UIRecord : MonoBehaviour
     public void UpdateRecord()
     {
         int nCount = listLDData.Count - 1;
-        // With fewer than 19 results, every pooled item is hidden first, so only the items
-        // rewritten below are shown.
-        if (18 > nCount)
+        // When the pool holds more items than results, every pooled item is hidden first, so only
+        // the items rewritten below are shown.
+        if (listLDIterm.Count > nCount + 1)
         {
             for (int i = 0; i < listLDIterm.Count; i++)
             {
