@@ -128,8 +128,8 @@ public class UIRegist_Phone : MonoBehaviour
 
 	public bool RegexPhone(string str)
 	{
-		// At least one three-digit prefix 13x, 14x, 15x, 17x or 18x, then exactly eight digits.
-		bool flag = Regex.IsMatch(str, @"^(((13[0-9]{1})|(15[0-9]{1})|(17[0-9]{1})|(14[0-9]{1})|(18[0-9]{1}))+\d{8})$");
+		// One three-digit prefix 13x, 14x, 15x, 17x or 18x, then exactly eight digits.
+		bool flag = Regex.IsMatch(str, @"^(((13[0-9]{1})|(15[0-9]{1})|(17[0-9]{1})|(14[0-9]{1})|(18[0-9]{1}))\d{8})$");
 		return flag;
 	}
 
