@@ -164,9 +164,8 @@ public class UIRoom : MonoBehaviour
         {
             RoomInfo item = SelectRoomList[i];
             Debug.Log(" QuickStartGame uRoomID:" + item.uRoomID + " roomInfo.iLessMoney2Enter:" + item.iLessMoney2Enter + "  MyUserInfo.iMoney:" + CommonBase._MyUserInfo.iMoney);
-            // Picks the highest entry requirement below the player's money, but the last list
-            // entry overrides it whenever that entry is affordable: with entries 100, 1000, 500
-            // and money 2000 the result is 500.
+            // Picks the highest entry requirement below the player's money; the last list entry
+            // is taken only when it is affordable and no room has been chosen yet.
             if (item.iLessMoney2Enter < CommonBase._MyUserInfo.iMoney)
             {
                 if (item.iLessMoney2Enter > lessMoney)
@@ -174,7 +173,7 @@ public class UIRoom : MonoBehaviour
                     lessMoney = item.iLessMoney2Enter;
                     roomInfo = item;
                 }
-                if (i == SelectRoomList.Count - 1)
+                if (i == SelectRoomList.Count - 1 && roomInfo.uRoomID == 0)
                 {
                     roomInfo = item;
                 }
