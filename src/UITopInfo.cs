@@ -18,6 +18,7 @@ public class UITopInfo : MonoBehaviour
     public GameObject Obj_JoinFamilyTishi;
     private UIButton UIBtn_Share;
     private GameObject Obj_Share;
+    private bool isLoadingShare;
     private UIButton UIBtn_JianDaoShiTou;
 
     public static UITopInfo Instance;
@@ -193,7 +194,12 @@ public class UITopInfo : MonoBehaviour
         // The share panel is loaded once and kept; later clicks only reactivate it.
         if (Obj_Share == null)
         {
-            StartCoroutine(CommonManager.CreateGameObjectFromAssetBundle(false, "/Prefab/Hall/Hall_Share.u3d", 
+            if (isLoadingShare)
+            {
+                return;
+            }
+            isLoadingShare = true;
+            StartCoroutine(WaitShareLoad(CommonManager.CreateGameObjectFromAssetBundle(false, "/Prefab/Hall/Hall_Share.u3d", 
                 delegate(GameObject obj){
                     obj.transform.parent = HallManager.Instance.Parent_SecondUI;
                     obj.name = "Hall_Share";
@@ -201,12 +207,17 @@ public class UITopInfo : MonoBehaviour
                     obj.transform.localScale = Vector3.one;
                     Obj_Share = obj;
                     Obj_Share.SetActive(true);
-                }, 0));
+                }, 0)));
         }
         else
         {
             Obj_Share.SetActive(true);
         }
+    }
+    private IEnumerator WaitShareLoad(IEnumerator load)
+    {
+        yield return StartCoroutine(load);
+        isLoadingShare = false;
     }
 
     /// <summary>
