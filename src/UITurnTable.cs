@@ -48,6 +48,7 @@ public class UITurnTable : MonoBehaviour
 			mFactor += RealTime.deltaTime * 1f / duration;
 			if(mFactor >= 1f)
 			{
+				mTrans.localRotation = Quaternion.Euler(to.x,to.y,to.z);
 				mFactor = 0f;
 				if(null != onFinished)
 				{
