@@ -45,9 +45,9 @@ public class UI_Share : MonoBehaviour
             gameObject.SetActive(true);
             yield break;
         }
-        // A value containing "http:" is used as a full URL. Any other value is treated as a path
+        // A value containing "http:" or "https:" is used as a full URL. Any other value is treated as a path
         // under the web asset-bundle location.
-        if (ConfigInfo.ShareUrl.Contains("http:"))
+        if (ConfigInfo.ShareUrl.Contains("http:") || ConfigInfo.ShareUrl.Contains("https:"))
         {
             logoUrl = ConfigInfo.ShareUrl;
         }
