@@ -104,6 +104,7 @@ public class UpdateInstall
                 // Any exception ends the whole extraction, and entries already written stay on
                 // disk.
                 Debug.Log("解压出错!! ex:" + ex.ToString());
+                throw;
             }
         }
     }
