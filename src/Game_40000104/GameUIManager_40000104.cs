@@ -232,6 +232,11 @@ namespace Game_40000104
         List<Fish_40000104> DeadRedFishList = new List<Fish_40000104>() ;
 
         /// <summary>
+        /// Counts full-screen bomb clears. A running circle formation ends when this changes.
+        /// </summary>
+        private int CircleFishRound = 0;
+
+        /// <summary>
         /// 打的鱼的对象数组
         /// </summary>
         public Object[] FishAssets = new Object[32];
@@ -1425,6 +1430,7 @@ namespace Game_40000104
                             tempDestroyTime = 0.2f;
                             PlayDeadAnimation(A, PlayerGroups[direction], tempBeiLv, benLvxiu, tempMoneyPointList, ref tempDestroyTime);
                             StopCoroutine("CreateCircleFish");
+                            CircleFishRound++;
                             StartCoroutine(CreateXiao(A.gameObject.transform.position, "Particle_IceFrozen_DSY", 0));
                             StartCoroutine(QuanPingZhaDan(hitFishMsg, hitFishItemList, PlayerGroups[direction], A.GetFishLocalPosition(), tempMoneyPointList, tempRandomEffectType, tempDestroyTime));
                         }
@@ -2979,6 +2985,7 @@ namespace Game_40000104
         public IEnumerator CreateCircleFish(CMD_S_FishSpecialTrace2 msg, int depth)
         {
             //等待鱼死亡
+            int circleRound = CircleFishRound;
             Fish_40000104 redFish = DeadRedFishList.Find(item => item.FishData.dwFishID == msg.dwFishID);
             int tempCount = 0;
             // When the fish is in DeadRedFishList, this waits in 0.1-second steps, at most 21
@@ -3022,6 +3029,10 @@ namespace Game_40000104
             fishPoint0.MoveSpeed = msg.nSpead * 0.01f;
             for (int i = 0; i < msg.btTotalCircleCount; i++)
             {
+                if (circleRound != CircleFishRound)
+                {
+                    yield break;
+                }
                 if (msg.nFishCountEveryCircle == 0)
                 {
                     continue;
