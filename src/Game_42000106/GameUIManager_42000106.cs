@@ -78,6 +78,8 @@ namespace Game_42000106
 		public bool IsShotAction = false;
 		public CameraShake ShakeControl;
 		private List<Fish_42000106> DeadRedFishList=new List<Fish_42000106>();
+		// Counts bomb clears; a running ring formation ends when this changes.
+		private int CircleFishRound=0;
  
 		[HideInInspector]
 		public UISettlement UI_Settlement;
@@ -900,6 +902,7 @@ namespace Game_42000106
 							effectTime = 3f;
 							PlayDeadAnimation(tempFish, playerGroupPos, tempMoney, fishBeiLv, moneyPointList, ref effectTime);
 							StopCoroutine("CreateCircleFish");
+							CircleFishRound++;
 							StartCoroutine(DestroyBombFishs(hitFishMsg, hitFishItemList, playerGroupPos, tempFish.GetFishLocalPosition(), moneyPointList, thunderRandInt, effectTime));
 							GameObject tempGo = Instantiate(Dic_Assets_Particle["Particle_Boom"]) as GameObject;
 							tempGo.transform.parent = Parent_FirstUI;
@@ -1635,6 +1638,7 @@ namespace Game_42000106
 		/// <param name="depth"></param>
 		public IEnumerator CreateCircleFish(CMD_S_FishSpecialTrace2 msg, int depth)
 		{
+			int circleRound = CircleFishRound;
 			Fish_42000106 redFish = DeadRedFishList.Find(item =>
 				{
 					return item.FishData.dwFishID == msg.dwFishID;
@@ -1682,6 +1686,10 @@ namespace Game_42000106
 			fishPoint0.MoveSpeed = (float)(msg.nSpead * 0.01);
 			for (int i = 0; i < msg.btTotalCircleCount; i++)
 			{
+				if (circleRound != CircleFishRound)
+				{
+					yield break;
+				}
 				if (msg.nFishCountEveryCircle == 0)
 				{
 					continue;
