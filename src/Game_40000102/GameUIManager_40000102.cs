@@ -2302,14 +2302,21 @@ namespace Game_40000102
             Debug.Log("请求结算信息 time:" + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             StartCoroutine(CreateJieSuan());
         }
+        bool is_loading_jiesuan = false;
         /// <summary>
         /// Loads the settlement prefab into Parent_SecondUI, keeps it as the current pop-up and
         /// switches auto-fire off.
         /// </summary>
         IEnumerator CreateJieSuan()
         {
+            if (is_loading_jiesuan)
+            {
+                yield break;
+            }
+            is_loading_jiesuan = true;
             WWW assets = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/Game_JS.u3d"));
             yield return assets;
+            is_loading_jiesuan = false;
             CurrentBoxObj = (GameObject)Instantiate(assets.assetBundle.mainAsset);
             CurrentBoxObj.transform.parent = Parent_SecondUI;
             CurrentBoxObj.transform.localPosition = Vector3.zero;
