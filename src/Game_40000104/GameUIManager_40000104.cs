@@ -3380,13 +3380,20 @@ namespace Game_40000104
             }
         }
 
+        bool is_loading_jiesuan;
         /// <summary>
         /// The request is sent only after the panel is in place, so the reply has a panel to fill.
         /// </summary>
         IEnumerator CreateJieSuan()
         {
+            if (is_loading_jiesuan)
+            {
+                yield break;
+            }
+            is_loading_jiesuan = true;
             WWW assets = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/Game_JS.u3d"));
             yield return assets;
+            is_loading_jiesuan = false;
 
             CurrentBoxObj = Instantiate(assets.assetBundle.mainAsset) as GameObject;
             CurrentBoxObj.transform.parent = this.Parent_SecondUI;
