@@ -237,6 +237,11 @@ namespace Game_40000108
         /// and instantiate it twice.
         /// </summary>
         private bool is_loading_show_box = false;
+        /// <summary>
+        /// Set while JieSuanLoad is downloading the settlement panel, so a second press does not
+        /// load it twice.
+        /// </summary>
+        private bool is_loading_jiesuan = false;
         #region AOC游戏对象生成
         //加载出所有的鱼资源，免去每次create去load
         private UnityEngine.Object[] Assets_Fish = new UnityEngine.Object[32];
@@ -2528,8 +2533,14 @@ namespace Game_40000108
         {
             // The panel and UI_Settlement exist before the settlement request is sent, and
             // auto-shot is turned off as well.
+            if (is_loading_jiesuan)
+            {
+                yield break;
+            }
+            is_loading_jiesuan = true;
             WWW assets = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/Game_JS.u3d"));
             yield return assets;
+            is_loading_jiesuan = false;
 
             CurrentBoxObj = (GameObject)Instantiate(assets.assetBundle.mainAsset);
             CurrentBoxObj.transform.parent = Parent_SecondUI;
