@@ -808,10 +808,16 @@ namespace Game_40000118
       this.StartCoroutine(this.JieSuanLoad());
     }
 
+    private bool is_loading_jiesuan;
+
     private IEnumerator JieSuanLoad()
     {
+      if (this.is_loading_jiesuan)
+        yield break;
+      this.is_loading_jiesuan = true;
       WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/JS_Group.u3d"));
       yield return (object) aa;
+      this.is_loading_jiesuan = false;
       AssetBundle bundle = aa.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("JS_Group")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
