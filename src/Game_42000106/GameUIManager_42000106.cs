@@ -2036,10 +2036,18 @@ namespace Game_42000106
             
 		}
 
+		bool is_loading_jiesuan = false;
+
 		private IEnumerator CreateJieSuan()
 		{
+			if (is_loading_jiesuan)
+			{
+				yield break;
+			}
+			is_loading_jiesuan = true;
 			WWW assets = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/Game_JS.u3d"));
 			yield return assets;
+			is_loading_jiesuan = false;
 			CurrentBoxObj = Instantiate(assets.assetBundle.mainAsset) as GameObject;
 			CurrentBoxObj.transform.parent = Parent_SecondUI;
 			CurrentBoxObj.transform.localPosition = Vector3.zero;
