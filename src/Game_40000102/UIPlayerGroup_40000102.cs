@@ -485,6 +485,9 @@ namespace Game_40000102
             // 鱼需要在炮台射程范围内
             if (targetFish != null && !targetFish.IsCanHit)
             {
+                Trans_Aim.gameObject.SetActive(false);
+                UITexture_Aim.gameObject.SetActive(false);
+                Obj_ShotTarget.SetActive(false);
                 FollowTargetFish = targetFish;
                 return;
             }
