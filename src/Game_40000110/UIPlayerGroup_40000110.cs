@@ -744,11 +744,13 @@ namespace Game_40000110
             {
                 Destroy(FollowTargetCloneFishObj);
             }
-            // A fish that cannot be hit yet is only stored. Update sees a target with no clone and
-            // calls back here once IsCanHit turns true.
+            // A fish that cannot be hit yet is only stored, with the marker and lock box hidden.
+            // Update sees a target with no clone and calls back here once IsCanHit turns true.
             if (targetFish != null && !targetFish.IsCanHit)
             {
                 //再次确认一下这个鱼是否存活
+                Trans_Aim.gameObject.SetActive(false);
+                Obj_ShotTarget.SetActive(false);
                 FollowTargetFish = targetFish;
                 return;
             }
