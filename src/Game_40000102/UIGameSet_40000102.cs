@@ -204,6 +204,7 @@ namespace Game_40000102
             if (_is_music)
             {
                 PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, GameSet.BGMusicVolume);
+                if (Slider_BGMusic != null) Slider_BGMusic.value = GameSet.BGMusicVolume;
                 // Only background music needs the manager to reapply its volume. Sound effects are
                 // only saved.
                 NetWServer.Instance.GameManager.Action_ResetBGVolume();
@@ -211,6 +212,7 @@ namespace Game_40000102
             else
             {
                 PlayerPrefs.SetFloat(GameSet.Key_GameMusicVolume, GameSet.GameMusicVolume);
+                if (Slider_GameMusic != null) Slider_GameMusic.value = GameSet.GameMusicVolume;
             }
         }
         private void OnDestroy()
