@@ -200,11 +200,13 @@ namespace Game_42000106
             if (_is_music)
             {
                 PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, GameSet.BGMusicVolume);
+                if (Slider_BGMusic != null) Slider_BGMusic.value = GameSet.BGMusicVolume;
                 NetWServer.Instance.GameManager.Action_ResetBGVolume();
             }
             else
             {
                 PlayerPrefs.SetFloat(GameSet.Key_GameMusicVolume, GameSet.GameMusicVolume);
+                if (Slider_GameMusic != null) Slider_GameMusic.value = GameSet.GameMusicVolume;
             }
         }
     }
