@@ -232,8 +232,9 @@ public class Bullet_40000112 : MonoBehaviour
             else if (GameUIManager_40000112.Instance.MyPlayerGroup.Direction == GameManager_40000112.Instance.GetFishPlayerDirection(PlayerGroup.HelJiQiRen_ID) && IsJiQiRen)
             {
                 // Robot bullets are reported only when the local player's group direction equals
-                // the direction found for this group's HelJiQiRen_ID. They send the fish's local
-                // coordinates without the screen conversion.
+                // the direction found for this group's HelJiQiRen_ID. Like own hits, they send
+                // the fish's position converted to screen coordinates.
+                GameManager_40000112.Instance.RealPointToScreenPoint(ref hitX, ref hitY);
                 CMD_C_RobotHitFishFromUser hitFishData = new CMD_C_RobotHitFishFromUser();
                 hitFishData.btRobotChairID = btProcUserChairID;
                 hitFishData.dwBulletID = BulletID;
