@@ -85,6 +85,7 @@ namespace Game_42000106
 			PrefabPool ThunderPool_2 = new PrefabPool(Trans_ThunderBlue);
 			ThunderPool_2.preloadAmount = 50;
 			ThunderPool_2._logMessages = false;
+			ThunderSpawnPool.CreatePrefabPool(ThunderPool_2);
 
 
 
