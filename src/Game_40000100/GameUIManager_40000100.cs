@@ -1897,8 +1897,8 @@ namespace Game_40000100
 
                 if (m_GameManager.CurrentGameState == GameState.GameState_FishZhen)
                 {
-                    // Integer division: 12 fish give 30 degrees, while 7 give 51, not 51.43.
-                    float angle = (360 / msg.nFishCountEveryCircle);
+                    // Float step: 12 fish give 30 degrees, and 7 give about 51.43.
+                    float angle = (360f / msg.nFishCountEveryCircle);
                     for (int j = 0; j < msg.nFishCountEveryCircle; j++)
                     {
                         List<FishPoint> fishPointList = new List<FishPoint>();
