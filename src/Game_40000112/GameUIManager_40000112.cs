@@ -2008,9 +2008,9 @@ namespace Game_40000112
                 // Rings are created only while CurrentGameState has the value 0.
                 if ((int)m_GameManager.CurrentGameState == 0)
                 {
-                    // Integer division: 7 fish give 51 degrees each, so the ring spans 357
-                    // degrees.
-                    float angle = 360 / msg.nFishCountEveryCircle;
+                    // Float step: 7 fish give about 51.43 degrees each, so the ring spans the
+                    // full circle.
+                    float angle = 360f / msg.nFishCountEveryCircle;
                     for (int j = 0; j < msg.nFishCountEveryCircle; j++)
                     {
                         List<FishPoint> fishPointList = new List<FishPoint>();
