@@ -749,14 +749,6 @@ namespace Game_42000106
             {
                 Destroy(FollowTargetCloneFishObj);
             }
-            // A fish that cannot be hit yet is only stored. Update sees a target with no clone and
-            // calls back here once IsCanHit turns true.
-            if (targetFish != null && !targetFish.IsCanHit)
-            {
-                //再次确认一下这个鱼是否存活
-                FollowTargetFish = targetFish;
-                return;
-            }
             // Before switching away from the old target, the own panel shows again the other
             // players' markers that it had hidden for that fish.
             if (IsMyGroup && FollowTargetFish != null)
@@ -769,6 +761,17 @@ namespace Game_42000106
                         GameUIManager_42000106.Instance.PlayerGroups[i].Trans_Aim.gameObject.SetActive(true);
                     }
                 }
+            }
+            // A fish that cannot be hit yet is only stored, with the aim marker and target box
+            // hidden. Update sees a target with no clone and calls back here once IsCanHit turns
+            // true.
+            if (targetFish != null && !targetFish.IsCanHit)
+            {
+                //再次确认一下这个鱼是否存活
+                Trans_Aim.gameObject.SetActive(false);
+                Obj_ShotTarget.SetActive(false);
+                FollowTargetFish = targetFish;
+                return;
             }
 
             if (targetFish != null)
