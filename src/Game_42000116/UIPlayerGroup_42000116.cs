@@ -421,6 +421,7 @@ namespace Game_42000116
                 ChangeGunStatus((int)GunStatusEnum.Normal);
                 ShowExpInfo();
             }
+            IsMyGroup = isMy;
             UpDateUserInfo();//更新用户信息呀  主要是财富
 
             UILbl_NickName.text = userInfo.szNickName;//谁的昵称
