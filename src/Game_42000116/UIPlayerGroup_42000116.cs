@@ -180,6 +180,9 @@ namespace Game_42000116
         /// </summary>
         private bool IsMoneyRed;
 
+        private bool moneyTeamPosSaved;
+        private Vector3 moneyTeamBasePos;
+
         /// <summary>
         /// 发射子弹间隔时间
         /// </summary>
@@ -432,12 +435,17 @@ namespace Game_42000116
                 IsMyGroup = true;
                 MyFlashEffectTime = 10f;
                 Effect_Flash.SetActive(true);
-                // The money group is moved 20 units left of its current position for the local
+                // The money group is moved 20 units left of its original position for the local
                 // player's seat.
                 Transform moneyTeam = transform.FindChild("MoneyTeam");
                 if (moneyTeam)
                 {
-                    moneyTeam.localPosition = new Vector3(moneyTeam.localPosition.x - 20, moneyTeam.localPosition.y, moneyTeam.localPosition.z);
+                    if (!moneyTeamPosSaved)
+                    {
+                        moneyTeamBasePos = moneyTeam.localPosition;
+                        moneyTeamPosSaved = true;
+                    }
+                    moneyTeam.localPosition = new Vector3(moneyTeamBasePos.x - 20, moneyTeamBasePos.y, moneyTeamBasePos.z);
                 }
 
             }
