@@ -696,16 +696,6 @@ namespace Game_42000116
                 Destroy(FollowTargetCloneFishObj);
             }
 
-            if (targetFish != null)
-            {
-                // An unlockable fish is stored as the target without a clone, and the aim ring and
-                // target box are left as they were.
-                if (!targetFish.IsCanLock)
-                {
-                    FollowTargetFish = targetFish;
-                    return;
-                }
-            }
             // FollowTargetFish still holds the previous target here, so the other seats' aim rings
             // on that old fish are restored before switching.
             if (IsMyGroup && FollowTargetFish != null)
@@ -717,6 +707,18 @@ namespace Game_42000116
                     {
                         GameUIManager_42000116.Instance.PlayerGroups[i].Trans_Aim.gameObject.SetActive(true);
                     }
+                }
+            }
+            if (targetFish != null)
+            {
+                // An unlockable fish is stored as the target without a clone, and the aim ring and
+                // target box are hidden.
+                if (!targetFish.IsCanLock)
+                {
+                    Trans_Aim.gameObject.SetActive(false);
+                    Obj_ShotTarget.SetActive(false);
+                    FollowTargetFish = targetFish;
+                    return;
                 }
             }
             if (targetFish!=null)
