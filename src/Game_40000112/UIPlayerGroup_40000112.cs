@@ -290,6 +290,7 @@ namespace Game_40000112
                 ShowExpInfo();
             }
 
+            IsMyGroup = isMy;
             UpDateUserInfo();
 
             UILbl_NickName.text = userInfo.szNickName;
