@@ -89,6 +89,8 @@ namespace Game_40000112
         /// alternate.
         /// </summary>
         bool IsMoneyRed = false;
+        bool moneyTeamPosSaved = false;
+        Vector3 moneyTeamBasePos;
         [HideInInspector]
         public Dictionary<UInt16, Bullet_40000112> DicBullets = new Dictionary<ushort, Bullet_40000112>();
         /// <summary>
@@ -262,8 +264,8 @@ namespace Game_40000112
         /// takes the first cannon level, and a first show number of 2 turns on the two-barrel gun,
         /// any other value the three-barrel gun. Without config data both barrels stay hidden until
         /// the first ChangeGunLevel. The local seat gets a 10-second flash, a green aim sprite, a
-        /// zero-padded seat label (station 0 shows 01) and its MoneyTeam moved 20 units left on
-        /// every call. Other seats show an unpadded number and a blue aim sprite.
+        /// zero-padded seat label (station 0 shows 01) and its MoneyTeam placed 20 units left of
+        /// its original position. Other seats show an unpadded number and a blue aim sprite.
         /// </summary>
         public void ShowUserInfo(SUserBaseInfo userInfo, bool isMy)
         {
@@ -313,7 +315,12 @@ namespace Game_40000112
                 Transform moneteam = this.transform.FindChild("MoneyTeam");
                 if (moneteam)
                 {
-                    moneteam.localPosition = new Vector3(moneteam.localPosition.x - 20, moneteam.localPosition.y, moneteam.localPosition.z);
+                    if (!moneyTeamPosSaved)
+                    {
+                        moneyTeamBasePos = moneteam.localPosition;
+                        moneyTeamPosSaved = true;
+                    }
+                    moneteam.localPosition = new Vector3(moneyTeamBasePos.x - 20, moneyTeamBasePos.y, moneyTeamBasePos.z);
                 }
             }
             else
