@@ -59,6 +59,8 @@ namespace Game_40000114
 		private float MoneyRewardTime;//显示金额动画的时间
 		private float MyFlashEffectTime;
 		private bool IsMoneyRed;//金额颜色切换
+		private bool moneyTeamPosSaved;
+		private Vector3 moneyTeamBasePos;
 		//存子弹数据
 		private byte _PowerFlag;
 		public bool IsNormalFlag{
@@ -249,9 +251,14 @@ namespace Game_40000114
 				Transform moneyTeam = this.transform.FindChild("MoneyTeam");
 				if (moneyTeam)
 				{
-					// The offset is relative, so it adds up each time ShowUserInfo runs for the
-					// local seat.
-					moneyTeam.localPosition = new Vector3(moneyTeam.localPosition.x - 20, moneyTeam.localPosition.y, moneyTeam.localPosition.z);
+					// The offset is taken from the original position, so repeated calls for the
+					// local seat do not add up.
+					if (!this.moneyTeamPosSaved)
+					{
+						this.moneyTeamBasePos = moneyTeam.localPosition;
+						this.moneyTeamPosSaved = true;
+					}
+					moneyTeam.localPosition = new Vector3(this.moneyTeamBasePos.x - 20, this.moneyTeamBasePos.y, this.moneyTeamBasePos.z);
 				}
 			}
 			else
