@@ -176,18 +176,20 @@ namespace Game_40000118
 			}
 		}
 		/// <summary>
-		/// Only the music branch pushes the change to the game manager; the sound branch just
-		/// writes PlayerPrefs.
+		/// Only the music branch pushes the change to the game manager. Both branches move their
+		/// slider to the new value, so a later confirm does not save a stale slider value.
 		/// </summary>
 		private void SaveData(bool _is_music)
 		{
 			if(_is_music)
 			{
 				PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, GameSet.BGMusicVolume);
+				if (Slider_BGMusic != null) Slider_BGMusic.value = GameSet.BGMusicVolume;
 				NetWServer.Instance.GameManager.Action_ResetBGVolume();
 			}else
 			{
 				PlayerPrefs.SetFloat(GameSet.Key_GameMusicVolume, GameSet.GameMusicVolume);
+				if (Slider_GameMusic != null) Slider_GameMusic.value = GameSet.GameMusicVolume;
 			}
 		}
 		private void OnDestroy()
