@@ -1,8 +1,8 @@
 /*
  * Sound settings window with on and off buttons for background music and for game sound, plus
  * optional sliders. Start wires the controls a frame late, snaps both volumes to off or full, and
- * shows the matching button of each pair. The buttons change GameSet, save one PlayerPrefs key
- * and, for music, reapply the background volume. Dragging a slider saves and applies both slider
+ * shows the matching button of each pair. The buttons change GameSet, save one PlayerPrefs key,
+ * move the matching slider and, for music, reapply the background volume. Dragging a slider saves and applies both slider
  * values. StartSetMusic does the same snapping and reapplying without the window.
  */
 using UnityEngine;
@@ -207,6 +207,7 @@ namespace Game_42000116
             if (_is_music)
             {
                 PlayerPrefs.SetFloat(GameSet.Key_BGMusicVolume, GameSet.BGMusicVolume);
+                if (Slider_BGMusic != null) Slider_BGMusic.value = GameSet.BGMusicVolume;
                 // Only music changes are reapplied at once; the game-sound value is just saved and
                 // set in GameSet.
                 if (NetWServer.Instance.GameManager != null)
@@ -221,6 +222,7 @@ namespace Game_42000116
             else
             {
                 PlayerPrefs.SetFloat(GameSet.Key_GameMusicVolume, GameSet.GameMusicVolume);
+                if (Slider_GameMusic != null) Slider_GameMusic.value = GameSet.GameMusicVolume;
             }
         }
 
