@@ -340,11 +340,15 @@ public class UIBank : MonoBehaviour {
             string showrestmoney = string.Empty;
             if (HallManager.MONEY_TRANS_CONFIG.iTransMin > 10000)
             {
-                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin / 10000 + "万";
+                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin / 10000.0 + "万";
             }
             else if (HallManager.MONEY_TRANS_CONFIG.iTransMin > 1000)
             {
-                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin / 1000 + "千";
+                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin / 1000.0 + "千";
+            }
+            else
+            {
+                showrestmoney = HallManager.MONEY_TRANS_CONFIG.iTransMin.ToString();
             }
             UIInput_ZZMoney.label.text = "转账最低限制" + showrestmoney;
         }
