@@ -34,13 +34,13 @@ public class UIRecord : MonoBehaviour
         mViewPos = Obj_Pos.transform.position;
         // The clip offset always mirrors the panel's x, so the clip region stays fixed while the
         // content slides.
-        Obj_Pos.GetComponent<UIPanel>().clipOffset = new Vector2(-Obj_Pos.transform.position.x, 0);
+        Obj_Pos.GetComponent<UIPanel>().clipOffset = new Vector2(-Obj_Pos.transform.localPosition.x, 0);
     }
 
     public void ReSet(List<byte> listLD)
     {
         Obj_Pos.transform.position = mViewPos;
-        Obj_Pos.GetComponent<UIPanel>().clipOffset = new Vector2(-Obj_Pos.transform.position.x, 0);
+        Obj_Pos.GetComponent<UIPanel>().clipOffset = new Vector2(-Obj_Pos.transform.localPosition.x, 0);
         listLDData.Clear();
         listLDData.AddRange(listLD);
         UpdateRecord();
@@ -87,7 +87,7 @@ public class UIRecord : MonoBehaviour
 
         // Scrolls back to the start so the newest result is visible.
         Obj_Pos.transform.position = mViewPos;
-        Obj_Pos.GetComponent<UIPanel>().clipOffset = new Vector2(-Obj_Pos.transform.position.x, 0);
+        Obj_Pos.GetComponent<UIPanel>().clipOffset = new Vector2(-Obj_Pos.transform.localPosition.x, 0);
         UpdateRecord();
     }
     public void UpdateRecord()
