@@ -207,7 +207,10 @@ public class SlotTests
         int seed = OneLineWin();
         int win = new Sim(seed).Spin().nTotalWinScore;
         using var s = TableRun.Start(seed, "--seed", Alice);
-        var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12300100) + "click UIBtn_Start\nwait 4.5\nclick UIBtn_Score\nwait 2.5\ndump\nquit\n"));
+        //a quit question cancelled first: the win stays pending in the game until it is collected
+        var d = TableRun.Dumps(s.Run("p", TableRun.Enter(12300100) + "click UIBtn_Start\nwait 4.5\nclick UIBtn_Quit\nwait 0.5\nclick UIBtn_Close\nwait 0.5\n"
+            + "click UIBtn_Score\nwait 2.5\ndump\nquit\n"));
+        Assert.DoesNotContain("leave pays", s.ServerLog);
         string game = TableRun.Part(d[0], Root);
         Assert.Equal((50000 - Stake + win).ToString(), TableRun.Label(game, "UILbl_Bank"));
         Assert.Equal("0", TableRun.Label(game, "UILbl_Win"));
