@@ -39,9 +39,9 @@ static class FishCompetitionSteps
 
     static string Bob(string game)
     {
-        //sits after alice, watches, turns music and sound off, and leaves during the round
+        //sits after alice, watches, turns music and sound off (then confirms), and leaves during the round
         return HallSteps.Login("bob", "secret2") + Enter(game, 4) + "wait 1\ndump\n"
-            + "click UIBtn_GameSet\nwait 1\nclick btn_music_close\nclick btn_sound_close\nclick UIBtn_Close\nwait 8\n"
+            + "click UIBtn_GameSet\nwait 1\nclick btn_music_close\nclick btn_sound_close\nclick UIGameSet_" + game + "(Clone)/UIBtn_Ok\nclick UIBtn_Close\nwait 8\n"
             + "key Escape\nwait 1\nclick UIBtn_Exit\nwait 2\nquit\n";
     }
 
