@@ -123,14 +123,15 @@ public class HallLoginTests
         Assert.Equal(0, HallSteps.Accounts(s)[0].GetProperty("PwdErrCount").GetInt32());
     }
 
-    // H4: phone login (Login_Way 2): the empty-number check, then the number logs in and is kept in the phone list.
+    // H4: phone login (Login_Way 2): the empty-number check, then the number logs in (by the Enter key) and is kept in
+    // the phone list.
     [Fact]
     public void PhoneLoginOpensHallAndKeepsNumber()
     {
         using var s = new Session("--seed", "13800138000:secret2");
         Client c = s.Start("p1", HallSteps.Boot + "click UIBtn_Welcome_Login\nclick UIBtn_ID_PhoneLogin\n" +
             "click UIBtn_Phone_Login\nwait 0.3\ndump\n" +
-            "type Input_Phone_LoginName 13800138000\ntype Input_Phone_Pass secret2\nclick UIBtn_Phone_Login\nwait 3\ndump\nquit\n");
+            "type Input_Phone_LoginName 13800138000\ntype Input_Phone_Pass secret2\nkey Return\nwait 3\ndump\nquit\n");
         string[] d = HallSteps.Dumps(c.WaitForExit(90));
         Assert.Contains(HallSteps.Note("请输入手机号"), d[0]);
         Assert.Contains(HallSteps.Label("UILbl_NickName", "13800138000"), d[1]);
