@@ -12,7 +12,7 @@ using System.Threading;
 namespace GameServer
 {
     /// <summary>
-    /// Every URL the loader and the hall read (shared/gaps/hall.md §2.3). WEB_SITE_URL, WEB_SERVICE_URL,
+    /// Every URL the loader and the hall read. WEB_SITE_URL, WEB_SERVICE_URL,
     /// WEB_DOWNLOAD_URL and CONFIG_URL are all this server; the URLs it writes into its files are built
     /// from the address the request came to. The web service (/&lt;Name&gt;.britetro) is in WebService.
     /// </summary>

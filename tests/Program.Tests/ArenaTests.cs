@@ -1,4 +1,4 @@
-// G2 (11000100 rock-paper-scissors and its arena room): the jobs through the start (owner and challenger accounts).
+// 11000100 rock-paper-scissors and its arena room: the jobs through the start (owner and challenger accounts).
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -6,7 +6,7 @@ using Xunit;
 
 public class ArenaTests
 {
-    // Login (the start shows the login screen after about 10 s) and open the arena room from the hall (H13 / row 49).
+    // Login (the start shows the login screen after about 10 s) and open the arena room from the hall.
     static string Enter(string name, int wait)
     {
         return "wait " + wait + "\nclick UIBtn_Welcome_Login\ntype Input_ID_LoginName " + name + "\ntype Input_ID_Pass secret1\nclick UIBtn_ID_Login\n"

@@ -1,4 +1,4 @@
-// H1: the program starts, loads its configuration, installs the hall resources and shows the login screen.
+// The program starts, loads its configuration, installs the hall resources and shows the login screen.
 using System.IO;
 using Xunit;
 

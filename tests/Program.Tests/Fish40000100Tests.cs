@@ -1,4 +1,4 @@
-// G6: fish game 40000100 through the program's own start: enter and take a seat, fish arrive and swim, a higher
+// Fish game 40000100 through the program's own start: enter and take a seat, fish arrive and swim, a higher
 // cannon level, speed and auto-fire at a locked 红色炸弹 (kind 31, one of the first fish), whose catch pays its
 // multiple (and the fish of its part kind) and starts rings of fish from where it died, a plain fish that pays its
 // multiple, the online reward (跑点) every 10 s seated (its panel, and the seat's money), labels and the account file

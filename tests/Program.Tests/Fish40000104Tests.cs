@@ -1,4 +1,4 @@
-// G6: fish game 40000104 through the program's own start: enter and take a seat, fish arrive and swim, a higher
+// Fish game 40000104 through the program's own start: enter and take a seat, fish arrive and swim, a higher
 // cannon level, lock a fish and auto-fire at it (each shot takes the cannon value), the server's catch pays the
 // fish's multiple, the 百发百中 (kind 23, the third fish) whose catch starts rings of fish, then the 全屏炸弹 (kind
 // 26, the second fish of the table) locked and caught: it kills every fish and pays them with it (QuanPingZhaDan);

@@ -1,4 +1,4 @@
-// G6: fish game 40000110 through the program's own start: enter and take a seat, fish arrive and swim, a higher
+// Fish game 40000110 through the program's own start: enter and take a seat, fish arrive and swim, a higher
 // cannon level, lock a fish and auto-fire at it (each shot takes the cannon value), the server's catch pays the
 // fish's multiple, then the 金鲨 (kind 23, the second fish of the table) locked and caught: the client names the
 // small fish near it (0x1000000D) and the server's kind-99 result (皮元炸死) pays the shark with them; settlement

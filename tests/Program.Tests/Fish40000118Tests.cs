@@ -1,4 +1,4 @@
-// G6: fish game 40000118 (4 seats; the loader HJLPLoading_40000118 starts it) through the program's own start: enter
+// Fish game 40000118 (4 seats; the loader HJLPLoading_40000118 starts it) through the program's own start: enter
 // and take a seat (fish swim), a higher cannon, lock and auto-fire, a catch that pays the fish's multiple, the speed
 // cannon and the railgun won from fish 30 (0x10000032 cannon statuses, one free shot), the lucky seat drawn by fish 25,
 // settlement, a competition from its countdown to the awards (free shots, points for catches, a player who breaks off,

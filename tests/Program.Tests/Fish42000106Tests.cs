@@ -1,4 +1,4 @@
-// G6: fish game 42000106 through the program's own start. Bob sits first at the table and plays: a higher cannon
+// Fish game 42000106 through the program's own start. Bob sits first at the table and plays: a higher cannon
 // level, lock a fish and auto-fire at it (each shot takes the cannon value), the server's catch pays the fish's
 // multiple (labels and the account file agree), then a special fish locked and caught, settlement, leaving back to
 // the desk list. Alice comes to the same table in time for the competition that the table opens a while after its

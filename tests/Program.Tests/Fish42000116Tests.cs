@@ -1,4 +1,4 @@
-// G6: fish game 42000116 (4 seats; the loader HW2Loading_42000116 starts it) through the program's own start: as
+// Fish game 42000116 (4 seats; the loader HW2Loading_42000116 starts it) through the program's own start: as
 // 40000118 (FishCompetitionSteps: seat, catch, cannon statuses and the railgun, settlement, competition, leave), with
 // the chain bomb (fish 27) instead of the lucky seat.
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// G6: the fish games 40000108, 40000112 and 40000114 through the program's own start: enter and take a seat, fish
+// The fish games 40000108, 40000112 and 40000114 through the program's own start: enter and take a seat, fish
 // arrive and swim, a higher cannon level, lock a fish and auto-fire at it (each shot takes the cannon value), the
 // server's catch pays the fish's multiple (labels and the account file agree), the special second fish locked and caught
 // and the help button (40000108 only), another account sees the shots and a scene change with its formation,

@@ -1,4 +1,4 @@
-// G1: game 10905800 (animal and colour roulette) through the program's own start: enter during betting, chip, bets,
+// Game 10905800 (animal and colour roulette) through the program's own start: enter during betting, chip, bets,
 // another account's bets, draw refused exit, the draw and settlement as the server decided, repeat, cancel, bank, help,
 // settings, leave.
 using System.Text.RegularExpressions;

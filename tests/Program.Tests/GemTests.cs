@@ -1,4 +1,4 @@
-// G3 (12000100 gem cascade): the jobs through the start against the server stand-in's table logic, seeded as in
+// 12000100 gem cascade: the jobs through the start against the server stand-in's table logic, seeded as in
 // SlotTests so that the same table run in-process tells the test what the drops bring.
 extern alias server;
 using System;

@@ -1,4 +1,4 @@
-// H2–H32 (hall part): version check, logins, guest, sign-in refusal, register, saved accounts, forgot password, the hall
+// The hall: version check, logins, guest, sign-in refusal, register, saved accounts, forgot password, the hall
 // after login, switch account, logged in elsewhere, Z drop and reconnect, Escape box, genuine-version quit, pushes;
 // driven through the program's own start against the server stand-in. Classes run in parallel.
 using System;
@@ -58,7 +58,7 @@ static class HallSteps
 
 public class HallVersionTests
 {
-    // H2: a newer APK in jjhall_hot.xml shows its Version/<n>.txt note; an optional update lets the loader go on to the
+    // A newer APK in jjhall_hot.xml shows its Version/<n>.txt note; an optional update lets the loader go on to the
     // login screen and can be closed; a must-update (here 5 versions behind) keeps the loader waiting, and its OK
     // downloads the package into the data folder and hands it to the Android side.
     [Fact]
@@ -85,7 +85,7 @@ public class HallVersionTests
         Assert.DoesNotContain("InstallApk", optional.Text);
     }
 
-    // H31: the server never confirms the client version, so 30 s after login the program shows its message and quits
+    // The server never confirms the client version, so 30 s after login the program shows its message and quits
     // by itself 5 s later.
     [Fact]
     public void UnconfirmedVersionShowsMessageAndQuits()
@@ -101,7 +101,7 @@ public class HallVersionTests
 
 public class HallLoginTests
 {
-    // H3: an unknown user, a wrong password (the chances left count down), then the right one opens the hall and the
+    // An unknown user, a wrong password (the chances left count down), then the right one opens the hall and the
     // day's error count is cleared.
     [Fact]
     public void AccountLoginReportsUnknownUserAndWrongPasswordThenOpensHall()
@@ -123,7 +123,7 @@ public class HallLoginTests
         Assert.Equal(0, HallSteps.Accounts(s)[0].GetProperty("PwdErrCount").GetInt32());
     }
 
-    // H4: phone login (Login_Way 2): the empty-number check, then the number logs in (by the Enter key) and is kept in
+    // Phone login (Login_Way 2): the empty-number check, then the number logs in (by the Enter key) and is kept in
     // the phone list.
     [Fact]
     public void PhoneLoginOpensHallAndKeepsNumber()
@@ -139,7 +139,7 @@ public class HallLoginTests
         Assert.Null(HallSteps.Pref(c, "key_usernamepwdlist"));
     }
 
-    // H6: WeChat sign-in is refused by the sign-in stand-in: the welcome screen stays and nothing reaches the lobby.
+    // WeChat sign-in is refused by the sign-in stand-in: the welcome screen stays and nothing reaches the lobby.
     [Fact]
     public void WeChatSignInIsRefused()
     {
@@ -152,7 +152,7 @@ public class HallLoginTests
         Assert.DoesNotContain("Z#", s.ServerLog);
     }
 
-    // H10: forgot password (account and phone panels) opens the configured URL.
+    // Forgot password (account and phone panels) opens the configured URL.
     [Fact]
     public void ForgotPasswordOpensConfiguredUrl()
     {
@@ -164,7 +164,7 @@ public class HallLoginTests
 
 public class HallRegisterTests
 {
-    // H7: the form's checks (length, name = password, agreement), the server's name-taken and nickname-taken errors,
+    // The form's checks (length, name = password, agreement), the server's name-taken and nickname-taken errors,
     // then a new account is registered and logged in.
     [Fact]
     public void RegisterChecksFormAndNamesThenLogsIn()
@@ -189,7 +189,7 @@ public class HallRegisterTests
         Assert.Equal(2, HallSteps.Accounts(s).Length);
     }
 
-    // H8: register by phone: the number check, the code sent (the server logs it, as an SMS), a wrong code; then, with
+    // Register by phone: the number check, the code sent (the server logs it, as an SMS), a wrong code; then, with
     // the code the person read, the phone account is registered (not logged in as if it existed) and opens the hall.
     [Fact]
     public void PhoneRegisterSendsCodeChecksItAndRegisters()
@@ -218,7 +218,7 @@ public class HallRegisterTests
 
 public class HallAccountTests
 {
-    // H5: the guest button gets name#password from the web service, registers and logs in; after a switch the same
+    // The guest button gets name#password from the web service, registers and logs in; after a switch the same
     // device logs in to the same guest account again (-1011).
     [Fact]
     public void GuestAccountIsMadeOnceAndReused()
@@ -236,7 +236,7 @@ public class HallAccountTests
         Assert.Equal(2, HallSteps.Count(s.ServerLog, "Z logon " + name + " ok"));
     }
 
-    // H9: the remember toggle decides whether the password is kept; the saved list keeps both accounts, and the next
+    // The remember toggle decides whether the password is kept; the saved list keeps both accounts, and the next
     // start fills in the last one (name, password, toggle).
     [Fact]
     public void SavedAccountsRememberPasswordAndFillInNextStart()
@@ -258,7 +258,7 @@ public class HallAccountTests
         Assert.Contains("UIToggle_ID_RememberPass | toggle=on", d[0]);
     }
 
-    // H15: the account dialog shows the logged-in account; switching closes the lobby link, shows the login screen and
+    // The account dialog shows the logged-in account; switching closes the lobby link, shows the login screen and
     // another account logs in.
     [Fact]
     public void SwitchAccountReturnsToLoginAndAnotherLogsIn()
@@ -280,7 +280,7 @@ public class HallAccountTests
 
 public class HallLobbyTests
 {
-    // H11: the hall after login: nickname, money and bank from the server, a tile per game of the game list, and a
+    // The hall after login: nickname, money and bank from the server, a tile per game of the game list, and a
     // game's room list (its levels' entry money) from the lobby.
     [Fact]
     public void HallShowsUserInfoGameTilesAndRoomLists()
@@ -299,7 +299,7 @@ public class HallLobbyTests
         Assert.Contains(HallSteps.Label("UILbl_LessMoneyEnter", "10000币"), d[2]);
     }
 
-    // H28: a second login of the same account elsewhere: the first program shows the box and goes back to the login
+    // A second login of the same account elsewhere: the first program shows the box and goes back to the login
     // screen, without reconnecting.
     [Fact]
     public void LoggedInElsewhereShowsBoxAndReturnsToLogin()
@@ -316,7 +316,7 @@ public class HallLobbyTests
         Assert.Equal(2, HallSteps.Count(s.ServerLog, "Z logon alice1 ok"));
     }
 
-    // H29: heartbeats run after login; when the server drops the link the program reconnects, logs in again and the
+    // Heartbeats run after login; when the server drops the link the program reconnects, logs in again and the
     // hall stays.
     [Fact]
     public void DroppedLobbyLinkReconnectsAndLogsInAgain()
@@ -330,7 +330,7 @@ public class HallLobbyTests
         Assert.Contains(HallSteps.Label("UILbl_Money", "5000"), HallSteps.Dumps(output)[0]);
     }
 
-    // H30: Escape in the hall asks before quitting; closing the box keeps the hall, OK quits.
+    // Escape in the hall asks before quitting; closing the box keeps the hall, OK quits.
     [Fact]
     public void EscapeAsksBeforeQuitting()
     {
@@ -345,7 +345,7 @@ public class HallLobbyTests
         Assert.Contains("Application.Quit", output);
     }
 
-    // H32: inbound-only messages: the ranking the lobby pushes after login (exactly two entries) is taken without
+    // Inbound-only messages: the ranking the lobby pushes after login (exactly two entries) is taken without
     // complaint, and a GM-feedback reply shows its text.
     [Fact]
     public void RankingAndGmFeedbackRepliesAreHandled()

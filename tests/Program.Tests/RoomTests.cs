@@ -1,4 +1,4 @@
-// H12–H14, H29 (W): pick a game, enter a room (and the not-enough-money box), the desk list filling as another account sits,
+// Pick a game, enter a room (and the not-enough-money box), the desk list filling as another account sits,
 // sit down and load the game, leave back to desks, rooms and games, money refresh, the room link dropping and coming back; through the program's own start.
 using System.IO;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// H16–H27: the hall services (bank, shop, recharge, notices, marquee, lottery wheel, web pages, share, QQ group, settings),
+// The hall services (bank, shop, recharge, notices, marquee, lottery wheel, web pages, share, QQ group, settings),
 // driven through the program's own start against the server stand-in.
 using System;
 using System.IO;
@@ -33,7 +33,7 @@ public class ServiceTests
         return Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
     }
 
-    // H16: deposit, a wrong bank password, a new bank password through EditUserPwd, withdraw with it, and a transfer by
+    // Deposit, a wrong bank password, a new bank password through EditUserPwd, withdraw with it, and a transfer by
     // name (confirm box, 2% tax from the sender's bank) to a player who is online and sees his money grow; a guest
     // (no account login) transfers by user ID with the guests' default bank password.
     [Fact]
@@ -78,7 +78,7 @@ public class ServiceTests
         Assert.Matches("Z transfer yk\\d{6} -> bob 5000 tax 100: bank 3900", s.ServerLog);
     }
 
-    // H16 rules: an unknown receiver, a transfer the tax makes larger than the bank, and five wrong bank passwords lock
+    // The bank's rules: an unknown receiver, a transfer the tax makes larger than the bank, and five wrong bank passwords lock
     // the bank for the day (the right one is then refused too); nothing moves.
     [Fact]
     public void BankRefusesUnknownReceiverTaxOverdraftAndLocksAfterWrongPasswords()
@@ -103,7 +103,7 @@ public class ServiceTests
         Assert.Equal(1000, Account(s, "bob").GetProperty("Money").GetInt32());
     }
 
-    // H18: game 40000100's shop button opens the shop with prop.xml's props; a prop is bought with enough money (the
+    // Game 40000100's shop button opens the shop with prop.xml's props; a prop is bought with enough money (the
     // lobby takes its price) and refused with too little (the seat's online reward may add a little meanwhile).
     [Fact]
     public void ShopOpensFromTheFishGameAndBuysWithEnoughMoneyOnly()
@@ -122,7 +122,7 @@ public class ServiceTests
         Assert.Matches(@"Z prop alice buys 200: not enough \(\d+ < 1000\)", s.ServerLog);
     }
 
-    // H20: the pay panel offers the config's methods, the Alipay amounts come from Pay_Money, an order is made and
+    // The pay panel offers the config's methods, the Alipay amounts come from Pay_Money, an order is made and
     // handed to the (absent) payment app; back from it (focus lost and regained) the order query says it is unpaid;
     // card pay is refused; no money is ever credited.
     [Fact]
@@ -148,7 +148,7 @@ public class ServiceTests
         Assert.Equal(0, Account(s, "bob").GetProperty("Treasure").GetInt32());
     }
 
-    // H22: image notices from notice.xml, the word-notice list from News_List and one notice's text from News_Detailed.
+    // Image notices from notice.xml, the word-notice list from News_List and one notice's text from News_Detailed.
     [Fact]
     public void NoticesShowImagesWordListAndDetail()
     {
@@ -162,7 +162,7 @@ public class ServiceTests
         Assert.Contains("HTTP 200 /News_Detailed.britetro", s.ServerLog);
     }
 
-    // H23: Z pushes the server's marquee file after login; the banner skips a message of type 0 (it used to block the
+    // Z pushes the server's marquee file after login; the banner skips a message of type 0 (it used to block the
     // head) and shows the others one after another, 12 s each.
     [Fact]
     public void MarqueeShowsPushedMessagesOneAfterAnother()
@@ -176,7 +176,7 @@ public class ServiceTests
         Assert.DoesNotContain("不显示的消息", output);
     }
 
-    // H24: the wheel opens after login while a draw is left today; the server draws the reward and adds it to the
+    // The wheel opens after login while a draw is left today; the server draws the reward and adds it to the
     // account, the client adds it after the spin (a second press while it spins is not taken); a second login the same
     // day gets no wheel.
     [Fact]
@@ -197,7 +197,7 @@ public class ServiceTests
         Assert.Equal(50000 + reward, Account(s, "alice").GetProperty("Money").GetInt32());
     }
 
-    // H19: the official website and the exchange page open in the Android stand-in's web view with the URLs the code
+    // The official website and the exchange page open in the Android stand-in's web view with the URLs the code
     // builds (the exchange page through weblogin.ashx with the user ID).
     [Fact]
     public void WebsiteAndExchangeOpenTheWebView()
@@ -209,7 +209,7 @@ public class ServiceTests
         Assert.Matches("android: StartWebView http://127.0.0.1:" + s.HttpPort + "/client/weblogin\\.ashx\\?userid=" + bobID + "&token=\\S+_Android&url=http:%2f%2f127\\.0\\.0\\.1:" + s.HttpPort + "%2fweb%2fduihuan\\.html", output);
     }
 
-    // H25: the share button opens the QR popup.
+    // The share button opens the QR popup.
     [Fact]
     public void ShareOpensTheQrPopup()
     {
@@ -219,7 +219,7 @@ public class ServiceTests
         Assert.Contains("HTTP 200 /web/share.html", s.ServerLog);
     }
 
-    // H26: the QQ group button (config familytype 2, context = "text|group number") shows the text with a copy
+    // The QQ group button (config familytype 2, context = "text|group number") shows the text with a copy
     // button, copies the number and offers to open QQ; QQ is not installed, which the next box says.
     [Fact]
     public void QqGroupButtonCopiesTheNumberAndOffersToOpenQq()
@@ -236,7 +236,7 @@ public class ServiceTests
         Assert.Contains("UILbl_NoteMsg | text=\"您还没有安装QQ！\"", d[2]);
     }
 
-    // H27: the settings panel shows the volumes; a slider's drag end keeps them in PlayerPrefs (in the hall, where no
+    // The settings panel shows the volumes; a slider's drag end keeps them in PlayerPrefs (in the hall, where no
     // game runs), and the next start shows the chosen volumes.
     [Fact]
     public void SettingsKeepVolumesInPlayerPrefs()

@@ -1,4 +1,4 @@
-// G4 (12300100 9-line slot): the jobs through the start against the server stand-in's table logic. The table's
+// 12300100 9-line slot: the jobs through the start against the server stand-in's table logic. The table's
 // random numbers are seeded (GAMESERVER_SEED), so a run of the same table in-process tells the test what the
 // spins, dice and bonus bring.
 extern alias server;
