@@ -161,7 +161,7 @@ namespace Game_40000118
       // Speed.x becomes (w/1136)/(h/640), the screen aspect relative to 1136x640, and Speed.y is
       // fixed at 1. At 1136x640 Speed is (1, 1, 0); at 2272x640 it is (2, 1, 0). Normalising first
       // leaves the ratio unchanged.
-      Vector3 vector3 = new Vector3((float) Screen.width / 1136f, (float) Screen.height / 640f, 0.0f);
+      Vector3 vector3 = new Vector3(Screen.width / 1136f, Screen.height / 640f, 0.0f);
       this.Speed = vector3.normalized;
       this.Speed = new Vector3(this.Speed.x / this.Speed.y, 1f, 0.0f);
       // Seats 0 and 1 sit at the bottom at x -290 and 220. Seats 2 and 3 are rotated 180 degrees
@@ -174,12 +174,12 @@ namespace Game_40000118
           x = -290f;
         else if (index == 1)
           x = 220f;
-        GameObject gameObject = UnityEngine.Object.Instantiate((UnityEngine.Object) this.Pre_PlayerGroup_Down) as GameObject;
+        GameObject gameObject = UnityEngine.Object.Instantiate(this.Pre_PlayerGroup_Down) as GameObject;
         gameObject.transform.parent = this.Parent_GameUI;
         gameObject.transform.localPosition = new Vector3(x, 0.0f, 0.0f);
         gameObject.transform.localScale = Vector3.one;
         gameObject.transform.localEulerAngles = Vector3.zero;
-        gameObject.name = "Player_" + (object) index;
+        gameObject.name = "Player_" + index;
         this.PlayerGroups[index] = gameObject.GetComponent<UIPlayerGroup_40000118>();
         this.PlayerGroups[index].Init(index);
       }
@@ -192,12 +192,12 @@ namespace Game_40000118
           num = 220f;
         else if (index1 == 1)
           num = -290f;
-        GameObject gameObject = UnityEngine.Object.Instantiate((UnityEngine.Object) this.Pre_PlayerGroup_Up) as GameObject;
+        GameObject gameObject = UnityEngine.Object.Instantiate(this.Pre_PlayerGroup_Up) as GameObject;
         gameObject.transform.parent = this.Parent_GameUI;
         gameObject.transform.localPosition = new Vector3(num, 0.0f, 0.0f);
         gameObject.transform.localScale = Vector3.one;
         gameObject.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 180f);
-        gameObject.name = "Player_" + (object) (index1 + 2);
+        gameObject.name = "Player_" + (index1 + 2);
         this.PlayerGroups[index1 + 2] = gameObject.GetComponent<UIPlayerGroup_40000118>();
         this.PlayerGroups[index1 + 2].Init(index1 + 2);
       }
@@ -252,7 +252,7 @@ namespace Game_40000118
       // ChangeSence sets ChangeSceneTime to 4 and the slider to 1, so at 0.25 per second the old
       // background sweeps away in four seconds. A further 1 s end phase follows while the thumb
       // tween plays.
-      if ((double) this.ChangeSceneTime > 0.0)
+      if (this.ChangeSceneTime > 0.0)
       {
         this.ChangeSceneTime -= Time.deltaTime;
         // In a competition the slider does not move and the end phase does not call
@@ -261,7 +261,7 @@ namespace Game_40000118
           this.BackgroundSlider.value -= 0.25f * Time.deltaTime;
         // Fish of the coming wave are prepared every frame of both phases.
         this.m_GameManager.CreateYuZhenFishAhead();
-        if ((double) this.ChangeSceneTime <= 0.0)
+        if (this.ChangeSceneTime <= 0.0)
         {
           this.BackgroundSlider.thumb.GetComponent<TweenPosition>().enabled = true;
           this.BackgroundSlider.thumb.GetComponent<TweenPosition>().ResetToBeginning();
@@ -274,27 +274,27 @@ namespace Game_40000118
       {
         this._changeSceneEndTime -= Time.deltaTime;
         this.m_GameManager.CreateYuZhenFishAhead();
-        if ((double) this._changeSceneEndTime <= 0.0)
+        if (this._changeSceneEndTime <= 0.0)
         {
           this._isChangeEndStart = false;
           if (this.change_scene_over_state != GameState_40000118.GameState_FishCompetition)
             this.InvokeChangeSceneEnd();
         }
       }
-      if ((double) this.FishStopTime > 0.0)
+      if (this.FishStopTime > 0.0)
         this.FishStopTime -= Time.deltaTime;
       if (Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1))
         this.IsPressMouse = false;
-      if ((double) this.m_GameManager.PaoDianLeftTime > 0.0)
+      if (this.m_GameManager.PaoDianLeftTime > 0.0)
         this.m_GameManager.PaoDianLeftTime -= Time.deltaTime;
-      if ((double) this.ShotGunIntervalTime > 0.0)
+      if (this.ShotGunIntervalTime > 0.0)
         this.ShotGunIntervalTime -= Time.deltaTime;
       // Input is ignored until this client's seat is known and the config has arrived.
-      if ((UnityEngine.Object) this.MyPlayerGroup != (UnityEngine.Object) null && this.m_GameManager.HasReceiveConfigData)
+      if (this.MyPlayerGroup != null && this.m_GameManager.HasReceiveConfigData)
       {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-          if ((UnityEngine.Object) this.MyPlayerGroup.FollowTargetFish != (UnityEngine.Object) null)
+          if (this.MyPlayerGroup.FollowTargetFish != null)
             this.Send_LockFish(false, this.MyPlayerGroup.FollowTargetFish.FishData.dwFishID, (Fish_40000118) null);
           this.OnBtnJieSuan();
         }
@@ -306,15 +306,15 @@ namespace Game_40000118
         if (this.IsShotAction)
         {
           this.ShotTimeOut = 0.0f;
-          if ((double) this.ExitTimeOut > 0.0)
+          if (this.ExitTimeOut > 0.0)
             this.Obj_ExitNote.SetActive(false);
           this.ExitTimeOut = 0.0f;
         }
-        if ((double) this.ShotTimeOut >= (double) this.m_GameManager.ConfigData.iClientNotOperateTipTimes)
+        if (this.ShotTimeOut >= (double) this.m_GameManager.ConfigData.iClientNotOperateTipTimes)
         {
           // ExitTimeOut is 0 only on the first idle frame past the threshold, so the note is
           // activated once per idle stretch.
-          if ((double) this.ExitTimeOut <= 0.0)
+          if (this.ExitTimeOut <= 0.0)
           {
             this.ExitTimeOut = 0.0f;
             this.Obj_ExitNote.SetActive(true);
@@ -336,21 +336,21 @@ namespace Game_40000118
           this.IsPlayShotGun();
         // Wheel down, comma, minus or PageDown step the bet down; wheel up, period, equals or
         // PageUp step it up. Both directions wrap.
-        if ((double) Input.GetAxis("Mouse ScrollWheel") < 0.0 || Input.GetKeyDown(KeyCode.Comma) || Input.GetKeyDown(KeyCode.Minus) || Input.GetKeyDown(KeyCode.PageDown))
+        if (Input.GetAxis("Mouse ScrollWheel") < 0.0 || Input.GetKeyDown(KeyCode.Comma) || Input.GetKeyDown(KeyCode.Minus) || Input.GetKeyDown(KeyCode.PageDown))
           this.ChangGunCode(true);
-        else if ((double) Input.GetAxis("Mouse ScrollWheel") > 0.0 || Input.GetKeyDown(KeyCode.Period) || Input.GetKeyDown(KeyCode.Equals) || Input.GetKeyDown(KeyCode.PageUp))
+        else if (Input.GetAxis("Mouse ScrollWheel") > 0.0 || Input.GetKeyDown(KeyCode.Period) || Input.GetKeyDown(KeyCode.Equals) || Input.GetKeyDown(KeyCode.PageUp))
           this.ChangGunCode(false);
         if (Input.GetKeyDown(KeyCode.Home))
         {
           // Home and End jump straight to the last and first level, without the IsCanChangeGunRate
           // check or the sound that ChangGunCode applies.
-          this.m_GameManager.MyGunLevel = (byte) ((int) this.m_GameManager.ConfigData.nCannonLevelValSize - 1);
-          this.MyPlayerGroup.ChangeGunLevel(this.m_GameManager.ConfigData.nCannonLevelValList[(int) this.m_GameManager.MyGunLevel], this.m_GameManager.ConfigData.nCannonShowNumList[(int) this.m_GameManager.MyGunLevel]);
+          this.m_GameManager.MyGunLevel = (byte) (this.m_GameManager.ConfigData.nCannonLevelValSize - 1);
+          this.MyPlayerGroup.ChangeGunLevel(this.m_GameManager.ConfigData.nCannonLevelValList[this.m_GameManager.MyGunLevel], this.m_GameManager.ConfigData.nCannonShowNumList[this.m_GameManager.MyGunLevel]);
         }
         else if (Input.GetKeyDown(KeyCode.End))
         {
           this.m_GameManager.MyGunLevel = (byte) 0;
-          this.MyPlayerGroup.ChangeGunLevel(this.m_GameManager.ConfigData.nCannonLevelValList[(int) this.m_GameManager.MyGunLevel], this.m_GameManager.ConfigData.nCannonShowNumList[(int) this.m_GameManager.MyGunLevel]);
+          this.MyPlayerGroup.ChangeGunLevel(this.m_GameManager.ConfigData.nCannonLevelValList[this.m_GameManager.MyGunLevel], this.m_GameManager.ConfigData.nCannonShowNumList[this.m_GameManager.MyGunLevel]);
         }
       }
       // When the suspension expires, updates are re-enabled and a score refresh is requested from
@@ -358,7 +358,7 @@ namespace Game_40000118
       if (!this.IsCanAutoUpdateScore)
       {
         this._autoUpdateScoreCountDown -= Time.deltaTime;
-        if ((double) this._autoUpdateScoreCountDown <= 0.0)
+        if (this._autoUpdateScoreCountDown <= 0.0)
           this.EnableAutoUpdateScore(true);
       }
     }
@@ -372,7 +372,7 @@ namespace Game_40000118
       if (Physics.Raycast(this.UICamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), out hitInfo, 1100f) && hitInfo.transform.tag == "paozuo")
         return;
       // Manual aim applies only with no lock target.
-      if ((UnityEngine.Object) this.MyPlayerGroup.FollowTargetFish == (UnityEngine.Object) null)
+      if (this.MyPlayerGroup.FollowTargetFish == null)
       {
         if (Input.GetKey(KeyCode.LeftArrow))
         {
@@ -380,13 +380,13 @@ namespace Game_40000118
           // localEulerAngles.z reads back in 0..360, so this window keeps the barrel within about
           // 90 degrees either side of 0. At z = 89.5 a step of 0.7 gives 90.2, which is dropped.
           // At z = 0, turning right gives -0.7, which is accepted and reads back as 359.3.
-          if ((double) num >= -5.0 && (double) num <= 90.0 || (double) num >= 270.0 && (double) num <= 365.0)
+          if (num >= -5.0 && num <= 90.0 || num >= 270.0 && num <= 365.0)
             this.MyPlayerGroup.Parent_Gun.localEulerAngles = new Vector3(0.0f, 0.0f, num);
         }
         else if (Input.GetKey(KeyCode.RightArrow))
         {
           float num = this.MyPlayerGroup.Parent_Gun.localEulerAngles.z - Time.deltaTime * 40f;
-          if ((double) num >= -5.0 && (double) num <= 90.0 || (double) num >= 270.0 && (double) num <= 365.0)
+          if (num >= -5.0 && num <= 90.0 || num >= 270.0 && num <= 365.0)
             this.MyPlayerGroup.Parent_Gun.localEulerAngles = new Vector3(0.0f, 0.0f, num);
         }
         else
@@ -394,7 +394,7 @@ namespace Game_40000118
           this.NewMouseVect = Input.mousePosition;
           // Mouse aim applies only when the pointer is on screen and has moved since the last
           // frame, so a still mouse does not undo arrow-key aiming.
-          if ((double) this.NewMouseVect.x >= 0.0 && (double) this.NewMouseVect.x <= (double) Screen.width && ((double) this.NewMouseVect.y >= 0.0 && (double) this.NewMouseVect.y <= (double) Screen.height) && !this.NewMouseVect.Equals((object) this.OldMouseVect))
+          if (this.NewMouseVect.x >= 0.0 && this.NewMouseVect.x <= (double) Screen.width && (this.NewMouseVect.y >= 0.0 && this.NewMouseVect.y <= (double) Screen.height) && !this.NewMouseVect.Equals((object) this.OldMouseVect))
           {
             this.OldMouseVect = this.NewMouseVect;
             Vector3 vector3 = this.m_GameManager.ScreenPointToRealPoint2(Input.mousePosition.x, Input.mousePosition.y, 0.0f);
@@ -419,19 +419,19 @@ namespace Game_40000118
       {
         // Assumes nCannonLevelValSize is at least 1. With 10 levels, stepping down from 0 goes to
         // 9 and stepping up from 9 goes to 0.
-        if ((int) this.m_GameManager.MyGunLevel > 0)
+        if (this.m_GameManager.MyGunLevel > 0)
           this.m_GameManager.MyGunLevel--;
         else
-          this.m_GameManager.MyGunLevel = (byte) ((int) this.m_GameManager.ConfigData.nCannonLevelValSize - 1);
-        this.MyPlayerGroup.ChangeGunLevel(this.m_GameManager.ConfigData.nCannonLevelValList[(int) this.m_GameManager.MyGunLevel], this.m_GameManager.ConfigData.nCannonShowNumList[(int) this.m_GameManager.MyGunLevel]);
+          this.m_GameManager.MyGunLevel = (byte) (this.m_GameManager.ConfigData.nCannonLevelValSize - 1);
+        this.MyPlayerGroup.ChangeGunLevel(this.m_GameManager.ConfigData.nCannonLevelValList[this.m_GameManager.MyGunLevel], this.m_GameManager.ConfigData.nCannonShowNumList[this.m_GameManager.MyGunLevel]);
       }
       else
       {
-        if ((int) this.m_GameManager.MyGunLevel < (int) this.m_GameManager.ConfigData.nCannonLevelValSize - 1)
+        if (this.m_GameManager.MyGunLevel < this.m_GameManager.ConfigData.nCannonLevelValSize - 1)
           this.m_GameManager.MyGunLevel++;
         else
           this.m_GameManager.MyGunLevel = (byte) 0;
-        this.MyPlayerGroup.ChangeGunLevel(this.m_GameManager.ConfigData.nCannonLevelValList[(int) this.m_GameManager.MyGunLevel], this.m_GameManager.ConfigData.nCannonShowNumList[(int) this.m_GameManager.MyGunLevel]);
+        this.MyPlayerGroup.ChangeGunLevel(this.m_GameManager.ConfigData.nCannonLevelValList[this.m_GameManager.MyGunLevel], this.m_GameManager.ConfigData.nCannonShowNumList[this.m_GameManager.MyGunLevel]);
       }
     }
 
@@ -439,7 +439,7 @@ namespace Game_40000118
     {
       // No shots in the settlement state (which ChangeSence also sets for the scene change), while
       // the wave note shows, before a competition starts, or inside the shot interval.
-      if (!this.IsCanShoop || this.m_GameManager.CurrentGameState == GameState_40000118.GameState_Jiesuan || (this.IsYuZhenNote || this.competition_start_count_down > 0) || (double) this.ShotGunIntervalTime > 0.0)
+      if (!this.IsCanShoop || this.m_GameManager.CurrentGameState == GameState_40000118.GameState_Jiesuan || (this.IsYuZhenNote || this.competition_start_count_down > 0) || this.ShotGunIntervalTime > 0.0)
         return;
       // When IsEnoughMoneyOnStart is false, a message shows, shooting is blocked for 2 s and
       // auto-shot turns off.
@@ -447,16 +447,16 @@ namespace Game_40000118
       {
         // If the player cannot afford the level's cost while not free, or nBulletCountInSereen
         // bullets are still alive, the shot is skipped silently with no cooldown.
-        if (this.MyPlayerGroup.UserInfo.iMoney < this.m_GameManager.ConfigData.nCannonLevelValList[(int) this.m_GameManager.MyGunLevel] && !this.MyPlayerGroup.IsFree || this.MyPlayerGroup.BulletShotNotDestroyCount >= this.m_GameManager.ConfigData.nBulletCountInSereen)
+        if (this.MyPlayerGroup.UserInfo.iMoney < this.m_GameManager.ConfigData.nCannonLevelValList[this.m_GameManager.MyGunLevel] && !this.MyPlayerGroup.IsFree || this.MyPlayerGroup.BulletShotNotDestroyCount >= this.m_GameManager.ConfigData.nBulletCountInSereen)
           return;
         // Bullet IDs run from 1 to 60001. After 60001 the counter is reset to 0 and then
         // incremented to 1.
         if (GameManager_40000118.Instance.BulletIDControl > 60000)
           GameManager_40000118.Instance.BulletIDControl = 0;
         ++GameManager_40000118.Instance.BulletIDControl;
-        int gun_level = (int) this.MyPlayerGroup.gunStatus;
+        int gun_level = this.MyPlayerGroup.gunStatus;
         AudioManager_40000118.Instance.PlayShotGun(gun_level);
-        this.MyPlayerGroup.ShotGun(this.m_GameManager.ConfigData.nCannonShowNumList[(int) this.m_GameManager.MyGunLevel], GameManager_40000118.Instance.BulletIDControl, this.m_GameManager.ConfigData.nCannonLevelValList[(int) this.m_GameManager.MyGunLevel], this.MyPlayerGroup.Parent_Gun.localRotation.eulerAngles.z, false, 0, -1);
+        this.MyPlayerGroup.ShotGun(this.m_GameManager.ConfigData.nCannonShowNumList[this.m_GameManager.MyGunLevel], GameManager_40000118.Instance.BulletIDControl, this.m_GameManager.ConfigData.nCannonLevelValList[this.m_GameManager.MyGunLevel], this.MyPlayerGroup.Parent_Gun.localRotation.eulerAngles.z, false, 0, -1);
         // Speed shortens the interval to 0.095 s, about 10.5 shots per second instead of about
         // 5.9, except for gun status 4.
         if (this.isSpeed && gun_level != 4)
@@ -476,7 +476,7 @@ namespace Game_40000118
       }
       else
       {
-        this.ShowBoxMsg("您的富贵豆低于" + (object) this.m_GameManager.ConfigData.iClientLessMoneyTip + "无法进行射击！");
+        this.ShowBoxMsg("您的富贵豆低于" + this.m_GameManager.ConfigData.iClientLessMoneyTip + "无法进行射击！");
         this.ShotGunIntervalTime = 2f;
         this.SetIsAutoShot(false);
       }
@@ -499,7 +499,7 @@ namespace Game_40000118
 
     private void InvokeChangeSceneEnd()
     {
-      Debug.Log((object) "场景切换结束");
+      Debug.Log("场景切换结束");
       if (this.change_scene_over_state != GameState_40000118.GameState_FishCompetition)
       {
         this.m_GameManager.CurrentGameState = GameState_40000118.GameState_FishZhen;
@@ -514,8 +514,8 @@ namespace Game_40000118
       // Per-wave state is cleared before the next wave's fish data loads.
       this.FishStopID = 0U;
       this.FishStopTime = 0.0f;
-      if ((UnityEngine.Object) this.Obj_DingEffect != (UnityEngine.Object) null)
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.Obj_DingEffect);
+      if (this.Obj_DingEffect != null)
+        UnityEngine.Object.Destroy(this.Obj_DingEffect);
       this.WuKon_Num = 0;
       this.DeadRedFishList.Clear();
       AudioManager_40000118.Instance.PlayBGMusic(false);
@@ -534,15 +534,15 @@ namespace Game_40000118
         // Meanwhile ChangeSence waits half the pre-start countdown before loading the background.
         // Integer division applies, so 7 gives 3 s. WaitCompetitionCountDown keeps ticking during
         // the wait.
-        yield return (object) new WaitForSeconds((float) (this.competition_start_count_down / 2));
+        yield return new WaitForSeconds((float) (this.competition_start_count_down / 2));
       }
       if (_action != null)
         _action();
       this.curBgIndex = imgIndex;
-      WWW _aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Image/BG/Backgroud_" + (object) imgIndex + ".u3d"));
-      yield return (object) _aa;
+      WWW _aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Image/BG/Backgroud_" + imgIndex + ".u3d"));
+      yield return _aa;
       AssetBundle bunde = _aa.assetBundle;
-      this.BackgroundSlider.backgroundWidget.mainTexture = bunde.Load("Backgroud_" + (object) imgIndex) as Texture;
+      this.BackgroundSlider.backgroundWidget.mainTexture = bunde.Load("Backgroud_" + imgIndex) as Texture;
       // Unload(false) releases the bundle but keeps the loaded texture.
       bunde.Unload(false);
       this.BackgroundSlider.thumb.GetComponent<TweenPosition>().enabled = false;
@@ -554,18 +554,18 @@ namespace Game_40000118
       this.ChangeSceneTime = 4f;
       this.BackgroundSlider.value = 1f;
       AudioManager_40000118.Instance.PlayBGMusic(true);
-      yield return (object) null;
+      yield return null;
     }
 
     public IEnumerator DownLoadBackgroundIMG(int imgIndex)
     {
       this.curBgIndex = imgIndex;
-      WWW _aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Image/BG/Backgroud_" + (object) imgIndex + ".u3d"));
-      yield return (object) _aa;
+      WWW _aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Image/BG/Backgroud_" + imgIndex + ".u3d"));
+      yield return _aa;
       AssetBundle bunde = _aa.assetBundle;
-      UnityEngine.Object @object = bunde.Load("Backgroud_" + (object) imgIndex);
+      UnityEngine.Object @object = bunde.Load("Backgroud_" + imgIndex);
       // If the asset is missing, the foreground keeps its texture.
-      if (@object == (UnityEngine.Object) null)
+      if (@object == null)
       {
         bunde.Unload(false);
         yield break;
@@ -576,25 +576,25 @@ namespace Game_40000118
 
     public IEnumerator CreaterCircleFish_YuZhen(CMD_S_FishSpecialTrace2 msg, int depth, List<uint> FishID, int rotateAngle, float aheadTime = 0.0f)
     {
-      Vector3 centerPoint = this.m_GameManager.ScreenPointToRealPoint((float) msg.nCenterPX, (float) msg.nCenterPY, true);
+      Vector3 centerPoint = this.m_GameManager.ScreenPointToRealPoint(msg.nCenterPX, msg.nCenterPY, true);
       FishPoint fishPoint0 = new FishPoint();
       fishPoint0.MovePoint = centerPoint;
       fishPoint0.MoveSpeed = (float) ((double) msg.nSpead * 0.01);
       // tmpTag is fixed from the initial aheadTime. Every fish of this call is therefore held
       // unready and released together per circle, even after aheadTime has run out.
-      bool tmpTag = (double) aheadTime > 0.0;
-      for (int i = 0; i < (int) msg.btTotalCircleCount; ++i)
+      bool tmpTag = aheadTime > 0.0;
+      for (int i = 0; i < msg.btTotalCircleCount; ++i)
       {
-        if ((int) msg.nFishCountEveryCircle != 0)
+        if (msg.nFishCountEveryCircle != 0)
         {
-          Vector3 beginDirect = Quaternion.AngleAxis((float) rotateAngle, Vector3.forward) * Vector3.left;
+          Vector3 beginDirect = Quaternion.AngleAxis(rotateAngle, Vector3.forward) * Vector3.left;
           float angle = (float) (360.0 / (double) msg.nFishCountEveryCircle);
           List<Fish_40000118> tmpFishList = new List<Fish_40000118>();
-          for (int j = 0; j < (int) msg.nFishCountEveryCircle; ++j)
+          for (int j = 0; j < msg.nFishCountEveryCircle; ++j)
           {
             List<FishPoint> fishPointList = new List<FishPoint>();
             fishPointList.Add(fishPoint0);
-            float degAngle = angle * (float) j * ((float) Math.PI / 180f);
+            float degAngle = angle * j * ((float) Math.PI / 180f);
             float sinDegAngle = Mathf.Sin(degAngle);
             float cosDegAngle = Mathf.Cos(degAngle);
             // Rotates beginDirect counter-clockwise about Z by j*angle degrees. With 8 fish per
@@ -608,7 +608,7 @@ namespace Game_40000118
             fishPointList.Add(fishPoint1);
             CMD_S_FishTrace fishData = new CMD_S_FishTrace();
             // FishID holds the IDs ring by ring, nFishCountEveryCircle per ring.
-            fishData.dwFishID = FishID[i * (int) msg.nFishCountEveryCircle + j];
+            fishData.dwFishID = FishID[i * msg.nFishCountEveryCircle + j];
             fishData.btFishKind = msg.btFishKind;
             fishData.FishKindGroup1 = (byte) 0;
             fishData.FishKindGroup2 = (byte) 0;
@@ -620,7 +620,7 @@ namespace Game_40000118
             if (!this.m_GameManager.isReconnectInYuZhen)
             {
               Fish_40000118 fish = FishManager_40000118.Instance.CreateFish(fishData, fishPointList, depth, true, true, true, false);
-              if ((bool) ((UnityEngine.Object) fish) && tmpTag)
+              if ((bool) fish && tmpTag)
               {
                 fish.YuZhenUnReady();
                 tmpFishList.Add(fish);
@@ -629,10 +629,10 @@ namespace Game_40000118
             // While aheadTime is positive, fish are spaced 0.05 s apart and aheadTime shrinks by
             // that step. With 0.2, roughly the first four fish are staggered and the rest appear
             // in the same frame.
-            if ((double) aheadTime > 0.0)
+            if (aheadTime > 0.0)
             {
               aheadTime -= 0.05f;
-              yield return (object) new WaitForSeconds(0.05f);
+              yield return new WaitForSeconds(0.05f);
             }
           }
           if (!this.m_GameManager.isReconnectInYuZhen)
@@ -641,7 +641,7 @@ namespace Game_40000118
             for (int k = 0; k < tmpCount; ++k)
               tmpFishList[k].YuZhenReady();
           }
-          yield return (object) null;
+          yield return null;
         }
       }
     }
@@ -652,30 +652,30 @@ namespace Game_40000118
       // overloaded null check detects, or after 21 waits of 0.1 s (about 2.1 s).
       Fish_40000118 redFish = this.DeadRedFishList.Find((Predicate<Fish_40000118>) (item => (int) item.FishData.dwFishID == (int) msg.dwFishID));
       int tempCount = 0;
-      while ((UnityEngine.Object) redFish != (UnityEngine.Object) null)
+      while (redFish != null)
       {
         if (tempCount <= 20)
         {
           ++tempCount;
-          yield return (object) new WaitForSeconds(0.1f);
+          yield return new WaitForSeconds(0.1f);
         }
         else
           break;
       }
       this.DeadRedFishList.Remove(redFish);
-      Vector3 centerPoint = this.m_GameManager.ScreenPointToRealPoint((float) msg.nCenterPX, (float) msg.nCenterPY, true);
+      Vector3 centerPoint = this.m_GameManager.ScreenPointToRealPoint(msg.nCenterPX, msg.nCenterPY, true);
       float waitTime = 2f;
       // Delay between rings is 1.2 s for kinds up to 4, 1.5 s for kinds 5 to 8 and 2 s otherwise.
       if (msg.btFishKind <= (byte) 4)
         waitTime = 1.2f;
-      else if ((int) msg.btFishKind > 4 && (int) msg.btFishKind <= 8)
+      else if (msg.btFishKind > 4 && msg.btFishKind <= 8)
         waitTime = 1.5f;
       FishPoint fishPoint0 = new FishPoint();
       fishPoint0.MovePoint = centerPoint;
       fishPoint0.MoveSpeed = (float) ((double) msg.nSpead * 0.01);
-      for (int i = 0; i < (int) msg.btTotalCircleCount; ++i)
+      for (int i = 0; i < msg.btTotalCircleCount; ++i)
       {
-        if ((int) msg.nFishCountEveryCircle != 0)
+        if (msg.nFishCountEveryCircle != 0)
         {
           Vector3 left = Vector3.left;
           int roomLevel = (int) this.m_GameManager.CurrentGameState;
@@ -683,12 +683,12 @@ namespace Game_40000118
           // circle is skipped with no wait.
           if (roomLevel == 0)
           {
-            float angle = 360f / (float) msg.nFishCountEveryCircle;
-            for (int j = 0; j < (int) msg.nFishCountEveryCircle; ++j)
+            float angle = 360f / msg.nFishCountEveryCircle;
+            for (int j = 0; j < msg.nFishCountEveryCircle; ++j)
             {
               List<FishPoint> fishPointList = new List<FishPoint>();
               fishPointList.Add(fishPoint0);
-              float degAngle = angle * (float) j * ((float) Math.PI / 180f);
+              float degAngle = angle * j * ((float) Math.PI / 180f);
               float sinDegAngle = Mathf.Sin(degAngle);
               float cosDegAngle = Mathf.Cos(degAngle);
               Vector3 newDirect = new Vector3((float) ((double) left.x * (double) cosDegAngle - (double) left.y * (double) sinDegAngle), (float) ((double) left.x * (double) sinDegAngle + (double) left.y * (double) cosDegAngle), left.z);
@@ -718,7 +718,7 @@ namespace Game_40000118
               fishData.nInitCount = (short) 2;
               FishManager_40000118.Instance.CreateFish(fishData, fishPointList, depth, true, true, false, false);
             }
-            yield return (object) new WaitForSeconds(waitTime);
+            yield return new WaitForSeconds(waitTime);
           }
         }
       }
@@ -729,7 +729,7 @@ namespace Game_40000118
       // Fewer than two points give no direction, so nothing is created.
       if (pointsList.Count < 2)
       {
-        Debug.LogError((object) ("CreateSpecialFish  pointsList.Count:" + (object) pointsList.Count));
+        Debug.LogError("CreateSpecialFish  pointsList.Count:" + pointsList.Count);
       }
       else
       {
@@ -749,7 +749,7 @@ namespace Game_40000118
           if ((int) index != 0)
           {
             FishPoint fishPoint = new FishPoint();
-            fishPoint.MovePoint = normalized * (float) specialTrace.nFishDistance * (float) index + pointsList[0].MovePoint;
+            fishPoint.MovePoint = normalized * specialTrace.nFishDistance * index + pointsList[0].MovePoint;
             fishPoint.MoveSpeed = pointsList[0].MoveSpeed;
             fishPointList.Insert(0, fishPoint);
           }
@@ -779,10 +779,10 @@ namespace Game_40000118
     {
       // Open panels are dismissed first. A click or long touch closes the settlement or another
       // panel instead of turning auto-shot on.
-      if ((UnityEngine.Object) this.UI_Settlement != (UnityEngine.Object) null)
+      if (this.UI_Settlement != null)
         this.UI_Settlement.OnBtnClose();
-      else if ((UnityEngine.Object) this.CurrentBoxObj != (UnityEngine.Object) null)
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.CurrentBoxObj);
+      else if (this.CurrentBoxObj != null)
+        UnityEngine.Object.Destroy(this.CurrentBoxObj);
       else
         this.SetIsAutoShot(true);
     }
@@ -797,14 +797,14 @@ namespace Game_40000118
       // Acts as a toggle. Only one loaded panel is held in CurrentBoxObj, so opening one destroys
       // any other. UI_* references to a destroyed panel compare equal to null under Unity's
       // overloaded ==.
-      if ((UnityEngine.Object) this.UI_Settlement != (UnityEngine.Object) null)
+      if (this.UI_Settlement != null)
       {
         this.UI_Settlement.OnBtnClose();
         return;
       }
-      if ((UnityEngine.Object) this.CurrentBoxObj != (UnityEngine.Object) null)
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.CurrentBoxObj);
-      Debug.Log((object) ("请求结算信息 time:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+      if (this.CurrentBoxObj != null)
+        UnityEngine.Object.Destroy(this.CurrentBoxObj);
+      Debug.Log("请求结算信息 time:" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
       this.StartCoroutine(this.JieSuanLoad());
     }
 
@@ -816,7 +816,7 @@ namespace Game_40000118
         yield break;
       this.is_loading_jiesuan = true;
       WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/JS_Group.u3d"));
-      yield return (object) aa;
+      yield return aa;
       this.is_loading_jiesuan = false;
       AssetBundle bundle = aa.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("JS_Group")) as GameObject;
@@ -833,20 +833,20 @@ namespace Game_40000118
 
     private void OnBtnGameSet()
     {
-      if ((UnityEngine.Object) this.UI_GameSet != (UnityEngine.Object) null)
+      if (this.UI_GameSet != null)
       {
         this.UI_GameSet.OnClosePress();
         return;
       }
-      if ((UnityEngine.Object) this.CurrentBoxObj != (UnityEngine.Object) null)
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.CurrentBoxObj);
+      if (this.CurrentBoxObj != null)
+        UnityEngine.Object.Destroy(this.CurrentBoxObj);
       this.StartCoroutine(this.GameSetLoad());
     }
 
     private IEnumerator GameSetLoad()
     {
       WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/GameSet_Group.u3d"));
-      yield return (object) aa;
+      yield return aa;
       AssetBundle bundle = aa.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("GameSet_Group")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
@@ -880,7 +880,7 @@ namespace Game_40000118
         this.UIBtn_LoackFish.gameObject.SetActive(false);
         this.UIBtn_CancelLockFish.gameObject.SetActive(true);
         this.IsCanLockFish = false;
-        if (!((UnityEngine.Object) this.MyPlayerGroup.FollowTargetFish != (UnityEngine.Object) null))
+        if (!(this.MyPlayerGroup.FollowTargetFish != null))
           return;
         this.Send_LockFish(false, this.MyPlayerGroup.FollowTargetFish.FishData.dwFishID, (Fish_40000118) null);
       }
@@ -921,20 +921,20 @@ namespace Game_40000118
 
     private void OnBtnBeilv()
     {
-      if ((UnityEngine.Object) this.UI_Beilv != (UnityEngine.Object) null)
+      if (this.UI_Beilv != null)
       {
         this.UI_Beilv.OnBtnClosePress();
         return;
       }
-      if ((UnityEngine.Object) this.CurrentBoxObj != (UnityEngine.Object) null)
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.CurrentBoxObj);
+      if (this.CurrentBoxObj != null)
+        UnityEngine.Object.Destroy(this.CurrentBoxObj);
       this.StartCoroutine(this.BeilvLoad());
     }
 
     private IEnumerator BeilvLoad()
     {
       WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/FishBase_Group.u3d"));
-      yield return (object) aa;
+      yield return aa;
       AssetBundle bundle = aa.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("FishBase_Group")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
@@ -1003,7 +1003,7 @@ namespace Game_40000118
         }
         catch (Exception ex)
         {
-          Debug.LogError((object) ex.ToString());
+          Debug.LogError(ex.ToString());
         }
         HallManager.MaqMsgList.RemoveAt(0);
       }
@@ -1016,21 +1016,21 @@ namespace Game_40000118
 
     public void ShowBoxMsg(string msg)
     {
-      if ((UnityEngine.Object) this.UI_ShowBox != (UnityEngine.Object) null)
+      if (this.UI_ShowBox != null)
       {
         // An open message box is reused for the new text.
         this.UI_ShowBox.ShowBoxMsg(msg, (NGUIButtonEvent.ButtonEvent) (() => {}), false);
         return;
       }
-      if ((UnityEngine.Object) this.CurrentBoxObj != (UnityEngine.Object) null)
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.CurrentBoxObj);
+      if (this.CurrentBoxObj != null)
+        UnityEngine.Object.Destroy(this.CurrentBoxObj);
       this.StartCoroutine(this.BoxMsgLoad(msg));
     }
 
     private IEnumerator BoxMsgLoad(string msg)
     {
       WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/ShowBox_Group.u3d"));
-      yield return (object) aa;
+      yield return aa;
       AssetBundle bundle = aa.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("ShowBox_Group")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
@@ -1067,7 +1067,7 @@ namespace Game_40000118
       this.IsCanAutoUpdateScore = false;
       // The countdown only grows. With 3 s left, a call with 2 keeps 3, while a call with 5 sets
       // 5.
-      if ((double) countDown <= (double) this._autoUpdateScoreCountDown)
+      if (countDown <= this._autoUpdateScoreCountDown)
         return;
       this._autoUpdateScoreCountDown = countDown;
     }
@@ -1087,7 +1087,7 @@ namespace Game_40000118
     public void DisableCanUseLockFish()
     {
       this.IsCanUseLockFish = false;
-      if (!((UnityEngine.Object) this.MyPlayerGroup.FollowTargetFish != (UnityEngine.Object) null))
+      if (!(this.MyPlayerGroup.FollowTargetFish != null))
         return;
       this.Send_LockFish(false, this.MyPlayerGroup.FollowTargetFish.FishData.dwFishID, (Fish_40000118) null);
     }
@@ -1109,20 +1109,20 @@ namespace Game_40000118
 
     public void OnBtnCompetition()
     {
-      if ((UnityEngine.Object) this.UI_Competition != (UnityEngine.Object) null)
+      if (this.UI_Competition != null)
       {
         this.UI_Competition.DestroyGameObject();
         return;
       }
-      if ((UnityEngine.Object) this.CurrentBoxObj != (UnityEngine.Object) null)
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.CurrentBoxObj);
+      if (this.CurrentBoxObj != null)
+        UnityEngine.Object.Destroy(this.CurrentBoxObj);
       this.StartCoroutine(this.CompetitionLoad());
     }
 
     private IEnumerator CompetitionLoad()
     {
       WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/FishGame_Group_HJLP.u3d"));
-      yield return (object) aa;
+      yield return aa;
       AssetBundle bundle = aa.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("FishGame_Group_HJLP")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
@@ -1140,7 +1140,7 @@ namespace Game_40000118
       this.UIBtn_Competition.gameObject.SetActive(_rule.iIsOpen == 1);
       this.LeftButtonLayout();
       UICompetition_40000118.CompetitionRuleData = _rule;
-      if ((UnityEngine.Object) this.UI_Competition != (UnityEngine.Object) null)
+      if (this.UI_Competition != null)
         this.UI_Competition.RefreshUI();
       this.SetCompetitionNote(_rule.iWaitComOverTime > 0);
     }
@@ -1164,9 +1164,9 @@ namespace Game_40000118
     {
       // Competition length in seconds, reset to 60 before each pre-start countdown.
       this.competition_count_down = 60;
-      if ((UnityEngine.Object) this.ui_competition_reward == (UnityEngine.Object) null)
+      if (this.ui_competition_reward == null)
       {
-        GameObject gameObject = UnityEngine.Object.Instantiate((UnityEngine.Object) this.competition_reward) as GameObject;
+        GameObject gameObject = UnityEngine.Object.Instantiate(this.competition_reward) as GameObject;
         gameObject.transform.parent = this.Parent_SecondUI;
         gameObject.transform.localPosition = Vector3.zero;
         gameObject.transform.localScale = Vector3.one;
@@ -1182,10 +1182,10 @@ namespace Game_40000118
         if (this.change_scene_over_state != GameState_40000118.GameState_FishCompetition)
           yield break;
         --this.competition_start_count_down;
-        if ((UnityEngine.Object) this.ui_competition_reward != (UnityEngine.Object) null)
+        if (this.ui_competition_reward != null)
           this.ui_competition_reward.UpdateTime(this.competition_start_count_down);
         AudioManager_40000118.Instance.PlayCountDown();
-        if (this.competition_start_count_down == 1 && (UnityEngine.Object) this.ui_competition_reward != (UnityEngine.Object) null)
+        if (this.competition_start_count_down == 1 && this.ui_competition_reward != null)
         {
           // If the right buttons are hidden, they are shown first. The reward panel then hides
           // only after the second TweenPosition on left_btn_parent finishes. Clearing onFinished
@@ -1203,7 +1203,7 @@ namespace Game_40000118
           else
             this.ui_competition_reward.Hide(this.UIBtn_Competition.gameObject);
         }
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
       }
       // Starts the competition timer, then finishes the scene change that Update skipped for
       // competitions.
@@ -1227,12 +1227,12 @@ namespace Game_40000118
       this.UILbl_CompetitionCountDown.gameObject.SetActive(true);
       this.UILbl_CompetitionCountDown.transform.localScale = Vector3.one;
       this.UILbl_CompetitionCountDown.GetComponent<TweenScale>().Play();
-      while ((double) this.competition_count_down > (double) pass_time)
+      while ((double) this.competition_count_down > pass_time)
       {
         this.UILbl_CompetitionCountDown.text = Mathf.Max(0, (int) ((double) this.competition_count_down - (double) pass_time)).ToString();
         if ((double) this.competition_count_down - (double) pass_time < 10.0)
           AudioManager_40000118.Instance.PlayCountDown();
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         pass_time = Time.realtimeSinceStartup - start_time;
       }
       this.UILbl_CompetitionCountDown.gameObject.SetActive(false);
@@ -1248,11 +1248,11 @@ namespace Game_40000118
         {
           if (_ui_player.UserInfo == null)
             return false;
-          return (int) _ui_player.UserInfo.uiUserID == a.userID;
+          return _ui_player.UserInfo.uiUserID == a.userID;
         }));
         // When no entry matches, Find returns the default value, and a userID of 0 means this seat
         // gets no rank or coins. Empty seats with null UserInfo never match.
-        if ((int) _my_reward.userID != 0)
+        if (_my_reward.userID != 0)
         {
           _ui_player.ShowCompetitionRank(_my_reward);
           MoneyPoint moneyPoint = new MoneyPoint();
@@ -1273,9 +1273,9 @@ namespace Game_40000118
 
     private IEnumerator InitPartCoinBoom()
     {
-      yield return (object) new WaitForSeconds(0.5f);
+      yield return new WaitForSeconds(0.5f);
       AudioManager_40000118.Instance.PlayCompetitionReward();
-      if ((UnityEngine.Object) this.particle_coin_boom == (UnityEngine.Object) null)
+      if (this.particle_coin_boom == null)
       {
         // Needs InitCompetitionParticle to have run, otherwise the indexer throws. The particle
         // object is created once and replayed afterwards.
@@ -1292,9 +1292,9 @@ namespace Game_40000118
     private void PlayTweenAlpha(GameObject _obj, System.Action _action = null)
     {
       TweenAlpha tweenAlpha = _obj.GetComponent<TweenAlpha>();
-      if ((UnityEngine.Object) tweenAlpha == (UnityEngine.Object) null)
+      if (tweenAlpha == null)
       {
-        Debug.LogWarning((object) "_tweener is null");
+        Debug.LogWarning("_tweener is null");
         return;
       }
       tweenAlpha.Play();
@@ -1316,7 +1316,7 @@ namespace Game_40000118
       {
         SUserBaseInfo userInfo = this.PlayerGroups[index].UserInfo;
         // Only positive scores are shown; the search stops at the matching seat.
-        if (userInfo != null && (int) userInfo.uiUserID == _data.iUserID)
+        if (userInfo != null && userInfo.uiUserID == _data.iUserID)
         {
           if (_data.iScores > 0)
             this.PlayerGroups[index].ShowCompetitionScore(_data.iScores);
@@ -1357,9 +1357,9 @@ namespace Game_40000118
         this.competition_count_down = 0;
         this.change_scene_over_state = GameState_40000118.GameState_Init;
         this.UILbl_CompetitionCountDown.gameObject.SetActive(false);
-        if (!((UnityEngine.Object) this.ui_competition_reward != (UnityEngine.Object) null))
+        if (!(this.ui_competition_reward != null))
           return;
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.ui_competition_reward.gameObject);
+        UnityEngine.Object.Destroy(this.ui_competition_reward.gameObject);
         this.ui_competition_reward = (UICompetitionReward_40000118) null;
       }
     }
@@ -1379,9 +1379,9 @@ namespace Game_40000118
         this.competition_count_down = 0;
         this.change_scene_over_state = GameState_40000118.GameState_Init;
         this.UILbl_CompetitionCountDown.gameObject.SetActive(false);
-        if ((UnityEngine.Object) this.ui_competition_reward != (UnityEngine.Object) null)
+        if (this.ui_competition_reward != null)
         {
-          UnityEngine.Object.Destroy((UnityEngine.Object) this.ui_competition_reward.gameObject);
+          UnityEngine.Object.Destroy(this.ui_competition_reward.gameObject);
           this.ui_competition_reward = (UICompetitionReward_40000118) null;
         }
       }
@@ -1393,7 +1393,7 @@ namespace Game_40000118
     {
       for (int index = 0; index < this.PlayerGroups.Length; ++index)
       {
-        if (this.PlayerGroups[index].UserInfo != null && (int) this.PlayerGroups[index].UserInfo.uiUserID == _user_id)
+        if (this.PlayerGroups[index].UserInfo != null && this.PlayerGroups[index].UserInfo.uiUserID == _user_id)
           this.PlayerGroups[index].CompetitionBreakLine();
       }
     }
@@ -1430,7 +1430,7 @@ namespace Game_40000118
         pass_time = Time.realtimeSinceStartup - this.start_wait_com_over_time;
         time = Mathf.Max(0, (int) ((double) wait_time - (double) pass_time));
         label.text = time.ToString();
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
       }
       this.SetCompetitionNote(false);
     }
@@ -1440,7 +1440,7 @@ namespace Game_40000118
       // Prepares the coming wave once per frame until the pre-start countdown reaches 0.
       while (this.competition_start_count_down > 0)
       {
-        yield return (object) null;
+        yield return null;
         this.m_GameManager.CreateYuZhenFishAhead();
       }
     }
@@ -1466,7 +1466,7 @@ namespace Game_40000118
       for (int index = 0; index < tf_list.Count; ++index)
       {
         // Each listed button must carry a UIButtonOffset.
-        tf_list[index].localPosition = first_pos + Vector3.down * offset_y * (float) index;
+        tf_list[index].localPosition = first_pos + Vector3.down * offset_y * index;
         ((UnityEngine.Component) tf_list[index]).GetComponent<UIButtonOffset>().enabled = true;
       }
     }
@@ -1480,7 +1480,7 @@ namespace Game_40000118
     private void ClickRightRetractBtn()
     {
       ButtonHideOrShowControl_40000118 component = this.button_right.GetComponent<ButtonHideOrShowControl_40000118>();
-      if (!((UnityEngine.Object) component != (UnityEngine.Object) null))
+      if (!(component != null))
         return;
       component.BtnClickHandler();
     }
@@ -1500,23 +1500,23 @@ namespace Game_40000118
         components[1].ResetToBeginning();
         components[1].Play();
       }
-      if ((UnityEngine.Object) _btn == (UnityEngine.Object) null)
+      if (_btn == null)
         return;
       TweenRotation component1 = _btn.GetComponent<TweenRotation>();
       TweenPosition component2 = _btn.GetComponent<TweenPosition>();
       if (this.is_retract_right_btn)
       {
-        if ((UnityEngine.Object) component1 != (UnityEngine.Object) null)
+        if (component1 != null)
           component1.Play();
-        if (!((UnityEngine.Object) component2 != (UnityEngine.Object) null))
+        if (!(component2 != null))
           return;
         component2.Play();
       }
       else
       {
-        if ((UnityEngine.Object) component1 != (UnityEngine.Object) null)
+        if (component1 != null)
           component1.PlayReverse();
-        if (!((UnityEngine.Object) component2 != (UnityEngine.Object) null))
+        if (!(component2 != null))
           return;
         component2.PlayReverse();
       }
@@ -1531,7 +1531,7 @@ namespace Game_40000118
     private void EventRegister(bool _register)
     {
       // The input manager is added on first use.
-      if ((UnityEngine.Object) this.input_manager == (UnityEngine.Object) null)
+      if (this.input_manager == null)
         this.input_manager = this.gameObject.AddComponent<FishInputManager>();
       if (_register)
       {
@@ -1555,14 +1555,14 @@ namespace Game_40000118
     {
       // Does nothing until OptimizeInit has created the input manager. MyPlayerGroup must already
       // be set.
-      if (!((UnityEngine.Object) this.input_manager != (UnityEngine.Object) null))
+      if (!(this.input_manager != null))
         return;
       this.input_manager.Init(this.MyPlayerGroup.gameObject, this.button_right.gameObject, this.Parent_Fish.gameObject);
     }
 
     private void MoveMouseChangePao(bool _is_left)
     {
-      if ((UnityEngine.Object) this.MyPlayerGroup == (UnityEngine.Object) null)
+      if (this.MyPlayerGroup == null)
         return;
       if (_is_left)
         this.MyPlayerGroup.leftbutton.OnClick();
@@ -1583,7 +1583,7 @@ namespace Game_40000118
       // While a fish is locked, a fast touch changes speed only on a frame where is_shot_bullet is
       // still set. That depends on whether FishInputManager raises the event before or after this
       // Update.
-      if ((UnityEngine.Object) this.MyPlayerGroup.FollowTargetFish != (UnityEngine.Object) null && !this.is_shot_bullet)
+      if (this.MyPlayerGroup.FollowTargetFish != null && !this.is_shot_bullet)
         return;
       if (_is_fast)
         this.OnBtnSpeed();
@@ -1603,7 +1603,7 @@ namespace Game_40000118
     private bool IsRetractRightBtn()
     {
       ButtonHideOrShowControl_40000118 component = this.button_right.GetComponent<ButtonHideOrShowControl_40000118>();
-      if ((UnityEngine.Object) component != (UnityEngine.Object) null)
+      if (component != null)
         return component.IsHide;
       return false;
     }
@@ -1627,7 +1627,7 @@ namespace Game_40000118
       _tips.gameObject.SetActive(true);
       UIButton _btn = _tips.GetComponent<UIButton>();
       EventDelegate.Set(_btn.onClick, (EventDelegate.Callback) (() => this.HideNewbieGuide(_tips.gameObject)));
-      yield return (object) new WaitForEndOfFrame();
+      yield return new WaitForEndOfFrame();
     }
 
     private void HideNewbieGuide(GameObject _go)
@@ -1661,7 +1661,7 @@ namespace Game_40000118
       {
         // Found lazily with FindObjectOfType. OnDestroy clears the cache so a later instance is
         // found again.
-        if ((UnityEngine.Object) GameUIManager_40000118.myInstance == (UnityEngine.Object) null)
+        if (GameUIManager_40000118.myInstance == null)
           GameUIManager_40000118.myInstance = UnityEngine.Object.FindObjectOfType(typeof (GameUIManager_40000118)) as GameUIManager_40000118;
         return GameUIManager_40000118.myInstance;
       }
