@@ -539,12 +539,12 @@ namespace Game_40000118
       if (_action != null)
         _action();
       this.curBgIndex = imgIndex;
-      WWW _aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Image/BG/Backgroud_" + imgIndex + ".u3d"));
-      yield return _aa;
-      AssetBundle bunde = _aa.assetBundle;
-      this.BackgroundSlider.backgroundWidget.mainTexture = bunde.Load("Backgroud_" + imgIndex) as Texture;
+      WWW download = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Image/BG/Backgroud_" + imgIndex + ".u3d"));
+      yield return download;
+      AssetBundle bundle = download.assetBundle;
+      this.BackgroundSlider.backgroundWidget.mainTexture = bundle.Load("Backgroud_" + imgIndex) as Texture;
       // Unload(false) releases the bundle but keeps the loaded texture.
-      bunde.Unload(false);
+      bundle.Unload(false);
       this.BackgroundSlider.thumb.GetComponent<TweenPosition>().enabled = false;
       // The thumb is shown only outside a competition.
       this.BackgroundSlider.thumb.gameObject.SetActive(this.change_scene_over_state != GameState_40000118.GameState_FishCompetition);
@@ -560,18 +560,18 @@ namespace Game_40000118
     public IEnumerator DownLoadBackgroundIMG(int imgIndex)
     {
       this.curBgIndex = imgIndex;
-      WWW _aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Image/BG/Backgroud_" + imgIndex + ".u3d"));
-      yield return _aa;
-      AssetBundle bunde = _aa.assetBundle;
-      UnityEngine.Object @object = bunde.Load("Backgroud_" + imgIndex);
+      WWW download = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Image/BG/Backgroud_" + imgIndex + ".u3d"));
+      yield return download;
+      AssetBundle bundle = download.assetBundle;
+      UnityEngine.Object asset = bundle.Load("Backgroud_" + imgIndex);
       // If the asset is missing, the foreground keeps its texture.
-      if (@object == null)
+      if (asset == null)
       {
-        bunde.Unload(false);
+        bundle.Unload(false);
         yield break;
       }
-      this.BackgroundSlider.foregroundWidget.mainTexture = @object as Texture;
-      bunde.Unload(false);
+      this.BackgroundSlider.foregroundWidget.mainTexture = asset as Texture;
+      bundle.Unload(false);
     }
 
     public IEnumerator CreaterCircleFish_YuZhen(CMD_S_FishSpecialTrace2 msg, int depth, List<uint> FishID, int rotateAngle, float aheadTime = 0.0f)
@@ -815,10 +815,10 @@ namespace Game_40000118
       if (this.is_loading_jiesuan)
         yield break;
       this.is_loading_jiesuan = true;
-      WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/JS_Group.u3d"));
-      yield return aa;
+      WWW download = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/JS_Group.u3d"));
+      yield return download;
       this.is_loading_jiesuan = false;
-      AssetBundle bundle = aa.assetBundle;
+      AssetBundle bundle = download.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("JS_Group")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
       this.CurrentBoxObj.transform.localPosition = Vector3.zero;
@@ -845,9 +845,9 @@ namespace Game_40000118
 
     private IEnumerator GameSetLoad()
     {
-      WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/GameSet_Group.u3d"));
-      yield return aa;
-      AssetBundle bundle = aa.assetBundle;
+      WWW download = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/GameSet_Group.u3d"));
+      yield return download;
+      AssetBundle bundle = download.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("GameSet_Group")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
       this.CurrentBoxObj.transform.localPosition = Vector3.zero;
@@ -933,9 +933,9 @@ namespace Game_40000118
 
     private IEnumerator BeilvLoad()
     {
-      WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/FishBase_Group.u3d"));
-      yield return aa;
-      AssetBundle bundle = aa.assetBundle;
+      WWW download = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/FishBase_Group.u3d"));
+      yield return download;
+      AssetBundle bundle = download.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("FishBase_Group")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
       this.CurrentBoxObj.transform.localPosition = Vector3.zero;
@@ -1029,9 +1029,9 @@ namespace Game_40000118
 
     private IEnumerator BoxMsgLoad(string msg)
     {
-      WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/ShowBox_Group.u3d"));
-      yield return aa;
-      AssetBundle bundle = aa.assetBundle;
+      WWW download = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/ShowBox_Group.u3d"));
+      yield return download;
+      AssetBundle bundle = download.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("ShowBox_Group")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
       this.CurrentBoxObj.transform.localPosition = Vector3.zero;
@@ -1121,9 +1121,9 @@ namespace Game_40000118
 
     private IEnumerator CompetitionLoad()
     {
-      WWW aa = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/FishGame_Group_HJLP.u3d"));
-      yield return aa;
-      AssetBundle bundle = aa.assetBundle;
+      WWW download = new WWW(CommonManager.GetAssetBundleFilePath(NetWServer.Instance.CurrentRoomInfo.uNameID, true, "/Prefab/NGUI/FishGame_Group_HJLP.u3d"));
+      yield return download;
+      AssetBundle bundle = download.assetBundle;
       this.CurrentBoxObj = UnityEngine.Object.Instantiate(bundle.Load("FishGame_Group_HJLP")) as GameObject;
       this.CurrentBoxObj.transform.parent = this.Parent_SecondUI;
       this.CurrentBoxObj.transform.localPosition = Vector3.zero;
@@ -1154,8 +1154,8 @@ namespace Game_40000118
       // Unload(false) keeps the loaded prefabs usable.
       for (int index = 0; index < stringList.Count; ++index)
       {
-        UnityEngine.Object @object = _asset.Load(stringList[index], typeof (GameObject));
-        this.Dic_Assets_Particle.Add(stringList[index], @object);
+        UnityEngine.Object prefab = _asset.Load(stringList[index], typeof (GameObject));
+        this.Dic_Assets_Particle.Add(stringList[index], prefab);
       }
       _asset.Unload(false);
     }
