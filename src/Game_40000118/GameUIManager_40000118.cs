@@ -161,8 +161,8 @@ namespace Game_40000118
       // Speed.x becomes (w/1136)/(h/640), the screen aspect relative to 1136x640, and Speed.y is
       // fixed at 1. At 1136x640 Speed is (1, 1, 0); at 2272x640 it is (2, 1, 0). Normalising first
       // leaves the ratio unchanged.
-      Vector3 vector3 = new Vector3(Screen.width / 1136f, Screen.height / 640f, 0.0f);
-      this.Speed = vector3.normalized;
+      Vector3 screenScale = new Vector3(Screen.width / 1136f, Screen.height / 640f, 0.0f);
+      this.Speed = screenScale.normalized;
       this.Speed = new Vector3(this.Speed.x / this.Speed.y, 1f, 0.0f);
       // Seats 0 and 1 sit at the bottom at x -290 and 220. Seats 2 and 3 are rotated 180 degrees
       // at the top, seat 2 at x 220 and seat 3 at x -290.
@@ -187,14 +187,14 @@ namespace Game_40000118
       // Parent_GameUI.
       for (int index1 = 1; index1 >= 0; --index1)
       {
-        float num = 0.0f;
+        float x = 0.0f;
         if (index1 == 0)
-          num = 220f;
+          x = 220f;
         else if (index1 == 1)
-          num = -290f;
+          x = -290f;
         GameObject gameObject = UnityEngine.Object.Instantiate(this.Pre_PlayerGroup_Up) as GameObject;
         gameObject.transform.parent = this.Parent_GameUI;
-        gameObject.transform.localPosition = new Vector3(num, 0.0f, 0.0f);
+        gameObject.transform.localPosition = new Vector3(x, 0.0f, 0.0f);
         gameObject.transform.localScale = Vector3.one;
         gameObject.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 180f);
         gameObject.name = "Player_" + (index1 + 2);
@@ -376,18 +376,18 @@ namespace Game_40000118
       {
         if (Input.GetKey(KeyCode.LeftArrow))
         {
-          float num = this.MyPlayerGroup.Parent_Gun.localEulerAngles.z + Time.deltaTime * 40f;
+          float z = this.MyPlayerGroup.Parent_Gun.localEulerAngles.z + Time.deltaTime * 40f;
           // localEulerAngles.z reads back in 0..360, so this window keeps the barrel within about
           // 90 degrees either side of 0. At z = 89.5 a step of 0.7 gives 90.2, which is dropped.
           // At z = 0, turning right gives -0.7, which is accepted and reads back as 359.3.
-          if (num >= -5.0 && num <= 90.0 || num >= 270.0 && num <= 365.0)
-            this.MyPlayerGroup.Parent_Gun.localEulerAngles = new Vector3(0.0f, 0.0f, num);
+          if (z >= -5.0 && z <= 90.0 || z >= 270.0 && z <= 365.0)
+            this.MyPlayerGroup.Parent_Gun.localEulerAngles = new Vector3(0.0f, 0.0f, z);
         }
         else if (Input.GetKey(KeyCode.RightArrow))
         {
-          float num = this.MyPlayerGroup.Parent_Gun.localEulerAngles.z - Time.deltaTime * 40f;
-          if (num >= -5.0 && num <= 90.0 || num >= 270.0 && num <= 365.0)
-            this.MyPlayerGroup.Parent_Gun.localEulerAngles = new Vector3(0.0f, 0.0f, num);
+          float z = this.MyPlayerGroup.Parent_Gun.localEulerAngles.z - Time.deltaTime * 40f;
+          if (z >= -5.0 && z <= 90.0 || z >= 270.0 && z <= 365.0)
+            this.MyPlayerGroup.Parent_Gun.localEulerAngles = new Vector3(0.0f, 0.0f, z);
         }
         else
         {
@@ -397,14 +397,14 @@ namespace Game_40000118
           if (this.NewMouseVect.x >= 0.0 && this.NewMouseVect.x <= (double) Screen.width && (this.NewMouseVect.y >= 0.0 && this.NewMouseVect.y <= (double) Screen.height) && !this.NewMouseVect.Equals((object) this.OldMouseVect))
           {
             this.OldMouseVect = this.NewMouseVect;
-            Vector3 vector3 = this.m_GameManager.ScreenPointToRealPoint2(Input.mousePosition.x, Input.mousePosition.y, 0.0f);
-            this.MouseDiretion = (vector3 - new Vector3(this.MyPlayerGroup.LocalTransCenterPos.x, this.MyPlayerGroup.LocalTransCenterPos.y, vector3.z)).normalized;
+            Vector3 pointerPoint = this.m_GameManager.ScreenPointToRealPoint2(Input.mousePosition.x, Input.mousePosition.y, 0.0f);
+            this.MouseDiretion = (pointerPoint - new Vector3(this.MyPlayerGroup.LocalTransCenterPos.x, this.MyPlayerGroup.LocalTransCenterPos.y, pointerPoint.z)).normalized;
             // Vector3.Angle is unsigned (0 to 180), so z = angle - 90 turns the gun to 0 when the
             // pointer is straight up from the seat centre, to -90 when it is to the right and to
             // 90 when it is to the left. A pointer below the centre gives the same angle as its
             // mirror image above it.
-            float num = Vector3.Angle(this.MouseDiretion, Vector3.right);
-            this.MyPlayerGroup.Parent_Gun.localEulerAngles = new Vector3(0.0f, 0.0f, num - 90f);
+            float angle = Vector3.Angle(this.MouseDiretion, Vector3.right);
+            this.MyPlayerGroup.Parent_Gun.localEulerAngles = new Vector3(0.0f, 0.0f, angle - 90f);
           }
         }
       }
@@ -1147,15 +1147,15 @@ namespace Game_40000118
 
     public void InitCompetitionParticle(AssetBundle _asset)
     {
-      List<string> stringList = new List<string>();
-      stringList.Add("Particle_CoinBoom_Big");
-      stringList.Add("Particle_CoinBoom");
+      List<string> particleNames = new List<string>();
+      particleNames.Add("Particle_CoinBoom_Big");
+      particleNames.Add("Particle_CoinBoom");
       // Dictionary.Add throws on an existing key, so this must run once per component lifetime.
       // Unload(false) keeps the loaded prefabs usable.
-      for (int index = 0; index < stringList.Count; ++index)
+      for (int index = 0; index < particleNames.Count; ++index)
       {
-        UnityEngine.Object prefab = _asset.Load(stringList[index], typeof (GameObject));
-        this.Dic_Assets_Particle.Add(stringList[index], prefab);
+        UnityEngine.Object prefab = _asset.Load(particleNames[index], typeof (GameObject));
+        this.Dic_Assets_Particle.Add(particleNames[index], prefab);
       }
       _asset.Unload(false);
     }
@@ -1240,7 +1240,7 @@ namespace Game_40000118
 
     public void CompetitionOver(List<One_AwardCompetition> _reward_list)
     {
-      bool flag = false;
+      bool anyRewarded = false;
       for (int index = 0; index < this.PlayerGroups.Length; ++index)
       {
         UIPlayerGroup_40000118 _ui_player = this.PlayerGroups[index];
@@ -1260,13 +1260,13 @@ namespace Game_40000118
           moneyPoint.TargetPos = _ui_player.Trans_Center.position;
           moneyPoint.FishBeilv = _my_reward.returnBeas;
           GoldEffectManager_40000118.Instance.PlayGoldEffect(moneyPoint, 0.6f, 13);
-          flag = true;
+          anyRewarded = true;
         }
         _ui_player.CompetitionOver();
       }
       this.ChangeSceneOverState = GameState_40000118.GameState_Init;
       // The coin burst plays only if at least one seat was rewarded.
-      if (!flag)
+      if (!anyRewarded)
         return;
       this.StartCoroutine(this.InitPartCoinBoom());
     }
