@@ -236,13 +236,13 @@ public class CommonManager
             {
                 for (int k = j + 1; k < iCardCount; k++)
                 {
-                    int num4 = (GetPoint(iCardList[i]) + GetPoint(iCardList[j])) + GetPoint(iCardList[k]);
-                    if ((num4 == 30) || (num4 == 10) || (num4 == 20))
+                    int sum = (GetPoint(iCardList[i]) + GetPoint(iCardList[j])) + GetPoint(iCardList[k]);
+                    if ((sum == 30) || (sum == 10) || (sum == 20))
                     {
                         carIndexs[0] = (byte)i;
                         carIndexs[1] = (byte)j;
                         carIndexs[2] = (byte)k;
-                        return (num - num4);
+                        return (num - sum);
                     }
                 }
             }

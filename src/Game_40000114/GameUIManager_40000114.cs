@@ -175,26 +175,26 @@ namespace Game_40000114
             // y for these upside-down seats.
             for (int j = 2; j >= 0; j--)
             {
-                float num2 = 0f;
+                float x = 0f;
                 if (j == 0)
                 {
-                    num2 = 365f;
+                    x = 365f;
                 }
                 else if (j == 1)
                 {
-                    num2 = -10f;
+                    x = -10f;
                 }
                 else if (j == 2)
                 {
-                    num2 = -396f;
+                    x = -396f;
                 }
-                var  obj3 = Instantiate(Pre_PlayerGroup_Up) as GameObject;
-                obj3.transform.parent = Parent_GameUI;
-                obj3.transform.localPosition = new Vector3(num2, 0f, 0f);
-                obj3.transform.localScale = Vector3.one;
-                obj3.transform.localEulerAngles = new Vector3(0f, 0f, 180f);
-                obj3.name = "Player_" + (j + 3);
-                PlayerGroups[j + 3] = obj3.GetComponent<UIPlayerGroup_40000114>();
+                var  o = Instantiate(Pre_PlayerGroup_Up) as GameObject;
+                o.transform.parent = Parent_GameUI;
+                o.transform.localPosition = new Vector3(x, 0f, 0f);
+                o.transform.localScale = Vector3.one;
+                o.transform.localEulerAngles = new Vector3(0f, 0f, 180f);
+                o.name = "Player_" + (j + 3);
+                PlayerGroups[j + 3] = o.GetComponent<UIPlayerGroup_40000114>();
                 PlayerGroups[j + 3].Init(j + 3);
                 PlayerGroups[j + 3].Direction = j + 3;
             }

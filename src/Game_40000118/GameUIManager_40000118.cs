@@ -185,21 +185,21 @@ namespace Game_40000118
       }
       // Counting down creates seat 3 before seat 2, which sets their sibling order under
       // Parent_GameUI.
-      for (int index1 = 1; index1 >= 0; --index1)
+      for (int index = 1; index >= 0; --index)
       {
         float x = 0.0f;
-        if (index1 == 0)
+        if (index == 0)
           x = 220f;
-        else if (index1 == 1)
+        else if (index == 1)
           x = -290f;
         GameObject gameObject = UnityEngine.Object.Instantiate(this.Pre_PlayerGroup_Up) as GameObject;
         gameObject.transform.parent = this.Parent_GameUI;
         gameObject.transform.localPosition = new Vector3(x, 0.0f, 0.0f);
         gameObject.transform.localScale = Vector3.one;
         gameObject.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 180f);
-        gameObject.name = "Player_" + (index1 + 2);
-        this.PlayerGroups[index1 + 2] = gameObject.GetComponent<UIPlayerGroup_40000118>();
-        this.PlayerGroups[index1 + 2].Init(index1 + 2);
+        gameObject.name = "Player_" + (index + 2);
+        this.PlayerGroups[index + 2] = gameObject.GetComponent<UIPlayerGroup_40000118>();
+        this.PlayerGroups[index + 2].Init(index + 2);
       }
       this.gameObject.AddComponent<GoldEffectManager_40000118>();
       this.gameObject.AddComponent<FishManager_40000118>();
