@@ -61,7 +61,7 @@ public class GameUIManager_11000100 : MonoBehaviour
         SetMoney(0);
         // This replaces whatever Init read from the toggles. RefreshUI reads the toggles again
         // when desk info arrives, falling back to cai_bu if none is checked.
-        handType = 3;
+        handType = (int)Pathe_Hand.cai_bu;
         Debug.Log("11000100 LoadAudioSource begine");
         // Runs only after every audio bundle has loaded. The room UI is hidden and the loading
         // scene removed first, and game data listening starts last. If any bundle fails, none of
