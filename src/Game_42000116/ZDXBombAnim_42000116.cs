@@ -191,20 +191,7 @@ namespace Game_42000116
             //隐藏光圈
             ZDXQuanTS.gameObject.SetActive(false);
 
-            if (_curIndex < this._zhenList.Count)
-            {
-                Jump();
-            }
-            else
-            {
-                //播放完成回调函数
-                if (_callBack != null)
-                {
-                    _callBack();
-                }
-                _callBack = null;
-                Destroy(this.gameObject);
-            }
+            JumpOrFinish();
         }
 
         /// <summary>
@@ -240,6 +227,14 @@ namespace Game_42000116
             //隐藏光圈
             ZDXQuanTS.gameObject.SetActive(false);
 
+            JumpOrFinish();
+        }
+
+        /// <summary>
+        /// After a formation: the move to the next one, or the end
+        /// </summary>
+        void JumpOrFinish()
+        {
             //判断是否结束
             if (_curIndex < this._zhenList.Count)
             {
