@@ -760,10 +760,10 @@ public class UIBank : MonoBehaviour {
         param.Add(new Parameter("pType", "2"));
         param.Add(new Parameter("oldPwd", oldPass));
         param.Add(new Parameter("newPwd", newPass));
-        string webUrl = ConfigInfo.WEB_SERVICE_URL + "/EditUserPwd.britetro?" + ParameterUtils.GetParamesQuery(param);
+        string webUrl = ConfigInfo.WEB_SERVICE_URL + "/EditUserPwd.britetro";
         Debug.Log("  请求修改银行密码功能 webUrl:" + ConfigInfo.WEB_SERVICE_URL + "/EditUserPwd.britetro");
-        webUrl = webUrl.Replace(" ", string.Empty);
-        WWW www = new WWW(webUrl);
+        string query = ParameterUtils.GetParamesQuery(param).Replace(" ", string.Empty);
+        WWW www = new WWW(webUrl, System.Text.Encoding.UTF8.GetBytes(query));
         yield return www;
         Loading.Instance.HideLoadingMsg();
         if (!string.IsNullOrEmpty(www.error))

@@ -101,11 +101,11 @@ public class UICardPay : MonoBehaviour
 		param.Add(new Parameter("areaId", areaId));	
 		param.Add(new Parameter("exchange", "1"));		
 		
-		string webUrl = ConfigInfo.WEB_SERVICE_URL + "/CardPay.britetro?" + ParameterUtils.GetParamesQuery(param);
+		string webUrl = ConfigInfo.WEB_SERVICE_URL + "/CardPay.britetro";
 		Debug.Log("点卡充值 userName:" + userName + " areaId:" + areaId);
 		Loading.Instance.ShowLoadingMsg("正在请求点卡充值", "支付超时,请确认您的网络是否畅通");
-		webUrl = webUrl.Replace(" ", string.Empty);
-		WWW www = new WWW(webUrl);
+		string query = ParameterUtils.GetParamesQuery(param).Replace(" ", string.Empty);
+		WWW www = new WWW(webUrl, System.Text.Encoding.UTF8.GetBytes(query));
 		yield return www;
 		if(!string.IsNullOrEmpty(www.error) )
 		{            

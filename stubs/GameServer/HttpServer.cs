@@ -1,6 +1,7 @@
 // Server stand-in: HTTP (configuration files of the loader, resource packages, web pages) on the loopback address.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Security.Cryptography;
@@ -8,13 +9,15 @@ using System.Security;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Web;
 
 namespace GameServer
 {
     /// <summary>
     /// Every URL the loader and the hall read. WEB_SITE_URL, WEB_SERVICE_URL,
     /// WEB_DOWNLOAD_URL and CONFIG_URL are all this server; the URLs it writes into its files are built
-    /// from the address the request came to. The web service (/&lt;Name&gt;.britetro) is in WebService.
+    /// from the address the request came to. The web service (/&lt;Name&gt;.britetro, its values in the query or a
+    /// POSTed form) is in WebService.
     /// </summary>
     public class HttpServer
     {
@@ -94,7 +97,7 @@ namespace GameServer
                 body = Encoding.UTF8.GetBytes("error");
                 contentType = "text/plain";
             }
-            Log.Write("HTTP " + status + " " + path);
+            Log.Write("HTTP " + status + " " + ctx.Request.RawUrl);
             try
             {
                 ctx.Response.StatusCode = status;
@@ -123,7 +126,10 @@ namespace GameServer
                 contentType = "application/json; charset=utf-8";
                 string name = path.Substring(path.LastIndexOf('/') + 1);
                 name = name.Substring(0, name.Length - ".britetro".Length);
-                return Encoding.UTF8.GetBytes(service.Handle(name, request.QueryString));
+                NameValueCollection query = new NameValueCollection(request.QueryString);
+                if (request.HasEntityBody)
+                    using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8)) query.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
+                return Encoding.UTF8.GetBytes(service.Handle(name, query));
             }
             if (Is(path, "/Phone/JieJi" + AW + "/data_hotnew\\.xml"))
             {

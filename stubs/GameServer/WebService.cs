@@ -1,4 +1,4 @@
-// Server stand-in: the web service /<Name>.britetro?query, answering LitJSON {code,msg,data} ("1000" = OK).
+// Server stand-in: the web service /<Name>.britetro?query (or its form POSTed), answering LitJSON {code,msg,data} ("1000" = OK).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW, a real HTTP GET (HttpClient, on a background task) or a file:// read
+// Stand-in for the Unity engine: WWW, a real HTTP GET or form POST (HttpClient, on a background task) or a file:// read
 // (jar:file://PACKAGE!/assets/X, a file inside the Android package, reads PACKAGE/assets/X).
 using System;
 using System.IO;
@@ -21,10 +21,16 @@ namespace UnityEngine
         public WWW(string url)
         {
             m_Url = url;
-            Task.Run(() => Fetch(url));
+            Task.Run(() => Fetch(url, null));
         }
 
-        async Task Fetch(string url)
+        public WWW(string url, byte[] postData)
+        {
+            m_Url = url;
+            Task.Run(() => Fetch(url, postData));
+        }
+
+        async Task Fetch(string url, byte[] postData)
         {
             try
             {
@@ -39,7 +45,9 @@ namespace UnityEngine
                 }
                 else if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
-                    using (HttpResponseMessage resp = await s_Http.GetAsync(url))
+                    ByteArrayContent form = postData == null ? null : new ByteArrayContent(postData);
+                    if (form != null) form.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded");
+                    using (HttpResponseMessage resp = await (form == null ? s_Http.GetAsync(url) : s_Http.PostAsync(url, form)))
                     {
                         m_Bytes = await resp.Content.ReadAsByteArrayAsync();
                         if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;

@@ -76,6 +76,7 @@ public class ServiceTests
         Assert.Equal(Md5("secret1"), alice.GetProperty("Pass").GetString());
         Assert.Equal(16000, Account(s, "bob").GetProperty("Money").GetInt32());
         Assert.Matches("Z transfer yk\\d{6} -> bob 5000 tax 100: bank 3900", s.ServerLog);
+        Assert.DoesNotContain("newPwd=", s.ServerLog);                         //the passwords are not in an address
     }
 
     // The bank's rules: an unknown receiver, a transfer the tax makes larger than the bank, and five wrong bank passwords lock
@@ -142,6 +143,7 @@ public class ServiceTests
         Assert.Contains("android: payment PayByAlipayFromWeb left unpaid", output);
         Assert.Matches(@"web service: order \d+ alipay user \d+ amount 6 \(unpaid\)", s.ServerLog);
         Assert.Contains("HTTP 200 /Pay_QueryOrder.britetro", s.ServerLog);
+        Assert.DoesNotContain("cardPwd=", s.ServerLog);                        //the card's secret is not in an address
         Assert.Contains("Lbl_Msg | text=\"支付未完成\"", d[1]);
         Assert.Contains("Lbl_Msg | text=\"请求点卡充值错误:点卡充值暂未开通\"", d[2]);
         Assert.Equal(1000, Account(s, "bob").GetProperty("Money").GetInt32());
