@@ -381,9 +381,6 @@ public class CommonManager
 
     public static void OpenWebUrl(string url)
     {
-        url = url.Replace("/", "%2f");
-        url = url.Replace("?", "%3f");
-        url = url.Replace("=", "%3d");
         JavaManager.Instance.StartWebView(url);
     }
 

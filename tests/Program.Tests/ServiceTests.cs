@@ -207,7 +207,7 @@ public class ServiceTests
         using var s = new Session("--seed", "bob:secret2:1000");
         string output = s.Run("bob", Login("bob", "secret2") + "click UIBtn_WebSite\nwait 0.5\nclick HallUIManager(Clone)/UIBtn_DuiHuan\nwait 0.5\nquit\n");
         string bobID = Account(s, "bob").GetProperty("UserID").GetInt32().ToString();
-        Assert.Contains("android: StartWebView http:%2f%2f127.0.0.1:" + s.HttpPort + "\n", output);
+        Assert.Contains("android: StartWebView http://127.0.0.1:" + s.HttpPort + "\n", output);
         Assert.Matches("android: StartWebView http://127.0.0.1:" + s.HttpPort + "/client/weblogin\\.ashx\\?userid=" + bobID + "&token=\\S+_Android&url=http:%2f%2f127\\.0\\.0\\.1:" + s.HttpPort + "%2fweb%2fduihuan\\.html", output);
     }
 
