@@ -557,6 +557,7 @@ namespace Game_40000104
             // whether or not the tween has finished.
             if (isBig)
             {
+                UILbl_BigMoneyReward.transform.FindChild("Label_Num").GetComponent<UILabel>().text = totalMoney.ToString();
                 GameObject moneyReward = Instantiate(Obj_BigMoneyReward) as GameObject;
                 moneyReward.transform.parent = Obj_BigMoneyReward.transform.parent;
                 moneyReward.transform.localScale = Obj_BigMoneyReward.transform.localScale;
@@ -569,8 +570,6 @@ namespace Game_40000104
                     tweenPos.ResetToBeginning();
                     tweenPos.PlayForward();
                 }
-
-                UILbl_BigMoneyReward.transform.FindChild("Label_Num").GetComponent<UILabel>().text = totalMoney.ToString();
                 GameObject.Destroy(moneyReward, 5f);
             }
             else
