@@ -22,9 +22,9 @@ public class UIAnimation : MonoBehaviour
         {
             OnTimeOut = timeOutEvent;
         }
-        mlistIndex.Add(BetIndex);
          if (0 <= BetIndex && BetIndex < Obj_Animation.Length)
         {
+            mlistIndex.Add(BetIndex);
             Obj_Animation[BetIndex].SetActive(true);
             UISpriteAnimation[] obj = Obj_Animation[BetIndex].GetComponentsInChildren<UISpriteAnimation>();
             if (null != obj)
