@@ -122,8 +122,9 @@ public class UISoundMgr11000100
         foreach (var item in audioSrc)
         {
             // Unload(true) also destroys the clips loaded from each bundle, which stops any source
-            // still playing them.
-            item.assetBundle.Unload(true);
+            // still playing them. PlayBgm has already unloaded the music's bundle.
+            if (item.assetBundle != null)
+                item.assetBundle.Unload(true);
         }
         audioSrc.Clear();
     }
