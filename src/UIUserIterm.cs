@@ -15,9 +15,9 @@ public class UIUserIterm : MonoBehaviour
 	{
 		nDeskStation = iterm.mDeskStation;
 
-		List<GameUser> listUser = new List<GameUser>();
+		List<SUserBaseInfo> listUser = NetWServer.Instance.RoomUserList;
 		
-		GameUser user = listUser.Find(item =>(long)item.uiUserID == iterm.mUserID);
+		SUserBaseInfo user = listUser.Find(item =>(long)item.uiUserID == iterm.mUserID);
 
 		Labl_UserInfo[0].text = iterm.mUserID.ToString();
 		Labl_UserInfo[1].text = user != null ? user.szNickName : iterm.mUserID.ToString();
