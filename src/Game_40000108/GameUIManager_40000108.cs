@@ -1287,32 +1287,34 @@ namespace Game_40000108
                 }
                 // The list is copied for each sub-fish, so changes to FishList during the loop
                 // leave the iteration intact. A matching fish starts waitorforkillfish with a 1 s
-                // delay. A destroyed entry in the copy instead removes the FishByteDataList
-                // entries that carry the sub-fish's ID.
+                // delay. A sub-fish with no fish on screen instead has the FishByteDataList
+                // entries that carry its ID removed, so it never appears.
                 foreach (HitSubFishItem item in hitFishItemList)
                 {
                     List<Fish_40000108> tempFishList = new List<Fish_40000108>(FishList);
+                    bool IsFindValue = false;
                     foreach (Fish_40000108 fishItemTemp in tempFishList)
                     {
                         if (fishItemTemp != null)
                         {
                             if (item.dwFishID == fishItemTemp.FishData.dwFishID)
                             {
+                                IsFindValue = true;
                                 StartCoroutine(waitorforkillfish(fishItemTemp, targetPos, hitFishMsg.byCannonLevelIndex, destroyTime, 1));
 
                             }
                         }
-                        else
+                    }
+                    if (!IsFindValue)
+                    {
+                        for (int ts = 0; ts < GameManager_40000108.Instance.FishByteDataList.Count; ++ts)
                         {
-                            for (int ts = 0; ts < GameManager_40000108.Instance.FishByteDataList.Count; ++ts)
+                            GameManager_40000108.FishDataS tempFish = GameManager_40000108.Instance.FishByteDataList[ts];
+                            if (tempFish.tempMsg.dwFishID == item.dwFishID)
                             {
-                                GameManager_40000108.FishDataS tempFish = GameManager_40000108.Instance.FishByteDataList[ts];
-                                if (tempFish.tempMsg.dwFishID == item.dwFishID)
-                                {
-                                    GameManager_40000108.Instance.FishByteDataList.Remove(GameManager_40000108.Instance.FishByteDataList[ts]);
-                                }
-
+                                GameManager_40000108.Instance.FishByteDataList.Remove(GameManager_40000108.Instance.FishByteDataList[ts]);
                             }
+
                         }
                     }
                 }

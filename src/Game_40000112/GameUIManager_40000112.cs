@@ -1180,24 +1180,27 @@ namespace Game_40000112
                     // Iterates a copy because waitorforkillfish ends in DestroyFish, which removes
                     // from FishList.
                     List<Fish_40000112> FishListA = new List<Fish_40000112>(FishList);
+                    bool IsFindValue = false;
                     foreach (Fish_40000112 f in FishListA)
                     {
                         if (f != null)
                         {
                             if (item.dwFishID == f.FishData.dwFishID)
                             {
+                                IsFindValue = true;
                                 StartCoroutine(waitorforkillfish(f, MoneyPos, hitFishMsg.byCannonLevelIndex, destroyTime, 1f));
                             }
                         }
-                        else
+                    }
+                    // A sub-fish that is not on screen yet is dropped from the queue, so it never appears.
+                    if (!IsFindValue)
+                    {
+                        for (int i = 0; i < GameManager_40000112.Instance.FishByteDataList.Count; i++)
                         {
-                            for (int i = 0; i < GameManager_40000112.Instance.FishByteDataList.Count; i++)
+                            GameManager_40000112.FishDataS tempMsg = GameManager_40000112.Instance.FishByteDataList[i];
+                            if (tempMsg.tempMsg.dwFishID == item.dwFishID)
                             {
-                                GameManager_40000112.FishDataS tempMsg = GameManager_40000112.Instance.FishByteDataList[i];
-                                if (tempMsg.tempMsg.dwFishID == item.dwFishID)
-                                {
-                                    GameManager_40000112.Instance.FishByteDataList.Remove(GameManager_40000112.Instance.FishByteDataList[i]);
-                                }
+                                GameManager_40000112.Instance.FishByteDataList.Remove(GameManager_40000112.Instance.FishByteDataList[i]);
                             }
                         }
                     }
