@@ -18,10 +18,8 @@ namespace UnityEngine
         AssetBundle m_Bundle;
         Texture2D m_Texture;
 
-        public WWW(string url)
+        public WWW(string url) : this(url, null)
         {
-            m_Url = url;
-            Task.Run(() => Fetch(url, null));
         }
 
         public WWW(string url, byte[] postData)
